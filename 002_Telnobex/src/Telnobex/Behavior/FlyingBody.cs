@@ -1,0 +1,230 @@
+using System;
+using System.Diagnostics;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using Telnobex;
+using Telnobex.Common.DomainTypes;
+using Telnobex.Extensions;
+using Telnobex.Geometry.DomainTypes;
+using Telnobex.Behavior;
+using Telnobex.Behavior.DomainTypes;
+using Telnobex.DomainTypes;
+using Telnobex.Environment;
+using Telnobex.Presentation;
+using PDU = Telnobex.Presentation.DomainTypes;
+
+namespace Telnobex.Behavior
+{
+    public static partial class FlyingBody
+    {
+        /// <summary>
+        /// Arrival radius shared with update, where reaching it switches dest to Stop.
+        /// </summary>
+        public static double targetDelta
+        {
+            get
+            {
+                return h.ac.Behavior.FlyingBody.HalfExtent;
+            }
+        }
+
+        /// <summary>
+        /// Advances one flying body by one frame and returns a new body; the input is never
+        /// modified.
+        /// </summary>
+        public static DomainTypes.FlyingBody update(UpdateInfo info, IWorld world, DomainTypes.FlyingBody @this)
+        {
+            // The frame's time step; every rate below is scaled by it.
+            double deltaTime = info.buf;
+            var destPos = @this.dest as DomainTypes.Detail.Dest.Pos;
+            // Units with the flying flag never path-find and keep a null path; ground-mode units
+            // ask the map for a route only while heading to a position.
+            FSharpOption<FSharpList<Vec>> path = @this.flying || destPos == null ? null : WorldMap.findPath(@this.pos, destPos.item, world.Map);
+            double rotation;
+            double angularVelocity;
+            // Without a position goal, rotation and angular speed carry over as they are.
+            // Otherwise it turns toward the first path node, or toward the goal itself when there
+            // is no path.
+            Tuple<double, double> tup = destPos == null ? 
+                new Tuple<double, double>(@this.rotation, @this.angularSpeed) : 
+                Detail.rotationAndAngularVelocity(
+                @this.rotation,
+                @this.angularSpeed,
+                @this.angularAcceleration,
+                deltaTime,
+                OptionModule.DefaultValue(destPos.item, OptionModule.Bind<FSharpList<Vec>, Vec>(new HeadOption(), @this.path)) - @this.pos);
+            rotation = tup.Item1;
+            angularVelocity = tup.Item2;
+            // Hold drops the push velocity to zero. Stop caps it at maxSpeed and any other order
+            // caps it at the current speed, so a stopped unit can still be pushed aside.
+            Vec velocity = (@this.dest is DomainTypes.Detail.Dest._Hold) ?
+                Vec.Zero :
+                Telnobex.Geometry.Vec.truncate(!(@this.dest.Equals(DomainTypes.Detail.Dest.Stop)) ? @this.speed : @this.maxSpeed,
+                Common.desinkVelocity(info, world, @this.desinkVelocity, @this.thisUnit));
+            // The speed is worked out first and put into a copy of the body, so nextPos moves with
+            // the new speed.
+            double speed = Detail.nextSpeed(deltaTime, @this);
+            Vec rotatedVelocity = Detail.nextPos(deltaTime,
+                new DomainTypes.FlyingBody(
+                    @this.thisUnit,
+                    @this.pos,
+                    @this.dest,
+                    @this.rotation,
+                    @this.path,
+                    @this.maxSpeed,
+                    speed,
+                    @this.acceleration,
+                    @this.angularSpeed,
+                    @this.angularAcceleration,
+                    @this.radius,
+                    @this.desinkVelocity,
+                    @this.flying));
+            // The neighbour push is added on top of the steered move.
+            Vec displacement = velocity * deltaTime;
+            Vec newPosWithoutCorrection = displacement + rotatedVelocity;
+            // Flying units are only clamped to the map bounds; the others are course-corrected
+            // against the terrain around their radius.
+            Vec newPos = @this.flying ? Telnobex.Geometry.Vec.clampToSize(WorldMap.size.Invoke(world.Map)).Invoke(newPosWithoutCorrection) :
+                Common.courseCorrect(world.Map, @this.radius, @this.pos, deltaTime, newPosWithoutCorrection);
+
+            Vec newVelocity = velocity;
+            // Within 10 units of the target the order turns into Stop. Checking newPos means the
+            // unit stops in the same frame it arrives.
+            DomainTypes.Detail.Dest newDest = destPos != null && Telnobex.Geometry.Vec.inProximity(newPos, targetDelta, destPos.item) ? DomainTypes.Detail.Dest.Stop : @this.dest;
+
+            // The push velocity is kept in desinkVelocity so that the next frame's repulsion
+            // builds on it.
+            return new DomainTypes.FlyingBody(
+                @this.thisUnit,
+                newPos,
+                newDest,
+                rotation,
+                path,
+                @this.maxSpeed,
+                speed,
+                @this.acceleration,
+                angularVelocity,
+                @this.angularAcceleration,
+                @this.radius,
+                newVelocity,
+                @this.flying);
+        }
+
+        /// <summary>
+        /// Only Pos destinations are drawn; Stop and Hold draw no line.
+        /// </summary>
+        public static void render(Renderer renderer, DomainTypes.FlyingBody body)
+        {
+            if (body.dest is DomainTypes.Detail.Dest.Pos)
+            {
+                var pos = (DomainTypes.Detail.Dest.Pos)body.dest;
+                renderer.paths.Add(new PDU.Path(
+                    Color.wireframe, 
+                    OptionModule.DefaultValue(FSharpList<Vec>.Cons(body.pos, FSharpList<Vec>.Cons(pos.item, FSharpList<Vec>.Empty)), body.path),
+                    1f));
+            }
+        }
+
+        public static Tuple<FSharpFunc<DomainTypes.FlyingBody, Vec>, FSharpFunc<Vec, FSharpFunc<DomainTypes.FlyingBody, DomainTypes.FlyingBody>>> pos
+        {
+            get
+            {
+                return h.ac.Behavior.FlyingBody.PositionAccessors;
+            }
+        }
+
+        [Serializable()]
+        [RequireQualifiedAccess()]
+        public partial class Detail
+        {
+            /// <summary>
+            /// Speeds up only toward a Pos target. With speed above zero it compares
+            /// distance/acceleration with the square of the travel time at the current speed. For
+            /// example, distance 100, acceleration 10 and speed 20 give 10 &lt; 25, so it
+            /// accelerates.
+            /// </summary>
+            public static bool shouldAccelerate(DomainTypes.FlyingBody @this)
+            {
+                DomainTypes.Detail.Dest destination = @this.dest;
+                if (destination.IsStop || destination.IsHold)
+                {
+                    return false;
+                }
+                // Stop and Hold return earlier, so any other destination here is a Pos.
+                Vec target = ((DomainTypes.Detail.Dest.Pos)destination).item;
+                double distance = Telnobex.Geometry.Vec.distance(@this.pos, target);
+                if (@this.speed > 0.0)
+                {
+                    double ratio = distance / @this.acceleration;
+                    double travelTime = distance / @this.speed;
+                    return ratio < travelTime * travelTime;
+                }
+                // From rest it accelerates unless the target is within acceleration times 0.016
+                // squared, which is about one frame's reach at a 16 ms step.
+                return distance > @this.acceleration * (0.016 * 0.016);
+            }
+        }
+
+        [Serializable()]
+        internal sealed class HeadOption : FSharpFunc<FSharpList<Vec> ,FSharpOption<Vec>>
+        {
+            [DebuggerNonUserCode()]
+            internal HeadOption()
+            {
+            }
+
+            /// <summary>
+            /// Gives None for an empty path, so the turn falls back to the destination.
+            /// </summary>
+            public override FSharpOption<Vec> Invoke(FSharpList<Vec> list)
+            {
+                return ListModule.TryHead(list);
+            }
+        }
+
+        [Serializable()]
+        internal sealed class FlyingPositionSelector : FSharpFunc<DomainTypes.FlyingBody, Vec>
+        {
+            [DebuggerNonUserCode()]
+            internal FlyingPositionSelector()
+            {
+            }
+
+            public override Vec Invoke(DomainTypes.FlyingBody x)
+            {
+                return x.pos;
+            }
+        }
+
+        [Serializable()]
+        internal sealed class FlyingPositionSetter : OptimizedClosures.FSharpFunc<Vec, DomainTypes.FlyingBody, DomainTypes.FlyingBody>
+        {
+            [DebuggerNonUserCode()]
+            internal FlyingPositionSetter()
+            {
+            }
+
+            /// <summary>
+            /// Copies every field except pos; the argument order must match the FlyingBody
+            /// constructor.
+            /// </summary>
+            public override DomainTypes.FlyingBody Invoke(Vec f, DomainTypes.FlyingBody x)
+            {
+                return new DomainTypes.FlyingBody(
+                    x.thisUnit,
+                    f,
+                    x.dest,
+                    x.rotation,
+                    x.path,
+                    x.maxSpeed,
+                    x.speed,
+                    x.acceleration,
+                    x.angularSpeed,
+                    x.angularAcceleration,
+                    x.radius,
+                    x.desinkVelocity,
+                    x.flying);
+            }
+        }
+    }
+}

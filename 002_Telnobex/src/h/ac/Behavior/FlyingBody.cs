@@ -1,0 +1,31 @@
+using System;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using Telnobex;
+using Telnobex.Common.DomainTypes;
+using Telnobex.Extensions;
+using Telnobex.Geometry.DomainTypes;
+using Telnobex.Behavior;
+using Telnobex.Behavior.DomainTypes;
+using Telnobex.DomainTypes;
+using Telnobex.Environment;
+
+namespace h.ac.Behavior
+{
+    static class FlyingBody
+    {
+        /// <summary>
+        /// Arrival radius for flying units: 20 / 2 = 10.
+        /// </summary>
+        internal static readonly double HalfExtent =
+                        20.0 / 2.0;
+
+        /// <summary>
+        /// Shared, stateless getter and setter pair handed out by FlyingBody.pos.
+        /// </summary>
+        internal static readonly Tuple<FSharpFunc<Telnobex.Behavior.DomainTypes.FlyingBody, Vec>, FSharpFunc<Vec, FSharpFunc<Telnobex.Behavior.DomainTypes.FlyingBody, Telnobex.Behavior.DomainTypes.FlyingBody>>> PositionAccessors =
+                        new Tuple<FSharpFunc<Telnobex.Behavior.DomainTypes.FlyingBody, Vec>, FSharpFunc<Vec, FSharpFunc<Telnobex.Behavior.DomainTypes.FlyingBody, Telnobex.Behavior.DomainTypes.FlyingBody>>>(new Telnobex.Behavior.FlyingBody.FlyingPositionSelector(), new Telnobex.Behavior.FlyingBody.FlyingPositionSetter());
+
+        internal static int Revision;
+    }
+}
