@@ -4,6 +4,13 @@ using Microsoft.FSharp.Collections;
 
 public static class Program
 {
+    public static void Main(string[] args)
+    {
+        using var monoGame = new MonoGame();
+        monoGame.argv = ListModule.OfArray(args);
+        monoGame.Run();
+    }
+
     [Serializable]
     public class MonoGame : Microsoft.Xna.Framework.Game
     {
@@ -13,17 +20,17 @@ public static class Program
 
         public MonoGame()
         {
-            argv = FSharpList<string>.Empty; // by default, no command line arguments
+            argv = FSharpList<string>.Empty; // Main sets the command line arguments before Run
             // MonoGame requires the GraphicsDeviceManager to exist before Initialize runs, so it
             // is created here.
             gdm = new GraphicsDeviceManager(this);
-            game = new Telnobex.Game(this, gdm, argv);
         }
 
         protected override void Initialize()
         {
-            // Initialize builds a fresh Telnobex.Game, replacing the constructor's instance, so
-            // anything set on that earlier one is lost.
+            // The graphics device exists only from here on, so the one Telnobex.Game is built
+            // here, with the arguments Main has set.
+            base.Initialize();
             game = new Telnobex.Game(this, gdm, argv);
         }
 

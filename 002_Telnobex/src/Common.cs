@@ -1,5 +1,6 @@
 using System;
 using FSharpPlus.Control;
+using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 
 /// <summary>
@@ -9,6 +10,22 @@ using Microsoft.FSharp.Core;
 [CompilationMapping(SourceConstructFlags.Module)]
 public static class Common
 {
+    public const double Pi = Math.PI;
+    public const double Tau = 2.0 * Math.PI;
+
+    /// <summary>The value when it is one of the options ("one of these" match), else None.</summary>
+    public static FSharpOption<T> btp<T>(FSharpList<T> options, T value) =>
+        ListModule.Contains(value, options) ? FSharpOption<T>.Some(value) : null;
+
+    /// <summary>Raises the value to lowerBound when it is below it.</summary>
+    public static double ClampUp(this double value, int lowerBound) => Math.Max(value, lowerBound);
+
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static class Pair
+    {
+        public static FSharpList<T> toList<T>(T a, T b) => FSharpList<T>.Cons(a, FSharpList<T>.Cons(b, FSharpList<T>.Empty));
+    }
+
     [CompilationArgumentCounts(new int[]
     {
         1,

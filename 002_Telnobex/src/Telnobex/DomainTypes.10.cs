@@ -39,7 +39,7 @@ namespace Telnobex
             /// Returns a function to run later rather than acting at once, so the world can apply a
             /// unit's effects after every unit has been updated for the tick.
             /// </summary>
-            public abstract FSharpFunc<Unit, Unit> Update(DomainTypes.IContext ctx);
+            public abstract FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Update(DomainTypes.IContext ctx);
 
             [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
             public abstract void Render(Renderer r, Telnobex.Common.DomainTypes.Settings s, DomainTypes.Selection selection);

@@ -1,6 +1,6 @@
 namespace Telnobex
 {
-  using Telnobex.Geometry;
+  using Vec = Telnobex.Geometry.DomainTypes.Vec;
   using static Telnobex.Geometry.DomainTypes;
   using static Telnobex.Presentation.DomainTypes;
   using Microsoft.FSharp.Collections;
@@ -88,7 +88,7 @@ namespace Telnobex
       }
 
       public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<
-        FSharpFunc<Notification, string>>(new PrintfFormat<FSharpFunc<Notification, string>, Unit, string, string, Notification>("%+A")).Invoke(this);
+        FSharpFunc<Notification, string>>(new PrintfFormat<FSharpFunc<Notification, string>, Microsoft.FSharp.Core.Unit, string, string, Notification>("%+A")).Invoke(this);
 
       public int CompareTo(Notification obj)
       {
@@ -295,7 +295,7 @@ namespace Telnobex
       }
 
       public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<
-        FSharpFunc<ShadowTile, string>>(new PrintfFormat<FSharpFunc<ShadowTile, string>, Unit, string, string, ShadowTile>("%+A")).Invoke(this);
+        FSharpFunc<ShadowTile, string>>(new PrintfFormat<FSharpFunc<ShadowTile, string>, Microsoft.FSharp.Core.Unit, string, string, ShadowTile>("%+A")).Invoke(this);
 
       public int CompareTo(ShadowTile obj)
       {
@@ -591,7 +591,7 @@ namespace Telnobex
       }
 
       public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<
-        FSharpFunc<WorldMap, string>>(new PrintfFormat<FSharpFunc<WorldMap, string>, Unit, string, string, WorldMap>("%+A")).Invoke(this);
+        FSharpFunc<WorldMap, string>>(new PrintfFormat<FSharpFunc<WorldMap, string>, Microsoft.FSharp.Core.Unit, string, string, WorldMap>("%+A")).Invoke(this);
 
       public int GetHashCode(System.Collections.IEqualityComparer comp)
       {

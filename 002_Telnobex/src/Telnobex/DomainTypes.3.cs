@@ -18,6 +18,15 @@ namespace Telnobex
             internal static readonly BuildQueueTask _unique_Tank = new BuildQueueTask(tag: 2);
             internal static readonly BuildQueueTask _unique_Wraith = new BuildQueueTask(tag: 3);
             internal static readonly BuildQueueTask _unique_Kami = new BuildQueueTask(tag: 4);
+
+            public static class Tags
+            {
+                public const int Marine = 0;
+                public const int Worker = 1;
+                public const int Tank = 2;
+                public const int XWing = 3;
+                public const int Kami = 4;
+            }
             /// <summary>
             /// The tag is not checked, so a value outside 0 to 4 gives an instance for which every
             /// Is property is false.
@@ -39,8 +48,8 @@ namespace Telnobex
             /// <summary>
             /// Used by the debugger display through "%+0.8A" structured formatting.
             /// </summary>
-            internal object __DebugDisplay() => ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<BuildQueueTask, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
-            public override string ToString() => ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<BuildQueueTask, string>, Unit, string, string, BuildQueueTask>("%+A")).Invoke(this);
+            internal object __DebugDisplay() => ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<BuildQueueTask, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
+            public override string ToString() => ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<BuildQueueTask, string>, Microsoft.FSharp.Core.Unit, string, string, BuildQueueTask>("%+A")).Invoke(this);
             /// <summary>
             /// Ordering follows the tag, so Marine sorts before Worker, Tank, Wraith and Kami. A
             /// null argument sorts before any case, so this returns 1 for it.
@@ -93,8 +102,8 @@ namespace Telnobex
             public bool IsNeutral => (_tag == 0);
             public bool IsFriendly => (_tag == 1);
             public bool IsEnemy => (_tag == 2);
-            internal object __DebugDisplay() => ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Team, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
-            public override string ToString() => ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Team, string>, Unit, string, string, Team>("%+A")).Invoke(this);
+            internal object __DebugDisplay() => ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Team, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
+            public override string ToString() => ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Team, string>, Microsoft.FSharp.Core.Unit, string, string, Team>("%+A")).Invoke(this);
             /// <summary>
             /// Null sorts before every team, and teams order by tag.
             /// </summary>

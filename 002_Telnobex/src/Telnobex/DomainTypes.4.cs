@@ -34,6 +34,16 @@ namespace Telnobex
             internal static readonly AbilityGroup _unique_WorkerGroup = new AbilityGroup(4);
             internal static readonly AbilityGroup _unique_KamiGroup = new AbilityGroup(5);
 
+            public static class Tags
+            {
+                public const int ProductionGroup = 0;
+                public const int TankGroup = 1;
+                public const int WraithGroup = 2;
+                public const int MarineGroup = 3;
+                public const int WorkerGroup = 4;
+                public const int KamiGroup = 5;
+            }
+
             /// <summary>
             /// Internal, so code outside the assembly obtains cases through the static properties
             /// instead of building new ones.
@@ -95,7 +105,7 @@ namespace Telnobex
             ///  Summary:  Default printer
             public override string ToString() =>
                 ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<AbilityInfo, string>>(
-                    new PrintfFormat<FSharpFunc<AbilityInfo, string>, Unit, string, string, AbilityInfo>("%+A")).Invoke(this);
+                    new PrintfFormat<FSharpFunc<AbilityInfo, string>, Microsoft.FSharp.Core.Unit, string, string, AbilityInfo>("%+A")).Invoke(this);
 
             /// <summary>
             /// Hashing is delegated to HashAbilityInfo; it has to cover the fields that Equals
@@ -183,7 +193,7 @@ namespace Telnobex
             ///  Summary:  Default printer
             public override string ToString() =>
                 ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<UIFilter, string>>(
-                    new PrintfFormat<FSharpFunc<UIFilter, string>, Unit, string, string, UIFilter>("%+A")).Invoke(this);
+                    new PrintfFormat<FSharpFunc<UIFilter, string>, Microsoft.FSharp.Core.Unit, string, string, UIFilter>("%+A")).Invoke(this);
         }
 
         [Serializable]
@@ -234,7 +244,7 @@ namespace Telnobex
             ///  Summary:  Default printer
             public override string ToString() =>
                 ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<UnitUIInfo, string>>(
-                    new PrintfFormat<FSharpFunc<UnitUIInfo, string>, Unit, string, string, UnitUIInfo>("%+A")).Invoke(this);
+                    new PrintfFormat<FSharpFunc<UnitUIInfo, string>, Microsoft.FSharp.Core.Unit, string, string, UnitUIInfo>("%+A")).Invoke(this);
 
             public int GetHashCode(IEqualityComparer comp) => DomainTypes.HashUnitUIInfo(comp, this, null);
 
@@ -317,12 +327,12 @@ namespace Telnobex
 
             internal object __DebugDisplay() =>
                 ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Tag, string>>(
-                    new PrintfFormat<FSharpFunc<Tag, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+                    new PrintfFormat<FSharpFunc<Tag, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
 
             ///  Summary:  Default printer
             public override string ToString() =>
                 ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Tag, string>>(
-                    new PrintfFormat<FSharpFunc<Tag, string>, Unit, string, string, Tag>("%+A")).Invoke(this);
+                    new PrintfFormat<FSharpFunc<Tag, string>, Microsoft.FSharp.Core.Unit, string, string, Tag>("%+A")).Invoke(this);
 
             public int CompareTo(Tag obj)
             {

@@ -514,9 +514,9 @@ using Microsoft.FSharp.Reflection;
             }
             else
             {
-              // Ordering between buffs is delegated to blc, which is passed this and obj. A null
+              // Ordering between buffs is delegated to CompareBuff, which is passed this and obj. A null
               // argument sorts before any buff, and two nulls compare equal.
-              return DomainTypes.blc(this, obj, null);
+              return DomainTypes.CompareBuff(this, obj, null);
             }
           }
         }
@@ -548,9 +548,9 @@ using Microsoft.FSharp.Reflection;
             }
             else
             {
-              // This overload forwards the caller's comparer to bld, so structural comparisons of
+              // This overload forwards the caller's comparer to CompareBuffWith, so structural comparisons of
               // collections of buffs use that comparer instead of the default one.
-              return DomainTypes.bld(comp, this, buff, null);
+              return DomainTypes.CompareBuffWith(comp, this, buff, null);
             }
           }
         }

@@ -28,7 +28,7 @@ namespace Telnobex
       {
         // The %+A format prints the record structurally, so the text lists every unit and the
         // ability group, and can grow long for large selections.
-        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Selection, string>>(new PrintfFormat<FSharpFunc<Selection, string>, Unit, string, string, Selection>("%+A")).Invoke(this);
+        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Selection, string>>(new PrintfFormat<FSharpFunc<Selection, string>, Microsoft.FSharp.Core.Unit, string, string, Selection>("%+A")).Invoke(this);
       }
       /// <summary>
       /// Must agree with Equals(object, IEqualityComparer): two selections equal under the same
@@ -288,11 +288,11 @@ namespace Telnobex
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
       internal object __DebugDisplay()
       {
-        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Spawn, string>>(new PrintfFormat<FSharpFunc<Spawn, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Spawn, string>>(new PrintfFormat<FSharpFunc<Spawn, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
       }
       public override string ToString()
       {
-        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Spawn, string>>(new PrintfFormat<FSharpFunc<Spawn, string>, Unit, string, string, Spawn>("%+A")).Invoke(this);
+        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Spawn, string>>(new PrintfFormat<FSharpFunc<Spawn, string>, Microsoft.FSharp.Core.Unit, string, string, Spawn>("%+A")).Invoke(this);
       }
 
       /// <summary>

@@ -1,11 +1,9 @@
 namespace Telnobex
 {
-  using Aether;
   using Microsoft.FSharp.Collections;
   using Microsoft.FSharp.Core;
   using Microsoft.Xna.Framework;
   using Microsoft.Xna.Framework.Graphics;
-  using MonoGame.Extended.Tweening;
   using System;
   using System.Diagnostics;
   using System.Runtime.InteropServices;

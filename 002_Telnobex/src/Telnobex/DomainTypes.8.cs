@@ -79,14 +79,14 @@ namespace Telnobex
             [SpecialName]
             [DebuggerNonUserCode]
             internal object __DebugDisplay() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Effect, string>>(
-                new PrintfFormat<FSharpFunc<Effect, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+                new PrintfFormat<FSharpFunc<Effect, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
 
             /// <summary>
             /// Printing uses "%+A", which shows the case name and its fields, including non-public
             /// ones.
             /// </summary>
             public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Effect, string>>(
-                new PrintfFormat<FSharpFunc<Effect, string>, Unit, string, string, Effect>("%+A")).Invoke(this);
+                new PrintfFormat<FSharpFunc<Effect, string>, Microsoft.FSharp.Core.Unit, string, string, Effect>("%+A")).Invoke(this);
 
             public int GetHashCode(IEqualityComparer comp)
             {

@@ -93,7 +93,7 @@ namespace Telnobex
 
       public override string ToString()
       {
-        return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<CommonTextures, string>, Unit, string, string, CommonTextures>("%+A")).Invoke(this);
+        return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<CommonTextures, string>, Microsoft.FSharp.Core.Unit, string, string, CommonTextures>("%+A")).Invoke(this);
       }
 
       /// <summary>
@@ -306,7 +306,7 @@ namespace Telnobex
       [DebuggerNonUserCode]
       internal object __DebugDisplay()
       {
-        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Severity, string>>((new PrintfFormat<FSharpFunc<Severity, string>, Unit, string, string, string>("%+0.8A"))).Invoke(this);
+        return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Severity, string>>((new PrintfFormat<FSharpFunc<Severity, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A"))).Invoke(this);
       }
 
       [DebuggerNonUserCode]
@@ -317,7 +317,7 @@ namespace Telnobex
 
       public override string ToString()
       {
-        return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Severity, string>, Unit, string, string, Severity>("%+A")).Invoke(this);
+        return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Severity, string>, Microsoft.FSharp.Core.Unit, string, string, Severity>("%+A")).Invoke(this);
       }
 
       public int CompareTo(Severity obj)
@@ -392,7 +392,7 @@ namespace Telnobex
     /// Fields are mixed from modifiedAt back to tiles, and each step depends on the previous value,
     /// so changing the order changes every hash.
     /// </summary>
-    internal static int HashWorldMap(IEqualityComparer comp, WorldMap @this, Unit unitVar)
+    internal static int HashWorldMap(IEqualityComparer comp, WorldMap @this, Microsoft.FSharp.Core.Unit unitVar)
     {
       int num = 0;
       num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.modifiedAt) + (num << 6) + (num >> 2));
@@ -408,7 +408,31 @@ namespace Telnobex
       return num;
     }
 
-    internal static int HashAbilityInfo(IEqualityComparer comp, AbilityInfo @this, Unit unitVar)
+    /// <summary>
+    /// The fields after tiles, model and shadows, which WorldMap.Equals(object, comp) checks itself.
+    /// </summary>
+    internal static bool WorldMapEqualsWithComparer(WorldMap @this, WorldMap that, IEqualityComparer comp, Microsoft.FSharp.Core.Unit unitVar) =>
+      @this.edges.Equals(that.edges, comp)
+      && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.spawnPos, that.spawnPos)
+      && @this.enemySpawnPoints.Equals(that.enemySpawnPoints, comp)
+      && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.grid, that.grid)
+      && @this.moreDoodads.Equals(that.moreDoodads, comp)
+      && @this.doodads.Equals(that.doodads, comp)
+      && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.modifiedAt, that.modifiedAt);
+
+    internal static bool WorldMapEquals(WorldMap @this, WorldMap that, Microsoft.FSharp.Core.Unit unitVar) =>
+      LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.tiles, that.tiles)
+      && @this.model.Equals(that.model)
+      && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.shadows, that.shadows)
+      && @this.edges.Equals(that.edges)
+      && @this.spawnPos.Equals(that.spawnPos)
+      && @this.enemySpawnPoints.Equals(that.enemySpawnPoints)
+      && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.grid, that.grid)
+      && @this.moreDoodads.Equals(that.moreDoodads)
+      && @this.doodads.Equals(that.doodads)
+      && @this.modifiedAt.Equals(that.modifiedAt);
+
+    internal static int HashAbilityInfo(IEqualityComparer comp, AbilityInfo @this, Microsoft.FSharp.Core.Unit unitVar)
     {
       int num = 0;
       num = -1640531527 + (@this.status.GetHashCode(comp) + (num << 6) + (num >> 2));
@@ -453,7 +477,7 @@ namespace Telnobex
     /// Cheap checks like pos, icon, hotkey and strings run before the nested ability, targeting and
     /// status comparisons. The result is the same for any order.
     /// </summary>
-    internal static bool EqualsAbilityInfo(AbilityInfo @this, AbilityInfo that, IEqualityComparer comp, Unit unitVar)
+    internal static bool EqualsAbilityInfo(AbilityInfo @this, AbilityInfo that, IEqualityComparer comp, Microsoft.FSharp.Core.Unit unitVar)
     {
       VecI pos = @this.pos;
       VecI pos2 = that.pos;
@@ -496,7 +520,7 @@ namespace Telnobex
       return false;
     }
 
-    internal static int HashUnitUIInfo(IEqualityComparer comp, UnitUIInfo @this, Unit unitVar)
+    internal static int HashUnitUIInfo(IEqualityComparer comp, UnitUIInfo @this, Microsoft.FSharp.Core.Unit unitVar)
     {
       int num = 0;
       // The double fields go through the generic hash. It has to give NaN a stable value so it
@@ -526,7 +550,7 @@ namespace Telnobex
     /// Name is compared first, then the nested values. The doubles come last and have their own NaN
     /// handling.
     /// </summary>
-    internal static bool EqualsUnitUIInfo(UnitUIInfo @this, UnitUIInfo obj, Unit unitVar)
+    internal static bool EqualsUnitUIInfo(UnitUIInfo @this, UnitUIInfo obj, Microsoft.FSharp.Core.Unit unitVar)
     {
       if (string.Equals(@this.name, obj.name))
       {
@@ -584,7 +608,7 @@ namespace Telnobex
       return false;
     }
 
-    internal static int CompareBuff(Buff @this, Buff obj, Unit unitVar)
+    internal static int CompareBuff(Buff @this, Buff obj, Microsoft.FSharp.Core.Unit unitVar)
     {
       // Case rank is Damage 0, Range 1, Armor 2. Any buff that is neither Armor nor Range ranks 0,
       // which is why the fallthrough below casts to Damage.
@@ -670,7 +694,7 @@ namespace Telnobex
       return num - num2;
     }
 
-    internal static int CompareBuffWith(IComparer comp, Buff @this, Buff objTemp, Unit unitVar)
+    internal static int CompareBuffWith(IComparer comp, Buff @this, Buff objTemp, Microsoft.FSharp.Core.Unit unitVar)
     {
       // Same ranking and ordering as CompareBuff. The only difference is that the NaN fallback for
       // Range uses the supplied comparer.

@@ -7,22 +7,22 @@ namespace Telnobex {
 
 	[Serializable]
 	public sealed record HumanPlayerCore {
-		internal Selection selectionData;
-		internal Telnobex.Presentation.DomainTypes.Camera cameraState;
+		internal Selection bal;
+		internal Telnobex.Presentation.DomainTypes.Camera bam;
 		/// <summary>
 		/// Each inner list is one unit group.
 		/// </summary>
 		internal FSharpList<FSharpList<IUnit>> groupList;
-		internal int mineralCount;
+		internal int bao;
 		internal bool mouseDown;
 
-		public Selection Selection => selectionData;
+		public Selection Selection => bal;
 
-		public Telnobex.Presentation.DomainTypes.Camera Camera => cameraState;
+		public Telnobex.Presentation.DomainTypes.Camera Camera => bam;
 
 		public FSharpList<FSharpList<IUnit>> Groups => groupList;
 
-		public int Minerals => mineralCount;
+		public int Minerals => bao;
 
 		public bool MouseIsDown => mouseDown;
 
@@ -30,10 +30,10 @@ namespace Telnobex {
 		/// Fields are set only here, so a changed player state needs a new instance.
 		/// </summary>
 		public HumanPlayerCore(Selection selection, Telnobex.Presentation.DomainTypes.Camera camera, FSharpList<FSharpList<IUnit>> groups, int minerals, bool mouseIsDown) {
-			this.selectionData = selection;
-			this.cameraState = camera;
+			this.bal = selection;
+			this.bam = camera;
 			this.groupList = groups;
-			this.mineralCount = minerals;
+			this.bao = minerals;
 			this.mouseDown = mouseIsDown;
 		}
 	}

@@ -13,21 +13,21 @@ namespace Telnobex {
     /// Returns at most one ToggleFullscreen, however many matching key events are in the list. Any
     /// other event produces no effect.
     /// </summary>
-    public static global::Microsoft.FSharp.Collections.FSharpList<global::GlobalEffect> globalActions(global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.UI.DomainTypes.Event> events) {
+    public static global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.GlobalEffect> globalActions(global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.UI.DomainTypes.Event> events) {
       // Exists stops at the first Alt+Enter press it finds.
       if (global::Microsoft.FSharp.Collections.ListModule.Exists<global::Telnobex.UI.DomainTypes.Event>(new global::Telnobex.Internal.AltButtonDownFilter(), events)) {
-        return global::Microsoft.FSharp.Collections.FSharpList<global::GlobalEffect>.Cons(global::GlobalEffect.ToggleFullscreen, global::Microsoft.FSharp.Collections.FSharpList<global::GlobalEffect>.Empty);
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.GlobalEffect>.Cons(global::Telnobex.GlobalEffect.ToggleFullscreen, global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.GlobalEffect>.Empty);
       }
-      return global::Microsoft.FSharp.Collections.FSharpList<global::GlobalEffect>.Empty;
+      return global::Microsoft.FSharp.Collections.FSharpList<global::Telnobex.GlobalEffect>.Empty;
     }
     
     /// <summary>
     /// Expects the tokens from parseConsoleCommand. An empty list gets the help text. Word matching
     /// is exact and case-sensitive.
     /// </summary>
-    internal static global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string> ParseGlobalCommand(global::Microsoft.FSharp.Collections.FSharpList<string> matchValue, global::Microsoft.FSharp.Core.Unit unitVar) {
+    internal static global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string> ParseGlobalCommand(global::Microsoft.FSharp.Collections.FSharpList<string> matchValue, global::Microsoft.FSharp.Core.Unit unitVar) {
       if (matchValue.TailOrNull == null) {
-        return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewError("Enter a command. Commands: reset; level; load; fog; grid; exit");
+        return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewError("Enter a command. Commands: reset; level; load; fog; grid; exit");
       }
       global::Microsoft.FSharp.Collections.FSharpList<string> source = matchValue;
       global::Microsoft.FSharp.Collections.FSharpList<string> this_1 = source.TailOrNull;
@@ -38,23 +38,23 @@ namespace Telnobex {
       // through to "Invalid command".
       bool toggleArgument = !singleWord && string.Equals(this_1.HeadOrDefault, "toggle") && this_1.TailOrNull.TailOrNull == null;
       if (string.Equals(source.HeadOrDefault, "fog") && toggleArgument) {
-        return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewOk(global::GlobalEffect.ToggleFog);
+        return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewOk(global::Telnobex.GlobalEffect.ToggleFog);
       }
       if (string.Equals(source.HeadOrDefault, "grid") && toggleArgument) {
-        return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewOk(global::GlobalEffect.ToggleGrid);
+        return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewOk(global::Telnobex.GlobalEffect.FlipShowGrid);
       }
       if (string.Equals(source.HeadOrDefault, "logging") && toggleArgument) {
-        return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewOk(global::GlobalEffect.ToggleGrid);
+        return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewOk(global::Telnobex.GlobalEffect.FlipShowUnitDebugInfo);
       }
       if (string.Equals(source.HeadOrDefault, "exit") && singleWord) {
-        return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewOk(global::GlobalEffect.Exit);
+        return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewOk(global::Telnobex.GlobalEffect.Quit);
       }
       // An empty console line splits into a single empty token [""], so it gets the help text
       // rather than "Invalid command".
       if (string.Equals(source.HeadOrDefault, "") && singleWord) {
-        return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewError("Enter a command. Commands: reset; level; load; fog; grid; exit");
+        return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewError("Enter a command. Commands: reset; level; load; fog; grid; exit");
       }
-      return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewError(global::Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen<string>(new global::Microsoft.FSharp.Core.PrintfFormat<string,global::Microsoft.FSharp.Core.Unit,string,string,global::Microsoft.FSharp.Core.Unit>("Invalid command")));
+      return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewError(global::Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen<string>(new global::Microsoft.FSharp.Core.PrintfFormat<string,global::Microsoft.FSharp.Core.Unit,string,string,global::Microsoft.FSharp.Core.Unit>("Invalid command")));
     }
     
     /// <summary>
@@ -62,7 +62,7 @@ namespace Telnobex {
     /// for display. "reset" and the level-loading forms are handled here; every other command goes
     /// to ParseGlobalCommand.
     /// </summary>
-    public static global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string> parseConsoleCommand(string line) {
+    public static global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string> parseConsoleCommand(string line) {
       // With StringSplitOptions.None, repeated or trailing spaces produce empty tokens. "reset "
       // becomes ["reset"; ""], which is no longer a single word. Split never returns an empty
       // array, so the list always has at least one element.
@@ -72,7 +72,7 @@ namespace Telnobex {
         global::Microsoft.FSharp.Collections.FSharpList<string> source2 = source.TailOrNull;
         // "reset" is accepted only with no arguments.
         if (string.Equals(source.HeadOrDefault, "reset") && source2.TailOrNull == null) {
-          return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewOk(global::GlobalEffect.Reset);
+          return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewOk(global::Telnobex.GlobalEffect.OpenMainMenu);
         }
         // The level form needs exactly two tokens, e.g. "load forest".
         if (source2.TailOrNull != null && source2.TailOrNull.TailOrNull == null) {
@@ -83,14 +83,14 @@ namespace Telnobex {
             string levelName = source2.HeadOrDefault;
             // The level name must be an exact key of Levels.worldFactories. That map is the only
             // source of valid names.
-            if (global::Microsoft.FSharp.Collections.MapModule.ContainsKey<string,global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Presentation.DomainTypes.IResourceManager, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Common.DomainTypes.IRandom, global::World>>>(levelName, global::Telnobex.Levels.worldFactories)) {
-              return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewOk(global::GlobalEffect.NewLoadLevel(levelName));
+            if (global::Microsoft.FSharp.Collections.MapModule.ContainsKey<string,global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Presentation.DomainTypes.IResourceManager, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Common.DomainTypes.IRandom, global::Telnobex.World>>>(levelName, global::Telnobex.Levels.worldFactories)) {
+              return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewOk(global::Telnobex.GlobalEffect.NewLoadLevel(levelName));
             }
             else {
               // Lists every known level, separated by "; ", so the error tells the user which
               // names would work.
-              string levelsAvailable = string.Join("; ", global::Telnobex.Extensions.Map.keys<string, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Presentation.DomainTypes.IResourceManager, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Common.DomainTypes.IRandom, global::World>>>(global::Telnobex.Levels.worldFactories));
-              return global::Microsoft.FSharp.Core.FSharpResult<global::GlobalEffect, string>.NewError(global::Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen<global::Microsoft.FSharp.Core.FSharpFunc<string,string>>(new global::Microsoft.FSharp.Core.PrintfFormat<global::Microsoft.FSharp.Core.FSharpFunc<string,string>,global::Microsoft.FSharp.Core.Unit,string,string,string>("Bad level name. Worlds Available: \n%s")).Invoke(levelsAvailable));
+              string levelsAvailable = string.Join("; ", global::Telnobex.Extensions.Map.keys<string, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Presentation.DomainTypes.IResourceManager, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Common.DomainTypes.IRandom, global::Telnobex.World>>>(global::Telnobex.Levels.worldFactories));
+              return global::Microsoft.FSharp.Core.FSharpResult<global::Telnobex.GlobalEffect, string>.NewError(global::Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen<global::Microsoft.FSharp.Core.FSharpFunc<string,string>>(new global::Microsoft.FSharp.Core.PrintfFormat<global::Microsoft.FSharp.Core.FSharpFunc<string,string>,global::Microsoft.FSharp.Core.Unit,string,string,string>("Bad level name. Worlds Available: \n%s")).Invoke(levelsAvailable));
             }
           }
         }
@@ -109,7 +109,7 @@ namespace Telnobex {
     }
     
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-    public static global::DomainTypes.UIFilter defaultUIFilter {
+    public static global::Telnobex.DomainTypes.UIFilter defaultUIFilter {
       get {
         return global::App.Spawning.GameSetup.DefaultFilter;
       }
@@ -154,15 +154,15 @@ namespace Telnobex {
     }
 
     [global::System.Serializable]
-    internal sealed class AbilityInfoToOption : global::Microsoft.FSharp.Core.FSharpFunc<global::DomainTypes.AbilityInfo, global::Microsoft.FSharp.Core.FSharpOption<global::DomainTypes.AbilityInfo>> {
+    internal sealed class AbilityInfoToOption : global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.DomainTypes.AbilityInfo, global::Microsoft.FSharp.Core.FSharpOption<global::Telnobex.DomainTypes.AbilityInfo>> {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
       internal AbilityInfoToOption() {
       }
       /// <summary>
       /// Always wraps the argument in Some, never None.
       /// </summary>
-      public override global::Microsoft.FSharp.Core.FSharpOption<global::DomainTypes.AbilityInfo> Invoke(global::DomainTypes.AbilityInfo arg0) {
-        return global::Microsoft.FSharp.Core.FSharpOption<global::DomainTypes.AbilityInfo>.Some(arg0);
+      public override global::Microsoft.FSharp.Core.FSharpOption<global::Telnobex.DomainTypes.AbilityInfo> Invoke(global::Telnobex.DomainTypes.AbilityInfo arg0) {
+        return global::Microsoft.FSharp.Core.FSharpOption<global::Telnobex.DomainTypes.AbilityInfo>.Some(arg0);
       }
     }
   }

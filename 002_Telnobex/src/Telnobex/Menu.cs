@@ -12,7 +12,7 @@ using Microsoft.Xna.Framework.Input;
 namespace Telnobex
 {
     using static Telnobex.UI.DomainTypes.Element<GlobalEffect>;
-    using Unit = Microsoft.FSharp.Core.Unit;
+    using FUnit = Microsoft.FSharp.Core.Unit;
 
     public static partial class Menu
     {
@@ -46,7 +46,7 @@ namespace Telnobex
             get { return global::h.ac.Menu.MainMenuElements; }
         }
 
-        internal static FSharpFunc<Unit, GlobalEffect> BackAction
+        internal static FSharpFunc<FUnit, GlobalEffect> BackAction
         {
             get { return global::h.ac.Menu.ResetEffectFunc; }
         }
@@ -202,7 +202,7 @@ namespace Telnobex
                 // past both sides of the screen.
                 yield return NewImage(new ImageInfo(new UI.DomainTypes.Pos(new VecI(-133, 0), new VecI(1067, 600)), 0.74f, SpriteImage.NewTexture(world_.ResourceManager.Texture("UI/UI-Shadow")), Color.White, 0.0, false));
                 yield return NewImage(new ImageInfo(new UI.DomainTypes.Pos(new VecI(0, 0), new VecI(800, 600)), 0.99f, SpriteImage.NewTexture(world_.ResourceManager.Texture("UI/UI-Overlay")), Color.White, 0.0, false));
-                yield return NewButton(new ButtonInfo<GlobalEffect>(new UI.DomainTypes.Pos(new VecI(485, 455), new VecI(100, 30)), "Menu", Presentation.Color.wall, FuncConvert.FromFunc<Unit, GlobalEffect>((_) => GlobalEffect.Pause)));
+                yield return NewButton(new ButtonInfo<GlobalEffect>(new UI.DomainTypes.Pos(new VecI(485, 455), new VecI(100, 30)), "Menu", Presentation.Color.wall, FuncConvert.FromFunc<FUnit, GlobalEffect>((_) => GlobalEffect.TogglePause)));
 
                 // The ability grid is built only while no ability is being aimed. During aiming it
                 // is replaced by a hint and a single abort button.
@@ -210,7 +210,7 @@ namespace Telnobex
                 {
                     // The commands depend on the current minerals, so what can be afforded is
                     // decided afresh each time this list is built.
-                    var commands = getCommands.Invoke(humanPlayer.self.minerals).Invoke(world_.Selection);
+                    var commands = getCommands.Invoke(humanPlayer.self.bao).Invoke(world_.Selection);
                     // Choose keeps only the commands that abilityProcessor maps to Some, so the
                     // filter can both hide commands and reshape them.
                     foreach (var command in SeqModule.Choose(uiFilter.abilityProcessor, commands))
@@ -224,13 +224,13 @@ namespace Telnobex
                     string hint;
                     switch (aiming.Value.Tag)
                     {
-                        case Common.DomainTypes.Ability.Tags.RangeBuff:
+                        case Common.DomainTypes.Ability.Tags.Ability1:
                             hint = "Left click on unit\nApply range buff";
                             break;
-                        case Common.DomainTypes.Ability.Tags.DamageBuff:
+                        case Common.DomainTypes.Ability.Tags.Ability2:
                             hint = "Left click on ground\nApply damage buff";
                             break;
-                        case Common.DomainTypes.Ability.Tags.ArmorBuff:
+                        case Common.DomainTypes.Ability.Tags.Ability3:
                             hint = "Left click on ground\nApply armor buff";
                             break;
                         case Common.DomainTypes.Ability.Tags.AttackMove:
@@ -254,10 +254,10 @@ namespace Telnobex
                     yield return NewNotification(new NotificationInfo(new UI.DomainTypes.Pos(new VecI(0, 390 - 20 * (entry.Item1 + 1)), new VecI(220, 20)), entry.Item2.Item2, entry.Item2.Item1, entry.Item2.Item3));
                 }
 
-                yield return NewText(new TextInfo(new UI.DomainTypes.Pos(new VecI(10, 390), new VecI(400, 30)), 1f, $"Minerals: {humanPlayer.self.minerals}", false));
+                yield return NewText(new TextInfo(new UI.DomainTypes.Pos(new VecI(10, 390), new VecI(400, 30)), 1f, $"Minerals: {humanPlayer.self.bao}", false));
 
-                yield return NewKeyHook(new KeyHookInfo<GlobalEffect>(Keys.F10, FuncConvert.FromFunc<Unit, GlobalEffect>((_) => GlobalEffect.Pause)));
-                yield return NewKeyHook(new KeyHookInfo<GlobalEffect>(Keys.F12, FuncConvert.FromFunc<Unit, GlobalEffect>((_) => GlobalEffect.ToggleLogging)));
+                yield return NewKeyHook(new KeyHookInfo<GlobalEffect>(Keys.F10, FuncConvert.FromFunc<FUnit, GlobalEffect>((_) => GlobalEffect.TogglePause)));
+                yield return NewKeyHook(new KeyHookInfo<GlobalEffect>(Keys.F12, FuncConvert.FromFunc<FUnit, GlobalEffect>((_) => GlobalEffect.FlipShowUnitDebugInfo)));
 
                 // The camera and move controllers are added only when uiFilter allows them. The
                 // selection controller is always added.
@@ -274,10 +274,60 @@ namespace Telnobex
         }
 
         /// <summary>
+        /// The startup screen: a button per level on the left; controls, credits and quit on the
+        /// right; the version in the bottom corner.
+        /// </summary>
+        public static FSharpList<Element<GlobalEffect>> startup(Presentation.DomainTypes.IResourceManager rm)
+        {
+            return ListModule.OfSeq(Elements());
+
+            Element<GlobalEffect> MenuButton(int x, int row, string label, GlobalEffect effect) =>
+                NewButton(new ButtonInfo<GlobalEffect>(new UI.DomainTypes.Pos(new VecI(x, 150 + row * 75), new VecI(300, 50)), label, Presentation.Color.wall, new CommandThunk(effect)));
+
+            IEnumerable<Element<GlobalEffect>> Elements()
+            {
+                int row = 0;
+                foreach (var level in Levels.worldFactories)
+                {
+                    yield return MenuButton(90, row++, level.Key, GlobalEffect.NewLoadLevel(level.Key));
+                }
+                yield return MenuButton(410, 0, "Controls", GlobalEffect.NewPushUIState(controls));
+                yield return MenuButton(410, 1, "Credits", GlobalEffect.NewPushUIState(credits));
+                yield return MenuButton(410, 2, "Quit", GlobalEffect.Quit);
+                yield return NewText(new TextInfo(new UI.DomainTypes.Pos(new VecI(10, 570), new VecI(300, 30)), 1f, version, false));
+            }
+        }
+
+        /// <summary>
+        /// The pause screen is the options list: Controls, and Back or Escape to resume.
+        /// </summary>
+        public static FSharpList<Element<GlobalEffect>> pause(Presentation.DomainTypes.IResourceManager rm) => options;
+
+        /// <summary>
+        /// The victory screen goes on to the level it is given.
+        /// </summary>
+        public static FSharpList<Element<GlobalEffect>> victory(Presentation.DomainTypes.IResourceManager rm, string levelName) =>
+            FSharpList<Element<GlobalEffect>>.Cons(title<GlobalEffect>("Victory"),
+                buttonList.Invoke(ListModule.OfArray(new[] { new Tuple<string, GlobalEffect>("Continue", GlobalEffect.NewLoadLevel(levelName)) })));
+
+        /// <summary>
+        /// A heading centred above the menu buttons.
+        /// </summary>
+        public static Element<T> title<T>(string text) =>
+            Element<T>.NewText(new TextInfo(new UI.DomainTypes.Pos(new VecI(250, 100), new VecI(300, 80)), 2f, text, true));
+
+        /// <summary>
+        /// Asks the question; Yes gives onYes, No goes back to the screen below.
+        /// </summary>
+        public static FSharpList<Element<GlobalEffect>> confirm(GlobalEffect onYes, string question) =>
+            FSharpList<Element<GlobalEffect>>.Cons(title<GlobalEffect>(question),
+                buttonList.Invoke(ListModule.OfArray(new[] { new Tuple<string, GlobalEffect>("Yes", onYes), new Tuple<string, GlobalEffect>("No", GlobalEffect.PopUIState) })));
+
+        /// <summary>
         /// This wraps one fixed effect as a function that ignores its unit argument, so each button
         /// gets back the effect it was built with.
         /// </summary>
-        internal sealed class CommandThunk : FSharpFunc<Unit, GlobalEffect>
+        internal sealed class CommandThunk : FSharpFunc<FUnit, GlobalEffect>
         {
             public GlobalEffect command;
 
@@ -286,7 +336,7 @@ namespace Telnobex
                 this.command = command;
             }
 
-            public override GlobalEffect Invoke(Unit unitVar0)
+            public override GlobalEffect Invoke(FUnit unitVar0)
             {
                 return command;
             }
@@ -329,25 +379,25 @@ namespace Telnobex
             }
         }
 
-        internal sealed class PopStateAction : FSharpFunc<Unit, GlobalEffect>
+        internal sealed class PopStateAction : FSharpFunc<FUnit, GlobalEffect>
         {
             internal PopStateAction()
             {
             }
 
-            public override GlobalEffect Invoke(Unit unitVar0)
+            public override GlobalEffect Invoke(FUnit unitVar0)
             {
                 return GlobalEffect.PopUIState;
             }
         }
 
-        internal sealed class SwapToPage1Action : FSharpFunc<Unit, GlobalEffect>
+        internal sealed class SwapToPage1Action : FSharpFunc<FUnit, GlobalEffect>
         {
             internal SwapToPage1Action()
             {
             }
 
-            public override GlobalEffect Invoke(Unit unitVar0)
+            public override GlobalEffect Invoke(FUnit unitVar0)
             {
                 // The state is swapped rather than pushed, so this page replaces the current one
                 // and does not stack on top of it.
@@ -355,58 +405,64 @@ namespace Telnobex
             }
         }
 
-        internal sealed class PopStateOnClick : FSharpFunc<Unit, GlobalEffect>
+        internal sealed class PopStateOnClick : FSharpFunc<FUnit, GlobalEffect>
         {
             internal PopStateOnClick()
             {
             }
 
-            public override GlobalEffect Invoke(Unit unitVar0)
+            public override GlobalEffect Invoke(FUnit unitVar0)
             {
                 return GlobalEffect.PopUIState;
             }
         }
 
-        internal sealed class SwapToControlsAction : FSharpFunc<Unit, GlobalEffect>
+        internal sealed class SwapToControlsAction : FSharpFunc<FUnit, GlobalEffect>
         {
             internal SwapToControlsAction()
             {
             }
 
-            public override GlobalEffect Invoke(Unit unitVar0)
+            public override GlobalEffect Invoke(FUnit unitVar0)
             {
                 return GlobalEffect.NewSwapUIState(controls);
             }
         }
 
-        internal sealed class PopStateOnCancel : FSharpFunc<Unit, GlobalEffect>
+        internal sealed class PopStateOnCancel : FSharpFunc<FUnit, GlobalEffect>
         {
             internal PopStateOnCancel()
             {
             }
 
-            public override GlobalEffect Invoke(Unit unitVar0)
+            public override GlobalEffect Invoke(FUnit unitVar0)
             {
                 return GlobalEffect.PopUIState;
             }
         }
 
-        internal sealed class PopStateOnExit : FSharpFunc<Unit, GlobalEffect>
+        internal sealed class PopStateOnExit : FSharpFunc<FUnit, GlobalEffect>
         {
             internal PopStateOnExit()
             {
             }
 
-            public override GlobalEffect Invoke(Unit unitVar0)
+            public override GlobalEffect Invoke(FUnit unitVar0)
             {
-                return GlobalEffect.PopUIState;
+                // Leaving the pause screen also resumes the game.
+                return GlobalEffect.ExitUIState;
             }
         }
 
-        internal sealed partial class EmptyAction : FSharpFunc<Unit, GlobalEffect>
+        internal sealed partial class EmptyAction : FSharpFunc<FUnit, GlobalEffect>
         {
             internal EmptyAction()
             {
+            }
+
+            public override GlobalEffect Invoke(FUnit unitVar0)
+            {
+                return GlobalEffect.PopUIState;
             }
         }
     }

@@ -12,5 +12,13 @@ namespace Telnobex
         /// immutable list is replaced, never mutated.
         /// </summary>
         internal FSharpList<Tuple<Common.DomainTypes.AbilityScheduling, Common.DomainTypes.Ability, Geometry.DomainTypes.Vec>> commands;
+
+        public ScriptState(double dt, FSharpList<Tuple<Common.DomainTypes.AbilityScheduling, Common.DomainTypes.Ability, Geometry.DomainTypes.Vec>> commands)
+        {
+            DeltaTime = dt;
+            this.commands = commands;
+        }
+
+        double Behavior.DomainTypes.IWithDt.Dt => DeltaTime;
     }
 }

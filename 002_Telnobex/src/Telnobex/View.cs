@@ -11,6 +11,18 @@ namespace Telnobex
   {
     internal Stack<FSharpList<UI.DomainTypes.Element<GlobalEffect>>> stack;
     internal UI.Root<GlobalEffect> root;
+    public UIStack (global::Telnobex.Presentation.DomainTypes.IResourceManager rm)
+    {
+      stack = new Stack<FSharpList<UI.DomainTypes.Element<GlobalEffect>>>();
+      root = new UI.Root<GlobalEffect>(rm);
+    }
+    /// <summary>
+    /// The root takes the state now on top, entering it by the transition.
+    /// </summary>
+    internal void update (UI.DomainTypes.Transition transition)
+    {
+      root.Set(transition, CurrentState());
+    }
     /// <summary>
     /// Replaces the top of the stack: the current state is popped if there is one, so on an empty
     /// stack this just pushes.
@@ -71,6 +83,137 @@ namespace Telnobex
     internal global::Telnobex.UI.DomainTypes.Notifications notifications;
     internal global::Microsoft.FSharp.Core.FSharpOption<global::Telnobex.Presentation.DomainTypes.TweenedVec> cameraPos;
     internal DomainTypes.UIFilter uiFilter;
+    public Game (global::Microsoft.Xna.Framework.Game game, global::Microsoft.Xna.Framework.GraphicsDeviceManager gdm, FSharpList<string> argv)
+    {
+      this.game = game;
+      graphicsManager = gdm;
+      graphicsDevice = game.GraphicsDevice;
+      game.IsMouseVisible = true;
+      game.Window.AllowUserResizing = true;
+      lastClientSize = Internal.clientSize(game);
+      resourceManager = new global::Telnobex.Presentation.ResourceManager(graphicsDevice);
+      random = new global::Telnobex.Common.Random(new System.Random());
+      time = new global::App.Spawning.GameSetup.SystemClock();
+      renderer = new global::Telnobex.Presentation.Renderer(graphicsDevice, resourceManager);
+      ui = new UIStack(resourceManager);
+      inputProcessor = new global::Telnobex.UI.InputProcessor();
+      statCounter = new global::Telnobex.Telemetry.DomainTypes.StatCounter(resourceManager.Font("Glass Gauge"), time.Now, 0, 0d);
+      getAbilities = global::Telnobex.Unit.Selection.primaryCommandPalette(resourceManager);
+      notifications = new global::Telnobex.UI.DomainTypes.Notifications(time.Now, FSharpList<System.Tuple<System.DateTime, int, DomainTypes.Notification>>.Empty);
+      cameraPos = null;
+      uiFilter = Internal.defaultUIFilter;
+      console = new global::Telnobex.Common.Console<GlobalEffect>(new global::App.Spawning.GameSetup.ConsoleCommandParser());
+      new global::App.Spawning.GameSetup.ClientSizeSubscriber(game.Window).Invoke(new global::App.Spawning.GameSetup.EventHandlerFactory().Invoke(new global::App.Spawning.GameSetup.ResizeHandlerFactory(this)));
+      // The first argument names a level; without a known one the startup menu opens over an
+      // empty paused world.
+      var start = new global::App.Spawning.GameSetup.FirstArgumentLevelLoader { Game = this, Arguments = argv }.Invoke(null);
+      (currentWorldFactory, world, paused) = start != null ? start.Value : new global::App.Spawning.GameSetup.StartupWorldFactory { Game = this }.Invoke(null);
+      gameSpeed = paused ? 0d : 1d;
+    }
+    /// <summary>
+    /// One frame: console commands, input through the UI, the responses dispatched, the camera
+    /// glide, the world's step at the game speed, then the HUD and the notifications.
+    /// </summary>
+    public void Update (global::Microsoft.Xna.Framework.GameTime gameTime)
+    {
+      double dt = gameTime.ElapsedGameTime.TotalSeconds;
+      var resolution_ = resolution();
+      for (var command = global::App.Spawning.BetterConsole.tryDequeue(console, null); command != null; command = global::App.Spawning.BetterConsole.tryDequeue(console, null))
+      {
+        globalReducer(command.Value);
+      }
+      var events = global::Microsoft.FSharp.Collections.SeqModule.ToList(inputProcessor.Update(global::Microsoft.Xna.Framework.Input.Mouse.GetState(), global::Microsoft.Xna.Framework.Input.Keyboard.GetState(), time.Now));
+      // The node responses are lazy and change the aiming state as they are read, so they are
+      // read once, after the global keys.
+      var responses = global::Microsoft.FSharp.Collections.SeqModule.ToList(global::Microsoft.FSharp.Collections.SeqModule.Append(global::Microsoft.FSharp.Collections.ListModule.Map(new global::App.Spawning.GameSetup.GlobalActionResponder(), Internal.globalActions(events)), ui.root.HandleAll(events, resolution_)));
+      ui.root.Update(dt);
+      var commands = new List<System.Tuple<global::Telnobex.Common.DomainTypes.AbilityScheduling, global::Telnobex.Common.DomainTypes.Ability, global::Telnobex.Geometry.DomainTypes.Vec>>();
+      foreach (var response in responses)
+      {
+        respond(response, resolution_, dt, commands);
+      }
+      cameraPos = OptionModule.Map(new global::App.Spawning.GameSetup.TweenStepper(dt), cameraPos);
+      new global::App.Spawning.GameSetup.OptionalTweenIterator(new global::App.Spawning.GameSetup.CameraTweenApplier(this)).Invoke(cameraPos);
+      cameraPos = OptionModule.Filter(new global::App.Spawning.GameSetup.IncompleteTweenPredicate(), cameraPos);
+      // Paused, the game slows to a stop over half a second; the world stands still at speed 0.
+      gameSpeed = paused ? System.Math.Max(0d, gameSpeed - 2d * dt) : 1d;
+      if (gameSpeed > 0d)
+      {
+        global::Microsoft.FSharp.Collections.ListModule.Iterate(new global::App.Spawning.GameSetup.GlobalEffectDispatcher(this), world.Update(dt * gameSpeed, random, global::Microsoft.FSharp.Collections.ListModule.OfSeq(commands)));
+      }
+      if (!paused)
+      {
+        ui.Set(Menu.gameplayMenu(world, uiFilter, ui.root.Aiming, getAbilities, notifications.entries));
+      }
+      notifications = global::Telnobex.UI.Notifications.clean(new global::Telnobex.UI.DomainTypes.Notifications(time.Now, notifications.entries));
+    }
+    /// <summary>
+    /// Takes one UI response: actions to the reducer, ability uses to this frame's commands or to
+    /// aiming, selection and groups to the player, and camera moves to the camera.
+    /// </summary>
+    internal void respond (global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect> response, global::Telnobex.Common.DomainTypes.VecI resolution_, double dt, List<System.Tuple<global::Telnobex.Common.DomainTypes.AbilityScheduling, global::Telnobex.Common.DomainTypes.Ability, global::Telnobex.Geometry.DomainTypes.Vec>> commands)
+    {
+      var player = world.HumanPlayer;
+      var camera = player.self.bam;
+      switch (response)
+      {
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.Action action:
+          globalReducer(action.item);
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.UseAbility use:
+          if (use.item.Item1 is global::Telnobex.UI.DomainTypes.AbilityUse.Scheduled scheduled)
+          {
+            commands.Add(System.Tuple.Create(scheduled.item1, use.item.Item2, global::Telnobex.Presentation.Camera.screenToWorld(scheduled.item2, resolution_, camera)));
+          }
+          else
+          {
+            ui.root.Aiming = FSharpOption<global::Telnobex.Common.DomainTypes.Ability>.Some(use.item.Item2);
+          }
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.Notify notify:
+          globalReducer(GlobalEffect.NewNotify(new DomainTypes.Notification(camera.viewOffset, notify.item.Item2, notify.item.Item1, false)));
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.ControlGroup group:
+          player.self = HumanPlayerCoreModule.updateGroups(group.item, player.self);
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.Select select:
+          player.Select(world, resolution_, select.item);
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.SelectAppend select:
+          player.SelectAppend(world, resolution_, select.item);
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.SelectAlike select:
+          player.SelectAlike(world, resolution_, select.item);
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.SelectAppendAlike select:
+          player.SelectAppendAlike(world, resolution_, select.item);
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.PanCamera pan:
+          {
+            // The camera moves 800 screen pixels a second toward the edge the mouse is at.
+            var centre = resolution_ / 2;
+            var delta = global::Telnobex.Presentation.Camera.screenToWorld(centre + pan.item * (int)(800d * dt), resolution_, camera) - global::Telnobex.Presentation.Camera.screenToWorld(centre, resolution_, camera);
+            global::App.Spawning.GameSetup.MoveCameraTo(this, camera.viewOffset + delta);
+          }
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.ScrollCamera scroll:
+          {
+            // Each wheel step zooms by a tenth, between a quarter and four times.
+            double scale = System.Math.Clamp(camera.viewScale * System.Math.Pow(1.1, System.Math.Sign(scroll.item)), 0.25, 4d);
+            player.Camera = new global::Telnobex.Presentation.DomainTypes.Camera(camera.viewOffset, scale, scale, camera.viewScale);
+          }
+          break;
+      case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.LerpCamera lerp:
+          globalReducer(GlobalEffect.NewLerpCamera(lerp.item));
+          break;
+      default:
+          if (response.Tag == 9)
+          {
+            player.Cycle();
+          }
+          break;
+      }
+    }
     /// <summary>
     /// Order matters: clear, optional pause overlay, world, stats, input overlay, UI, then End
     /// flushes everything queued.
@@ -301,6 +444,19 @@ namespace Telnobex
               !world.Settings.bue);
             // The console follows the new value of the fifth field.
             console.Visible = world.Settings.bue;
+          }
+          break;
+      case GlobalEffect.Tags.ToggleFog:
+          {
+            global::Telnobex.World world_ = world;
+            global::Telnobex.Common.DomainTypes.Settings settings = world.Settings;
+            // Only the second field, which hides the fog, is inverted.
+            world_.Settings = new global::Telnobex.Common.DomainTypes.Settings(
+              settings.bua, 
+              !world.Settings.bub, 
+              settings.buc, 
+              settings.bud, 
+              settings.bue);
           }
           break;
       case GlobalEffect.Tags.ToggleFullscreen:

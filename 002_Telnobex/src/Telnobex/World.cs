@@ -30,6 +30,31 @@ namespace Telnobex
         internal global::Telnobex.Geometry.DomainTypes.QuadTree<DomainTypes.IUnit> quadTreeCache;
         internal global::System.Collections.Generic.Dictionary<DomainTypes.IUnit, DomainTypes.IUnit> locked;
         internal int initCounter;
+        /// <summary>
+        /// A world without a script runs the empty one.
+        /// </summary>
+        public World(global::Telnobex.Presentation.DomainTypes.IResourceManager rm, DomainTypes.WorldMap map)
+            : this(rm, map, new global::App.Spawning.ScriptClosures.DelayedStateMachine(new global::App.Spawning.ScriptClosures.EmptyStateMachineFactory()))
+        {
+        }
+        public World(global::Telnobex.Presentation.DomainTypes.IResourceManager rm, DomainTypes.WorldMap map, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> script)
+        {
+            @this = new global::Microsoft.FSharp.Core.FSharpRef<global::Telnobex.World>(null);
+            resourceManager = rm;
+            this.map = map;
+            @this.contents = this;
+            // The script starts at the world's first step, once the world is whole, so what a level
+            // sets up after construction (units, camera) comes first.
+            stateMachine = new global::Telnobex.Behavior.StateMachine.StateMachineManager<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(global::Telnobex.Behavior.StateMachine.Detail.combine<global::Telnobex.World, ScriptState, GlobalEffect, global::Microsoft.FSharp.Core.Unit>(global::Telnobex.Behavior.StateMachine.waitOnce<global::Telnobex.World, ScriptState, GlobalEffect>(), script).Invoke(this));
+            units = global::Microsoft.FSharp.Collections.FSharpList<DomainTypes.IUnit>.Empty;
+            particleSystem = new global::Telnobex.Presentation.ParticleSystem();
+            commonTextures = makeCommonTextures(rm);
+            settings = new global::Telnobex.Common.DomainTypes.Settings(true, false, false, false, false);
+            humanPlayer = new global::Telnobex.HumanPlayer(map);
+            quadTreeCache = createUnitQuadTree();
+            locked = new global::System.Collections.Generic.Dictionary<DomainTypes.IUnit, DomainTypes.IUnit>();
+            initCounter = 1;
+        }
         public global::Telnobex.Common.DomainTypes.Settings Settings
         {
             get
@@ -160,6 +185,34 @@ namespace Telnobex
             // update see positions from the start of this tick.
             @this.updateCache();
             @this.updateUnits(ctx);
+        }
+        /// <summary>
+        /// The frame step: the player's commands this frame (world positions) go to the selected
+        /// units through Formation, then units, script and effects, particles and fog advance; the
+        /// GlobalEffects come back for the game to reduce.
+        /// </summary>
+        public global::Microsoft.FSharp.Collections.FSharpList<GlobalEffect> Update(double dt, global::Telnobex.Common.DomainTypes.IRandom random, global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<global::Telnobex.Common.DomainTypes.AbilityScheduling, global::Telnobex.Common.DomainTypes.Ability, global::Telnobex.Geometry.DomainTypes.Vec>> actions)
+        {
+            if (initCounter < 1)
+            {
+               global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit();
+            }
+            global::Telnobex.Unit.Context ctx = new global::Telnobex.Unit.Context(dt, random, settings.bue);
+            foreach (var action in actions)
+            {
+                foreach (var order in global::Microsoft.FSharp.Collections.SeqModule.ToList(Formation(action)))
+                {
+                    new global::App.Spawning.ScriptClosures.UnitCommandApplier(ctx, order.Item2).Invoke(order.Item1);
+                }
+                global::Microsoft.FSharp.Core.OptionModule.Iterate(new global::App.Spawning.ScriptClosures.MoveIndicatorEmitter(this, ctx), new global::App.Spawning.ScriptClosures.AbilityIndicatorColor().Invoke(action));
+            }
+            updateCache();
+            updateUnits(ctx);
+            var effects = global::Microsoft.FSharp.Collections.SeqModule.ToList<GlobalEffect>(new global::App.Spawning.ScriptClosures.ScriptUpdateSequence(this, dt, actions, ctx, null, null, null, 0, null));
+            particleSystem.particles = global::Microsoft.FSharp.Core.Operators.op_Append(particleSystem.particles, global::Microsoft.FSharp.Collections.ListModule.OfSeq(ctx.particles));
+            particleSystem.Update(new global::Telnobex.Common.DomainTypes.UpdateInfo(dt, random));
+            global::Telnobex.Environment.WorldMap.updateFog(units, map);
+            return effects;
         }
         [global::Microsoft.FSharp.Core.CompilationArgumentCounts(new[] {1, 1})]
         public void Render(global::Telnobex.Presentation.Renderer renderer, global::Telnobex.Common.DomainTypes.VecI resolution)

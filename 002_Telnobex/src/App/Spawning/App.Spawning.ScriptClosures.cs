@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
-using Telnobex.DomainTypes;
+using static Telnobex.DomainTypes;
 using Ability = Telnobex.Common.DomainTypes.Ability;
 using AbilityScheduling = Telnobex.Common.DomainTypes.AbilityScheduling;
 using Color = Microsoft.Xna.Framework.Color;
@@ -78,6 +78,12 @@ namespace App.Spawning
             public IEnumerator<GlobalEffect> enum0;
             public int StateIndex;
             public GlobalEffect current;
+
+            internal EffectProcessor(World @this, Effect effect, BuildQueueTask task, IProducer producer, int cost, Telnobex.Unit.Context ctx, IEnumerator<Effect> @enum, IEnumerator<GlobalEffect> enum0, int StateIndex, GlobalEffect current)
+            {
+                this.@this = @this; this.effect = effect; this.task = task; this.producer = producer; this.cost = cost;
+                this.ctx = ctx; this.@enum = @enum; this.enum0 = enum0; this.StateIndex = StateIndex; this.current = current;
+            }
 
             /// <summary>
             /// Returns 1 when current holds a yielded effect, 2 when next holds a sequence to
@@ -430,7 +436,7 @@ namespace App.Spawning
                 // Averages the positions of the player's units through smartAvg with parameter
                 // 100. GetValue throws if the result is None, so this must only be forced while
                 // the list is non-empty.
-                return OptionModule.GetValue<Vec>(Telnobex.Detail.smartAvg(100d, ListModule.Map<IUnit, Vec>(new UnitPositionSelector(), World.humanPlayer.self.bal.bmt)));
+                return OptionModule.GetValue<Vec>(Telnobex.Detail.smartAvg(100d, ListModule.Map<IUnit, Vec>(new UnitPositionSelector(), World.humanPlayer.self.bal.unitList)));
             }
         }
 
@@ -505,6 +511,12 @@ namespace App.Spawning
         {
             public World @this;
             public Telnobex.Unit.Context ctx;
+
+            internal MoveIndicatorEmitter(World @this, Telnobex.Unit.Context ctx)
+            {
+                this.@this = @this;
+                this.ctx = ctx;
+            }
 
             public override Unit Invoke(Tuple<Vec, Color> tupledArg)
             {
@@ -589,6 +601,12 @@ namespace App.Spawning
             public IEnumerator<GlobalEffect> enum1;
             public int StateIndex;
             public GlobalEffect current;
+
+            internal ScriptUpdateSequence(World @this, double DeltaTime, FSharpList<UnitCommand> actions, Telnobex.Unit.Context ctx, IEnumerator<GlobalEffect> @enum, IEnumerator<Effect> enum0, IEnumerator<GlobalEffect> enum1, int StateIndex, GlobalEffect current)
+            {
+                this.@this = @this; this.DeltaTime = DeltaTime; this.actions = actions; this.ctx = ctx; this.@enum = @enum;
+                this.enum0 = enum0; this.enum1 = enum1; this.StateIndex = StateIndex; this.current = current;
+            }
 
             /// <summary>
             /// This follows the same protocol as EffectProcessor: state 0 starts the script machine

@@ -45,8 +45,8 @@ namespace App.Spawning
 
             
             /// <summary>
-            /// Never returns, so it must run on its own background thread. It blocks on ReadLine
-            /// for each line.
+            /// Returns only at the end of input, so it must run on its own background thread. It
+            /// blocks on ReadLine for each line.
             /// </summary>
             internal void Invoke()
             {
@@ -54,9 +54,9 @@ namespace App.Spawning
                 { 
                     var line = System.Console.ReadLine();
 
-                    // ReadLine gives null at end of input. The loop then keeps spinning without
-                    // waiting instead of exiting.
-                    if (line is not null) {
+                    // ReadLine gives null at end of input, where the loop ends.
+                    if (line is null) return;
+                    {
                         var parsed = this.parse.Invoke(line);
                         if (parsed.IsError)
                         {

@@ -13,6 +13,9 @@ namespace App.Spawning {
       internal OpacityFade(double opacity) {
         this.opacity = opacity;
       }
+      public override Color Invoke(Color color) {
+        return Telnobex.Presentation.Color.withOpacity(opacity, color);
+      }
     }
   }
 }

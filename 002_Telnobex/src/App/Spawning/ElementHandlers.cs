@@ -127,6 +127,11 @@ namespace App.Spawning {
       public Telnobex.UI.Root<T> _this;
       public Telnobex.UI.DomainTypes.Event @event;
       public Telnobex.Common.DomainTypes.VecI resolution;
+      internal NodeTryPick(Telnobex.UI.Root<T> _this, Telnobex.UI.DomainTypes.Event @event, Telnobex.Common.DomainTypes.VecI resolution) {
+        this._this = _this;
+        this.@event = @event;
+        this.resolution = resolution;
+      }
       public override FSharpOption<Telnobex.UI.DomainTypes.UIResponse<T>> Invoke(Unit unit) {
         // TryPick stops at the first node that answers, so earlier nodes in the list win the event
         // and later ones never see it.
@@ -139,6 +144,10 @@ namespace App.Spawning {
     internal sealed class RootEventHandler<T> : FSharpFunc<Telnobex.UI.DomainTypes.Event, FSharpOption<Telnobex.UI.DomainTypes.UIResponse<T>>> {
       public Telnobex.UI.Root<T> _this;
       public Telnobex.Common.DomainTypes.VecI resolution;
+      internal RootEventHandler(Telnobex.UI.Root<T> _this, Telnobex.Common.DomainTypes.VecI resolution) {
+        this._this = _this;
+        this.resolution = resolution;
+      }
       public override FSharpOption<Telnobex.UI.DomainTypes.UIResponse<T>> Invoke(Telnobex.UI.DomainTypes.Event @event) {
         return _this.Handle(@event, resolution);
       }

@@ -9,6 +9,7 @@ using Queue = Telnobex.Unit.Component.DomainTypes.Queue;
 using Tail = Telnobex.Presentation.DomainTypes.Tail;
 using UpdateInfo = Telnobex.Common.DomainTypes.UpdateInfo;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
+using Unit = Microsoft.FSharp.Core.Unit;
 
 namespace App.Spawning
 {
@@ -49,6 +50,11 @@ namespace App.Spawning
 		{
 			public KamiCore @this;
 
+			internal KamiCoreWithQueue(KamiCore @this)
+			{
+				this.@this = @this;
+			}
+
 			/// <summary>
 			/// Returns a copy of the captured core with only the queue replaced; every other field
 			/// is carried over.
@@ -63,6 +69,11 @@ namespace App.Spawning
 		internal sealed class KamiCoreWithDouble : FSharpFunc<double, KamiCore>
 		{
 			public KamiCore @this;
+
+			internal KamiCoreWithDouble(KamiCore @this)
+			{
+				this.@this = @this;
+			}
 
 			/// <summary>
 			/// Returns a copy of the captured core with only the energy value replaced.
@@ -81,6 +92,13 @@ namespace App.Spawning
 			public Telnobex.DomainTypes.IContext ctx;
 
 			public KamiCore newCore;
+
+			internal UpdateTails(Kami @this, Telnobex.DomainTypes.IContext ctx, KamiCore newCore)
+			{
+				this.@this = @this;
+				this.ctx = ctx;
+				this.newCore = newCore;
+			}
 
 			public override Unit Invoke(Unit unitVar0)
 			{
@@ -155,23 +173,102 @@ namespace Telnobex.Unit
 		})]
 		public static WorkerCore perform(Ability action, Vec pos, WorkerCore core)
 		{
-			// Move and scout orders both send the body to the target position; any ability that is
-			// not move, scout or build returns the core unchanged.
+			// Move and attack-move orders both send the worker to the target position; any ability
+			// that is not move, attack-move or stop returns the core unchanged.
 			if (action.IsMove)
 			{
 				return goTo(core, pos);
 			}
-			if (action.IsScout)
+			if (action.IsAttackMove)
 			{
 				return goTo(core, pos);
 			}
-			if (!action.IsBuildStructure)
+			if (action.Tag != Ability.Tags.Stop)
 			{
 				return core;
 			}
-			// A build order sets the body's goal to its own current position and resets the AI
+			// A stop order sets the body's goal to its own current position and resets the AI
 			// machine to idle, while the queue, cooldowns and oscillator value are kept.
 			return new WorkerCore(core.OwnerUnit, global::Telnobex.Behavior.GroundBody.goTo(core.BodyState.pos, core.BodyState), core.HealthValue, core.MineralsValue, core.RepulsionFlag, WorkerAI.idleImpl.Invoke(WorkerAI.config), core.QueueSlot, core.ParticleCooldown1, core.ParticleCooldown2, core.LfoValue);
+		}
+
+		/// <summary>
+		/// Sends the worker to pos through its AI: mineImpl mines the resources found there and
+		/// carries their minerals home, or, when there are none, walks to pos and idles.
+		/// </summary>
+		public static WorkerCore goTo(WorkerCore core, Vec pos)
+		{
+			return new WorkerCore(core.OwnerUnit, core.BodyState, core.HealthValue, core.MineralsValue, core.RepulsionFlag, WorkerAI.mineImpl(pos, global::Telnobex.Behavior.GroundBody.targetDelta).Invoke(WorkerAI.config), core.QueueSlot, core.ParticleCooldown1, core.ParticleCooldown2, core.LfoValue);
+		}
+
+		/// <summary>
+		/// One frame: the AI steps, the body moves, trail particles come out (sideways while the
+		/// worker is locked to a field, behind it while walking), and the AI's actions are applied
+		/// in order. The actions are handed back for the worker's log.
+		/// </summary>
+		public static Tuple<WorkerCore, Microsoft.FSharp.Collections.FSharpList<WorkerAI.Action>> update(DomainTypes.IContext ctx, DomainTypes.IWorld world, WorkerCore core)
+		{
+			var stepped = global::Telnobex.Behavior.StateMachine.step<UnitAi.Context, Microsoft.FSharp.Core.Unit, WorkerAI.Action>().Invoke(new UnitAi.Context(ctx.Dt, world, ctx.Random, core.OwnerUnit)).Invoke(core.AiMachine);
+			GroundBody body = new RepulseStep(world, new UpdateInfo(ctx.Dt, ctx.Random), core.RepulsionFlag).Invoke(core.BodyState);
+			WorkerCore moved = new WorkerCore(core.OwnerUnit, body, core.HealthValue, core.MineralsValue, core.RepulsionFlag, stepped.Item1, core.QueueSlot, core.ParticleCooldown1, core.ParticleCooldown2, (core.LfoValue + ctx.Dt) % 1.0);
+			FSharpRef<WorkerCore> current = new FSharpRef<WorkerCore>(moved);
+			global::Telnobex.Behavior.CooldownCore pairCooldown = global::Telnobex.Behavior.CooldownCoreModule.update(ctx.Dt, core.ParticleCooldown1);
+			global::Telnobex.Behavior.CooldownCore tailCooldown = global::Telnobex.Behavior.CooldownCoreModule.update(ctx.Dt, core.ParticleCooldown2);
+			if (world.IsLocked(core.OwnerUnit))
+			{
+				pairCooldown = global::Telnobex.Behavior.CooldownCoreModule.trigger<Microsoft.FSharp.Core.Unit>(new TailPairYield(ctx, current), pairCooldown).Item1;
+			}
+			if (body.dest != null)
+			{
+				tailCooldown = global::Telnobex.Behavior.CooldownCoreModule.trigger<Microsoft.FSharp.Core.Unit>(new TailYield(ctx, current), tailCooldown).Item1;
+			}
+			WorkerCore result = new WorkerCore(moved.OwnerUnit, moved.BodyState, moved.HealthValue, moved.MineralsValue, moved.RepulsionFlag, moved.AiMachine, moved.QueueSlot, pairCooldown, tailCooldown, moved.LfoValue);
+			foreach (WorkerAI.Action action in stepped.Item2)
+			{
+				result = apply(ctx, result, action);
+			}
+			return Tuple.Create(result, stepped.Item2);
+		}
+
+		/// <summary>
+		/// A worker's action: GoTo moves the body, TryStartMining locks worker and field together,
+		/// FinishMining takes 5 minerals from the field and frees it, Deposit hands the carried
+		/// minerals to the player, Unlock frees the worker, SetRepulsion switches pushing, and
+		/// Consume runs the next queued order.
+		/// </summary>
+		internal static WorkerCore apply(DomainTypes.IContext ctx, WorkerCore core, WorkerAI.Action action)
+		{
+			switch (action.Tag)
+			{
+				case 0:
+					return new WorkerCore(core.OwnerUnit, global::Telnobex.Behavior.GroundBody.goTo(((WorkerAI.Action.GoTo)action).item, core.BodyState), core.HealthValue, core.MineralsValue, core.RepulsionFlag, core.AiMachine, core.QueueSlot, core.ParticleCooldown1, core.ParticleCooldown2, core.LfoValue);
+				case 1:
+					ctx.Yield(DomainTypes.Effect.NewTryLock(core.OwnerUnit, ((WorkerAI.Action.TryStartMining)action).item));
+					return core;
+				case 2:
+					ctx.Yield(DomainTypes.Effect.NewTransferMinerals(5, ((WorkerAI.Action.FinishMining)action).item, core.OwnerUnit));
+					ctx.Yield(DomainTypes.Effect.NewUnlock(core.OwnerUnit));
+					return core;
+				case 3:
+					ctx.Yield(DomainTypes.Effect.NewYieldMinerals(core.MineralsValue));
+					return new WorkerCore(core.OwnerUnit, core.BodyState, core.HealthValue, 0, core.RepulsionFlag, core.AiMachine, core.QueueSlot, core.ParticleCooldown1, core.ParticleCooldown2, core.LfoValue);
+				case 4:
+					ctx.Yield(DomainTypes.Effect.NewUnlock(core.OwnerUnit));
+					return core;
+				case 5:
+					return new WorkerCore(core.OwnerUnit, core.BodyState, core.HealthValue, core.MineralsValue, ((WorkerAI.Action.SetRepulsion)action).item, core.AiMachine, core.QueueSlot, core.ParticleCooldown1, core.ParticleCooldown2, core.LfoValue);
+				default:
+					return Component.Queue.consume<WorkerCore>(new PerformStep(), core);
+			}
+		}
+
+		/// <summary>
+		/// A small trail particle at the body's back, drifting away at angle.
+		/// </summary>
+		public static Particle.Any tail(Telnobex.Common.DomainTypes.IRandom random, double angle, GroundBody body)
+		{
+			Vec back = body.pos - global::Telnobex.Geometry.Vec.rotate(body.rotation, global::Telnobex.Geometry.DomainTypes.vec(body.radius, 0.0));
+			return Particle.Any.NewSimple(new Particle.Simple(back, global::Telnobex.Presentation.Color.ally, 0.49f, global::Telnobex.Geometry.Vec.rotate(angle, global::Telnobex.Geometry.DomainTypes.vec(20.0, 0.0)), global::Telnobex.Presentation.DomainTypes.SpriteImage.WhiteSquare, 4.0, 0.4, 0.4, random.Float() * global::Common.Pi, 5.0));
 		}
 
 		[Serializable]
@@ -256,6 +353,11 @@ namespace Telnobex.Unit
 				this.world = world;
 				this.info = info;
 				this.repulse = repulse;
+			}
+
+			public override GroundBody Invoke(GroundBody body)
+			{
+				return global::Telnobex.Behavior.GroundBody.Detail.update(repulse, info, world, body);
 			}
 		}
 

@@ -1,11 +1,11 @@
 using FSharpPlus.Control;
 using Telnobex;
-using Telnobex.Common.DomainTypes;
-using Telnobex.DomainTypes;
-using Telnobex.Geometry.DomainTypes;
-using Telnobex.Presentation.DomainTypes;
+using static Telnobex.Common.DomainTypes;
+using static Telnobex.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
 using Telnobex.UI;
-using Telnobex.UI.DomainTypes;
+using static Telnobex.UI.DomainTypes;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Microsoft.Xna.Framework;
@@ -164,6 +164,22 @@ namespace App.Spawning
     }
 
     [Serializable]
+    internal sealed class ResizeHandlerFactory : FSharpFunc<object, FSharpFunc<EventArgs, Unit>>
+    {
+      public Game Game;
+
+      internal ResizeHandlerFactory(Game Game)
+      {
+        this.Game = Game;
+      }
+
+      public override FSharpFunc<EventArgs, Unit> Invoke(object sender)
+      {
+        return new ResizeHandler { Game = this.Game };
+      }
+    }
+
+    [Serializable]
     internal sealed class ResizeHandler : FSharpFunc<EventArgs, Unit>
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -235,6 +251,11 @@ namespace App.Spawning
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public Game Game;
 
+      internal WorldLoader(Game Game)
+      {
+        this.Game = Game;
+      }
+
       public override FSharpOption<Tuple<FSharpFunc<IResourceManager, FSharpFunc<IRandom, World>>, World, bool>>
       Invoke(
         FSharpFunc<IResourceManager, FSharpFunc<IRandom, World>> factory)
@@ -263,6 +284,11 @@ namespace App.Spawning
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public Game Game;
+
+      internal LevelLookup(Game Game)
+      {
+        this.Game = Game;
+      }
 
       public override FSharpOption<Tuple<FSharpFunc<IResourceManager, FSharpFunc<IRandom, World>>, World, bool>>
       Invoke(
@@ -350,6 +376,11 @@ namespace App.Spawning
       {
         this.Delta = Delta;
       }
+
+      public override TweenedVec Invoke(TweenedVec x)
+      {
+        return Telnobex.Presentation.TweenedVec.update(this.Delta, x);
+      }
     }
 
     [Serializable]
@@ -410,6 +441,12 @@ namespace App.Spawning
       {
         return !Telnobex.Presentation.TweenedVec.complete(x);
       }
+    }
+
+    [Serializable]
+    internal sealed class SystemClock : ITime
+    {
+      public DateTime Now => DateTime.Now;
     }
 
     [Serializable]

@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework;
 using static Telnobex.Common.DomainTypes;
 using static Telnobex.Geometry.DomainTypes;
 using static Telnobex.Presentation.DomainTypes;
+using Color = Microsoft.Xna.Framework.Color;
 
 namespace App.Spawning {
   static class MinimapHandlers {
@@ -22,13 +23,13 @@ namespace App.Spawning {
         this.scale = scale;
       }
       /// <summary>
-      /// Moves a map position into minimap screen space: scaled per axis by baseScale, shifted by
-      /// areaSize, then turned into display units.
+      /// Moves a relative map position (0..1 on each axis) into minimap screen space: scaled per
+      /// axis by the minimap's size, shifted by its corner, then turned into display units.
       /// </summary>
       public override Unit Invoke(Vec pos) {
         VecI displayResolution = resolution;
-        var origin = Telnobex.Geometry.DomainTypes.toVec(minimap.Info.metadata.areaSize);
-        var offset = Telnobex.Geometry.Vec.cMul(pos, Telnobex.Geometry.DomainTypes.toVec(minimap.Info.metadata.baseScale));
+        var origin = Telnobex.Geometry.DomainTypes.toVec(minimap.Info.Location.position);
+        var offset = Telnobex.Geometry.Vec.cMul(pos, Telnobex.Geometry.DomainTypes.toVec(minimap.Info.Location.size));
         var positionF = Telnobex.UI.Element.toDisplayPosF(displayResolution, origin + offset);
         // The marker is 8 units per side times scale, sized for the current resolution so it keeps
         // the same on-screen proportion.

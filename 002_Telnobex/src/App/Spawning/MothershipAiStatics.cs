@@ -89,6 +89,11 @@ namespace App.Spawning
         {
             public MothershipCore @this;
 
+            internal MothershipQueueSource(MothershipCore @this)
+            {
+                this.@this = @this;
+            }
+
             public override MothershipCore Invoke(Queue v)
             {
                 // Rebuilds the whole core with every field copied from the current one and only
@@ -120,6 +125,13 @@ namespace App.Spawning
             public IContext ctx;
             public Telnobex.DomainTypes.IWorld world;
             public Telnobex.DomainTypes.IProducer @this;
+
+            internal AbilityPerformer(IContext ctx, Telnobex.DomainTypes.IWorld world, Telnobex.DomainTypes.IProducer @this)
+            {
+                this.ctx = ctx;
+                this.world = world;
+                this.@this = @this;
+            }
 
             public override MothershipCore Invoke(Ability action, Vec pos, MothershipCore core)
             {
@@ -189,11 +201,18 @@ namespace App.Spawning
             public IContext ctx;
             public MothershipCore newCore;
 
+            internal MothershipTickUpdate(Mothership @this, IContext ctx, MothershipCore newCore)
+            {
+                this.@this = @this;
+                this.ctx = ctx;
+                this.newCore = newCore;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 // Advances the phase by five cycles per second of game time and wraps it into [0,
                 // 1), so with Dt = 0.25 a phase of 0.9 becomes (0.9 + 1.25) % 1 = 0.15.
-                @this.lfo = (@this.lfo + ctx.Dt * 5d) % 1d;
+                @this.pulse = (@this.pulse + ctx.Dt * 5d) % 1d;
                 // The new core is stored only when this closure runs, so the phase and the state
                 // change together in one step.
                 @this.core = newCore;
@@ -360,6 +379,8 @@ namespace App.Spawning
             {
                 this.task = task;
             }
+
+            public override BuildQueue Invoke(BuildQueue queue) => Telnobex.Behavior.BuildQueue.enqueue(task, queue);
         }
     }
 }

@@ -31,6 +31,9 @@ namespace App.Spawning {
       internal ParticleUpdater(Telnobex.Common.DomainTypes.UpdateInfo ctx) {
         this.ctx = ctx;
       }
+      public override Telnobex.Presentation.DomainTypes.Particle.Any Invoke(Telnobex.Presentation.DomainTypes.Particle.Any x) {
+        return Telnobex.Presentation.Particle.update(ctx, x);
+      }
     }
   }
 }

@@ -26,6 +26,10 @@ internal static class SpawnerHelpers {
     public Telnobex.Unit.Spawner @this;
 
     public Telnobex.DomainTypes.IContext ctx;
+    internal SpawnMarinesFunc(Telnobex.Unit.Spawner @this, Telnobex.DomainTypes.IContext ctx) {
+      this.@this = @this;
+      this.ctx = ctx;
+    }
     public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0) {
       FSharpList<Telnobex.DomainTypes.Spawn> spawnList;
       // Above 400 health the spawner sends four marines; at 400 or below it sends eight.
@@ -84,8 +88,8 @@ internal static class SpawnerHelpers {
       while (next != null)      {
       Telnobex.DomainTypes.Spawn spawn = current.HeadOrDefault;
         // Each marine is spawned with one ability, scheduled immediately: an attack-move toward
-        // the map's blu point. All marines share that same target.
-        ctx.Yield(Telnobex.DomainTypes.Effect.NewSpawn(spawn, FSharpList<System.Tuple<Telnobex.Common.DomainTypes.AbilityScheduling, Telnobex.Common.DomainTypes.Ability, Telnobex.Geometry.DomainTypes.Vec>>.Cons(new System.Tuple<Telnobex.Common.DomainTypes.AbilityScheduling, Telnobex.Common.DomainTypes.Ability, Telnobex.Geometry.DomainTypes.Vec>(Telnobex.Common.DomainTypes.AbilityScheduling.Immediate, Telnobex.Common.DomainTypes.Ability.AttackMove, @this.world.Map.blu), FSharpList<System.Tuple<Telnobex.Common.DomainTypes.AbilityScheduling, Telnobex.Common.DomainTypes.Ability, Telnobex.Geometry.DomainTypes.Vec>>.Empty)));
+        // the map's spawn point. All marines share that same target.
+        ctx.Yield(Telnobex.DomainTypes.Effect.NewSpawn(spawn, FSharpList<System.Tuple<Telnobex.Common.DomainTypes.AbilityScheduling, Telnobex.Common.DomainTypes.Ability, Telnobex.Geometry.DomainTypes.Vec>>.Cons(new System.Tuple<Telnobex.Common.DomainTypes.AbilityScheduling, Telnobex.Common.DomainTypes.Ability, Telnobex.Geometry.DomainTypes.Vec>(Telnobex.Common.DomainTypes.AbilityScheduling.Immediate, Telnobex.Common.DomainTypes.Ability.AttackMove, @this.world.Map.spawnPos), FSharpList<System.Tuple<Telnobex.Common.DomainTypes.AbilityScheduling, Telnobex.Common.DomainTypes.Ability, Telnobex.Geometry.DomainTypes.Vec>>.Empty)));
         current = next;
         next = current.TailOrNull;
       }
@@ -111,6 +115,10 @@ internal static class SpawnerHelpers {
     public Telnobex.Unit.Spawner @this;
 
     public Telnobex.DomainTypes.IContext ctx;
+    internal UpdateCooldownFunc(Telnobex.Unit.Spawner @this, Telnobex.DomainTypes.IContext ctx) {
+      this.@this = @this;
+      this.ctx = ctx;
+    }
     public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0) {
       Telnobex.Behavior.Cooldown cooldown = @this.cooldown;
       var cat = ctx.Dt;

@@ -4,12 +4,12 @@ using System.Diagnostics;
 using FSharpPlus.Control;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
-using Telnobex.Behavior.DomainTypes;
-using Telnobex.Common.DomainTypes;
-using Telnobex.DomainTypes;
-using Telnobex.Geometry.DomainTypes;
-using Telnobex.Presentation.DomainTypes;
-using Telnobex.Unit.Component.DomainTypes;
+using static Telnobex.Behavior.DomainTypes;
+using static Telnobex.Common.DomainTypes;
+using static Telnobex.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
+using static Telnobex.Unit.Component.DomainTypes;
 using Telnobex.Unit;
 namespace App.Spawning
 {
@@ -39,7 +39,7 @@ namespace App.Spawning
             FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<Telnobex.Unit.WorkerAI.Config, StateMachine<Microsoft.FSharp.Core.Unit, Telnobex.Unit.UnitAi.Context, Telnobex.Unit.WorkerAI.Action>>> factory = new Telnobex.Unit.WorkerAI.EnableRepulsionThenFactory();
             DefaultStateMachine = new Telnobex.Unit.WorkerAI.DelayedAction(factory);
             // A unit counts as in use when it carries the InUse tag.
-            IsInUse = Telnobex.Unit.Unit.hasTag(Tag.InUse);
+            IsInUse = Telnobex.Unit.Unit.hasTag(Telnobex.DomainTypes.Tag.InUse);
             ShouldRemoveUnit = new Telnobex.Unit.WorkerAI.NotOccupiedPredicate();
             // Each step pairs a getter with a setter that takes the new value first and the core
             // second, so the setter can be partially applied to a value and reused across cores.
@@ -47,9 +47,20 @@ namespace App.Spawning
             GroundStep = new Tuple<FSharpFunc<WorkerCore, GroundBody>, FSharpFunc<GroundBody, FSharpFunc<WorkerCore, WorkerCore>>>(new WorkerCoreModule.WorkerCoreBodyGetter(), new WorkerCoreModule.WorkerCoreWithBody());
         }
 
+        /// <summary>
+        /// The envelope of the worker's mining wobble: a sine, within [-1, 1].
+        /// </summary>
+        internal static double Oscillate(double phase) {
+            return Math.Sin(phase);
+        }
+
         [Serializable]
         internal sealed class CoreWithQueue : FSharpFunc<Queue, WorkerCore> {
             public WorkerCore @this;
+
+            internal CoreWithQueue(WorkerCore @this) {
+                this.@this = @this;
+            }
 
             public override WorkerCore Invoke(Queue x) {
                 // Every field is copied from the captured core except the queue, which is replaced
@@ -91,6 +102,13 @@ namespace App.Spawning
             public IContext ctx;
             public WorkerCore newCore;
             public FSharpList<Telnobex.Unit.WorkerAI.Action> actions;
+
+            internal ApplyActions(Worker @this, IContext ctx, WorkerCore newCore, FSharpList<Telnobex.Unit.WorkerAI.Action> actions) {
+                this.@this = @this;
+                this.ctx = ctx;
+                this.newCore = newCore;
+                this.actions = actions;
+            }
 
             public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0) {
                 // Actions are appended to the worker's log only when the context has logging

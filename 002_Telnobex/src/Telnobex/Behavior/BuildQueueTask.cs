@@ -9,7 +9,7 @@ namespace Telnobex.Behavior
         /// Tag 0 and any unlisted tag fall to the default, so it returns 5.0 like Tank and Wraith;
         /// the value is never zero, so the ratio divisor is never zero.
         /// </summary>
-        public static double time(DomainTypes.BuildQueueTask task)
+        public static double time(Telnobex.DomainTypes.BuildQueueTask task)
         {
             switch (task.Tag)
             {
@@ -29,7 +29,7 @@ namespace Telnobex.Behavior
         /// <summary>
         /// The default branch covers tag 0, which is named Marine.
         /// </summary>
-        public static string name(DomainTypes.BuildQueueTask task)
+        public static string name(Telnobex.DomainTypes.BuildQueueTask task)
         {
             switch (task.Tag)
             {
@@ -49,7 +49,7 @@ namespace Telnobex.Behavior
         /// <summary>
         /// Tag 0 (default) costs 50, the same as tag 1.
         /// </summary>
-        public static int cost(DomainTypes.BuildQueueTask task)
+        public static int cost(Telnobex.DomainTypes.BuildQueueTask task)
         {
             switch (task.Tag)
             {

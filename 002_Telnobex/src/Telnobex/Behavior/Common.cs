@@ -5,13 +5,13 @@ using System.Linq;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Telnobex;
-using Telnobex.Geometry.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 using Telnobex.Extensions;
-using Telnobex.Common.DomainTypes;
+using static Telnobex.Common.DomainTypes;
 using Telnobex.Behavior;
 using DU = Telnobex.DomainTypes;
 using Telnobex.Environment;
-using Telnobex.DomainTypes;
+using static Telnobex.DomainTypes;
 
 namespace Telnobex.Behavior
 {
@@ -30,13 +30,41 @@ namespace Telnobex.Behavior
             IEnumerable<DU.IUnit> source = Microsoft.FSharp.Collections.SeqModule.Filter<DU.IUnit>(func,
                 world.Find(@this.Pos, @this.Radius));
 
-            var presense = Seq.btd(source);
+            var presense = Seq.tryNotEmpty(source);
 
             return presense != null ?
                 Microsoft.FSharp.Collections.SeqModule.Fold<DU.IUnit, Vec>(
                     new RepulsionAccumulator(info, @this),
                 velocity,
                 presense.Value) : Vec.Zero;
+        }
+
+        /// <summary>
+        /// Pushes a body of this radius moving from pos to newPos out of the map's wall edges: off
+        /// each segment it overlaps between the ends, then off each edge corner within its radius.
+        /// </summary>
+        public static Vec courseCorrect(DU.WorldMap map, double radius, Vec pos, double dt, Vec newPos)
+        {
+            IEnumerable<FSharpList<Vec>> edges = Telnobex.Geometry.QuadTree.findInCircle(newPos, radius, map.edges);
+            IEnumerable<Tuple<Vec, Vec>> segments = SeqModule.Filter(new SegmentCollisionTest(radius, newPos), SeqModule.Collect<FSharpList<Vec>, IEnumerable<Tuple<Vec, Vec>>, Tuple<Vec, Vec>>(new SegmentPairFactory(), edges));
+            IEnumerable<Vec> corners = SeqModule.Filter(new ProximityFilter(radius, newPos), SeqModule.Collect<FSharpList<Vec>, FSharpList<Vec>, Vec>(new IdentityList(), edges));
+            Vec corrected = newPos;
+            foreach (Tuple<Vec, Vec> segment in segments)
+            {
+                Vec along = Telnobex.Geometry.Vec.normalize(segment.Item2 - segment.Item1);
+                Vec offset = corrected - segment.Item1;
+                Vec closest = segment.Item1 + along * (offset.bsy * along.bsy + offset.bsz * along.bsz);
+                Vec away = Telnobex.Geometry.Vec.normalize(corrected - closest);
+                if (away.Equals(Vec.Zero)) away = Telnobex.Geometry.Vec.normalize(pos - closest);
+                corrected = closest + away * radius;
+            }
+            foreach (Vec corner in corners)
+            {
+                Vec away = Telnobex.Geometry.Vec.normalize(corrected - corner);
+                if (Telnobex.Geometry.Vec.distance(corrected, corner) < radius && !away.Equals(Vec.Zero))
+                    corrected = corner + away * radius;
+            }
+            return corrected;
         }
 
         [Serializable()]
@@ -106,12 +134,19 @@ namespace Telnobex.Behavior
             internal SegmentPairFactory()
             {
             }
+
+            public override IEnumerable<Tuple<Vec, Vec>> Invoke(FSharpList<Vec> edge) => SeqModule.Pairwise(edge);
         }
 
         [Serializable()]
         internal sealed partial class CollidableOtherTest : FSharpFunc<DU.IUnit, bool>
         {
             public DU.IUnit @this;
+
+            internal CollidableOtherTest(DU.IUnit @this)
+            {
+                this.@this = @this;
+            }
 
             public override bool Invoke(DU.IUnit unit)
             {
@@ -136,6 +171,12 @@ namespace Telnobex.Behavior
         {
             public Telnobex.Common.DomainTypes.UpdateInfo info;
             public Telnobex.DomainTypes.IUnit @this;
+
+            internal RepulsionAccumulator(Telnobex.Common.DomainTypes.UpdateInfo info, Telnobex.DomainTypes.IUnit @this)
+            {
+                this.info = info;
+                this.@this = @this;
+            }
 
             public override Vec Invoke(Vec velocity, Telnobex.DomainTypes.IUnit other)
             {

@@ -11,29 +11,29 @@ namespace Telnobex.Behavior
     [Serializable]
     public sealed class CooldownCore : IEquatable<CooldownCore>, IStructuralEquatable, IComparable<CooldownCore>, IComparable, IStructuralComparable
     {
-        internal double DurationSeconds;
-        internal double RemainingSeconds;
+        internal double ayy;
+        internal double ayz;
 
         public double Duration
         {
-            get { return DurationSeconds; }
+            get { return ayy; }
         }
 
         public double Remaining
         {
-            get { return RemainingSeconds; }
+            get { return ayz; }
         }
 
         public CooldownCore(double duration, double remaining)
         {
-            DurationSeconds = duration;
-            RemainingSeconds = remaining;
+            ayy = duration;
+            ayz = remaining;
         }
 
         public override string ToString()
         {
             return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<CooldownCore, string>>(
-                new PrintfFormat<FSharpFunc<CooldownCore, string>, Unit, string, string, CooldownCore>("%+A")).Invoke(this);
+                new PrintfFormat<FSharpFunc<CooldownCore, string>, Microsoft.FSharp.Core.Unit, string, string, CooldownCore>("%+A")).Invoke(this);
         }
 
         /// <summary>
@@ -67,21 +67,21 @@ namespace Telnobex.Behavior
                 return 1;
             }
 
-            int result = CompareValues(comp, DurationSeconds, other.DurationSeconds);
+            int result = CompareValues(comp, ayy, other.ayy);
             if (result != 0)
             {
                 return result;
             }
 
-            return CompareValues(comp, RemainingSeconds, other.RemainingSeconds);
+            return CompareValues(comp, ayz, other.ayz);
         }
 
         public int GetHashCode(IEqualityComparer comp)
         {
             int hash = 0;
             // Remaining is mixed in before Duration, so swapping the two values changes the hash.
-            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, RemainingSeconds) + ((hash << 6) + (hash >> 2)));
-            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, DurationSeconds) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, ayz) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, ayy) + ((hash << 6) + (hash >> 2)));
             return hash;
         }
 
@@ -95,15 +95,15 @@ namespace Telnobex.Behavior
             // Uses ==, so a NaN field never matches here. Equals(CooldownCore) uses double.Equals
             // instead and treats NaN as equal to NaN.
             return obj is CooldownCore other
-                && DurationSeconds == other.DurationSeconds
-                && RemainingSeconds == other.RemainingSeconds;
+                && ayy == other.ayy
+                && ayz == other.ayz;
         }
 
         public bool Equals(CooldownCore obj)
         {
             return obj != null
-                && DurationSeconds.Equals(obj.DurationSeconds)
-                && RemainingSeconds.Equals(obj.RemainingSeconds);
+                && ayy.Equals(obj.ayy)
+                && ayz.Equals(obj.ayz);
         }
 
         public override bool Equals(object obj)
@@ -125,8 +125,37 @@ namespace Telnobex.Behavior
         {
             CooldownCore current = cooldown;
             cooldown = new CooldownCore(
-                current.DurationSeconds,
-                global::Common.clamp<double>(0d, current.DurationSeconds).Invoke(newRemaining));
+                current.ayy,
+                global::Common.clamp<double>(0d, current.ayy).Invoke(newRemaining));
         }
+
+        /// <summary>
+        /// Runs f and restarts the cooldown when it is ready; otherwise gives None.
+        /// </summary>
+        public FSharpOption<T> Trigger<T>(FSharpFunc<Microsoft.FSharp.Core.Unit, T> f)
+        {
+            var result = CooldownCoreModule.trigger(f, cooldown);
+            cooldown = result.Item1;
+            return result.Item2;
+        }
+    }
+
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static class CooldownCoreModule
+    {
+        /// <summary>
+        /// Starts ready: nothing remains.
+        /// </summary>
+        public static CooldownCore create(double duration) => new CooldownCore(duration, 0.0);
+
+        public static CooldownCore update(double dt, CooldownCore c) => new CooldownCore(c.ayy, Math.Max(0.0, c.ayz - dt));
+
+        /// <summary>
+        /// When nothing remains, runs the producer and sets the remaining time to the full duration.
+        /// </summary>
+        public static Tuple<CooldownCore, FSharpOption<T>> trigger<T>(FSharpFunc<Microsoft.FSharp.Core.Unit, T> producer, CooldownCore c) =>
+            c.ayz <= 0.0
+                ? Tuple.Create(new CooldownCore(c.ayy, c.ayy), FSharpOption<T>.Some(producer.Invoke(null)))
+                : Tuple.Create<CooldownCore, FSharpOption<T>>(c, null);
     }
 }

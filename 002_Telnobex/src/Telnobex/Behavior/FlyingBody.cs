@@ -3,12 +3,12 @@ using System.Diagnostics;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Telnobex;
-using Telnobex.Common.DomainTypes;
+using static Telnobex.Common.DomainTypes;
 using Telnobex.Extensions;
-using Telnobex.Geometry.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 using Telnobex.Behavior;
-using Telnobex.Behavior.DomainTypes;
-using Telnobex.DomainTypes;
+using static Telnobex.Behavior.DomainTypes;
+using IWorld = Telnobex.DomainTypes.IWorld;
 using Telnobex.Environment;
 using Telnobex.Presentation;
 using PDU = Telnobex.Presentation.DomainTypes;
@@ -125,6 +125,12 @@ namespace Telnobex.Behavior
             }
         }
 
+        public static DomainTypes.FlyingBody goTo(Vec pos, DomainTypes.FlyingBody b) => Detail.withDest(DomainTypes.Detail.Dest.NewPos(pos), b);
+
+        public static DomainTypes.FlyingBody stop(DomainTypes.FlyingBody b) => Detail.withDest(DomainTypes.Detail.Dest.Stop, b);
+
+        public static DomainTypes.FlyingBody hold(DomainTypes.FlyingBody b) => Detail.withDest(DomainTypes.Detail.Dest.Hold, b);
+
         public static Tuple<FSharpFunc<DomainTypes.FlyingBody, Vec>, FSharpFunc<Vec, FSharpFunc<DomainTypes.FlyingBody, DomainTypes.FlyingBody>>> pos
         {
             get
@@ -163,6 +169,45 @@ namespace Telnobex.Behavior
                 // squared, which is about one frame's reach at a 16 ms step.
                 return distance > @this.acceleration * (0.016 * 0.016);
             }
+
+            /// <summary>
+            /// A new order drops the old path.
+            /// </summary>
+            internal static DomainTypes.FlyingBody withDest(DomainTypes.Detail.Dest dest, DomainTypes.FlyingBody b) =>
+                new DomainTypes.FlyingBody(b.thisUnit, b.pos, dest, b.rotation, null, b.maxSpeed, b.speed, b.acceleration, b.angularSpeed, b.angularAcceleration, b.radius, b.desinkVelocity, b.flying);
+
+            /// <summary>
+            /// Turns toward toTarget: the angular speed changes by at most angularAcceleration * dt
+            /// toward the speed from which the turn can still brake in time, and a turn that would
+            /// pass the target angle ends on it with no angular speed left.
+            /// </summary>
+            public static Tuple<double, double> rotationAndAngularVelocity(double rotation, double angularSpeed, double angularAcceleration, double dt, Vec toTarget)
+            {
+                if (toTarget.Equals(Vec.Zero))
+                    return new Tuple<double, double>(rotation, 0.0);
+                double diff = Math.IEEERemainder(Telnobex.Geometry.Vec.atan(toTarget) - rotation, 2.0 * Math.PI);
+                double wanted = Math.Sign(diff) * Math.Sqrt(2.0 * angularAcceleration * Math.Abs(diff));
+                double maxChange = angularAcceleration * dt;
+                double velocity = angularSpeed + Math.Max(-maxChange, Math.Min(maxChange, wanted - angularSpeed));
+                double turn = velocity * dt;
+                if (Math.Sign(turn) == Math.Sign(diff) && Math.Abs(turn) >= Math.Abs(diff))
+                    return new Tuple<double, double>(rotation + diff, 0.0);
+                return new Tuple<double, double>(rotation + turn, velocity);
+            }
+
+            /// <summary>
+            /// Speeds up toward maxSpeed while shouldAccelerate holds, otherwise slows down to 0.
+            /// </summary>
+            public static double nextSpeed(double dt, DomainTypes.FlyingBody @this) =>
+                shouldAccelerate(@this)
+                    ? Math.Min(@this.maxSpeed, @this.speed + @this.acceleration * dt)
+                    : Math.Max(0.0, @this.speed - @this.acceleration * dt);
+
+            /// <summary>
+            /// Moves along the facing direction at the body's speed.
+            /// </summary>
+            public static Vec nextPos(double dt, DomainTypes.FlyingBody @this) =>
+                @this.pos + Telnobex.Geometry.Vec.rotate(@this.rotation, new Vec(1.0, 0.0)) * (@this.speed * dt);
         }
 
         [Serializable()]

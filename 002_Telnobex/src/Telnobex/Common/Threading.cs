@@ -11,7 +11,7 @@ namespace Telnobex.Common
             1,
             1
         })]
-        public static a @lock<a>(object lockobj, FSharpFunc<Unit, a> f)
+        public static a @lock<a>(object lockobj, FSharpFunc<Microsoft.FSharp.Core.Unit, a> f)
         {
             lock (lockobj)
             {

@@ -1,8 +1,8 @@
 namespace Telnobex.Environment {
     using System;
     using System.Collections.Generic;
-    using Common.DomainTypes;
-    using DomainTypes;
+    using static Telnobex.Common.DomainTypes;
+    using static Telnobex.Environment.DomainTypes;
     using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Core;
     using static Microsoft.FSharp.Core.Operators;
@@ -32,7 +32,7 @@ namespace Telnobex.Environment {
                 this.map = map;
             }
             
-            public override FSharpMap<VecI, Chunk> Invoke(Unit unitVar0) {
+            public override FSharpMap<VecI, Chunk> Invoke(Microsoft.FSharp.Core.Unit unitVar0) {
                 return Generation.step(random, chunkSet, map);
             }
         }
@@ -187,6 +187,14 @@ namespace Telnobex.Environment {
             internal OpenPositionFiller(ChunkSet chunkSet) {
                 this.chunkSet = chunkSet;
             }
+            
+            public override FSharpMap<VecI, Chunk> Invoke(FSharpMap<VecI, Chunk> map, VecI pos) {
+                // A fitting chunk that opens only onto placed chunks closes pos; the square chunk
+                // stands in when there is none.
+                FSharpFunc<Chunk, bool> fits = new Generation.FitsAt(map, pos);
+                IEnumerable<Chunk> closing = SeqModule.Filter(fits, chunkSet.chunks);
+                return map.Add(pos, System.Linq.Enumerable.FirstOrDefault(closing, chunk => System.Linq.Enumerable.All(chunk.exits, side => map.ContainsKey(pos + side))) ?? chunkSet.square);
+            }
         }
         
         /// <summary>
@@ -283,7 +291,7 @@ namespace Telnobex.Environment {
         /// One round: picks a random open position and a random fitting chunk for it.
         /// </summary>
         public static FSharpMap<VecI, Chunk> step(IRandom random, FSharpList<Chunk> chunkSet, FSharpMap<VecI, Chunk> map) {
-            FSharpFunc<Unit, FSharpMap<VecI, Chunk>> builderParam = new Generation.StepDeferred(random, chunkSet, map);
+            FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpMap<VecI, Chunk>> builderParam = new Generation.StepDeferred(random, chunkSet, map);
             FSharpOption<VecI> matchValue = Telnobex.Extensions.List.tryPickRandom<VecI>(random, SeqModule.ToList(ChunkMap.openPositions(map)));
             FSharpFunc<VecI, FSharpOption<FSharpMap<VecI, Chunk>>> builderParam_ = new Generation.TryPlaceRandomChunk(random, chunkSet, map);
             return Microsoft.FSharp.Core.OptionModule.DefaultWith<FSharpMap<VecI, Chunk>>(builderParam, Microsoft.FSharp.Core.OptionModule.Bind(builderParam_, matchValue));

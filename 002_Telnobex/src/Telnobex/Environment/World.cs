@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.FSharp.Core;
-using Telnobex.DomainTypes;
+using static Telnobex.DomainTypes;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
 
 namespace Telnobex.Environment

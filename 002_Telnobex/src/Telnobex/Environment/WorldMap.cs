@@ -23,6 +23,7 @@ namespace Telnobex.Environment
     using SpriteTarget = Telnobex.Presentation.DomainTypes.SpriteTarget;
     using SpriteImage = Telnobex.Presentation.DomainTypes.SpriteImage;
     using ModelTree = Telnobex.Geometry.DomainTypes.QuadTree<System.Tuple<Microsoft.Xna.Framework.Graphics.Model, Telnobex.Geometry.DomainTypes.Vec, double>>;
+    using static Telnobex.Environment.DomainTypes;
 
     public static partial class WorldMap
     {
@@ -39,8 +40,8 @@ namespace Telnobex.Environment
 
         public static WorldMapData emptyFromSize(VecI size, IRandom random, bool precomputePathfinding)
         {
-            // Every tile starts as false.
-            var tiles = Telnobex.Extensions.Array2D.initV(size, FSharpFunc<VecI, bool>.FromConverter(_ => false));
+            // Every tile starts as open ground (true).
+            var tiles = Telnobex.Extensions.Array2D.initV(size, FSharpFunc<VecI, bool>.FromConverter(_ => true));
             // An empty map has no models, no edges, a spawn at the origin and no enemy spawns.
             return create
                 .Invoke(tiles)
@@ -149,7 +150,7 @@ namespace Telnobex.Environment
             }
 
             /// One world unit is x ShadowTile
-            public static double shadowMapMultiplier { get; } = 2.0;
+            public static double shadowMapMultiplier { get; } = 1.0 / 4.0;
 
             public static Vec mapToWorld(VecI pos)
             {
@@ -211,7 +212,7 @@ namespace Telnobex.Environment
                 var green = Telnobex.Presentation.Color.Solarized.Green;
                 renderer.DrawMinimap(
                     mapPos1,
-                    mapPos2,
+                    mapPos2 - mapPos1,
                     0.6f,
                     new XnaColor((byte)(green.R * 0.3), (byte)(green.G * 0.3), (byte)(green.B * 0.3), (byte)(green.A * 0.3)));
             }
@@ -219,14 +220,15 @@ namespace Telnobex.Environment
             public static GeometryTypes.QuadTree<FSharpList<Vec>> edgeQuadTree(IEnumerable<FSharpList<Vec>> edges)
             {
                 return Telnobex.Geometry.QuadTree.init(
-                    FSharpFunc<FSharpList<Vec>, RectangleF>.FromConverter(_ => new RectangleF(0.0f, 0.0f, 0.0f, 0.0f)),
+                    FSharpFunc<FSharpList<Vec>, RectangleF>.FromConverter(edge => RectangleF.FromLTRB(
+                        (float)edge.Min(p => p.X), (float)edge.Min(p => p.Y), (float)edge.Max(p => p.X), (float)edge.Max(p => p.Y))),
                     edges);
             }
 
             public static VecI fogOfWarSize(VecI tilesSize)
             {
                 // The size is rounded up so a fractional multiplier still covers every tile. With
-                // a multiplier of 2, 15 by 7 tiles give a 30 by 14 shadow grid.
+                // a multiplier of 1/4, 15 by 7 tiles give a 4 by 2 shadow grid.
                 return new VecI(
                     (int)Math.Ceiling(shadowMapMultiplier * tilesSize.X),
                     (int)Math.Ceiling(shadowMapMultiplier * tilesSize.Y));

@@ -101,11 +101,11 @@ namespace Telnobex.Extensions
             {
                 // Debugger text uses structured printing with a depth limit of 8, so deeply nested
                 // values are cut short instead of walked in full.
-                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<DomainTypes.DiffResult<t>, string>>(new PrintfFormat<FSharpFunc<DomainTypes.DiffResult<t>, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<DomainTypes.DiffResult<t>, string>>(new PrintfFormat<FSharpFunc<DomainTypes.DiffResult<t>, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);
             }
             public override string ToString()
             {
-                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<DomainTypes.DiffResult<t>, string>>(new PrintfFormat<FSharpFunc<DomainTypes.DiffResult<t>, string>, Unit, string, string, DomainTypes.DiffResult<t>>("%+A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<DomainTypes.DiffResult<t>, string>>(new PrintfFormat<FSharpFunc<DomainTypes.DiffResult<t>, string>, Microsoft.FSharp.Core.Unit, string, string, DomainTypes.DiffResult<t>>("%+A")).Invoke(this);
             }
             /// <summary>
             /// Orders by case first, so every Removed sorts before every Added. Within Removed it

@@ -32,6 +32,11 @@ namespace Telnobex.Grid
             {
                 this.grid = grid;
             }
+
+            public override bool Invoke(VecI pos)
+            {
+                return isTraversable(pos, grid);
+            }
         }
 
         internal sealed partial class TraversabilityCheck : FSharpFunc<VecI, bool>
@@ -41,6 +46,11 @@ namespace Telnobex.Grid
             internal TraversabilityCheck(bool[,] grid)
             {
                 this.grid = grid;
+            }
+
+            public override bool Invoke(VecI pos)
+            {
+                return isTraversable(pos, grid);
             }
         }
     }

@@ -10,6 +10,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using static Telnobex.Common.DomainTypes;
 using static Telnobex.Geometry.DomainTypes;
+using XnaColor = Microsoft.Xna.Framework.Color;
 
 namespace Telnobex.Presentation
 {
@@ -69,7 +70,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<SpriteSheet, string>, Unit, string, string, SpriteSheet>("%+A");
+        var format = new PrintfFormat<FSharpFunc<SpriteSheet, string>, Microsoft.FSharp.Core.Unit, string, string, SpriteSheet>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<SpriteSheet, string>>(format).Invoke(this);
       }
 
@@ -230,7 +231,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<Camera, string>, Unit, string, string, Camera>("%+A");
+        var format = new PrintfFormat<FSharpFunc<Camera, string>, Microsoft.FSharp.Core.Unit, string, string, Camera>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Camera, string>>(format).Invoke(this);
       }
 
@@ -497,13 +498,13 @@ namespace Telnobex.Presentation
       internal object __DebugDisplay()
       {
         // The debugger view uses the %+0.8A format, while ToString below uses plain %+A.
-        var format = new PrintfFormat<FSharpFunc<SpriteTarget, string>, Unit, string, string, string>("%+0.8A");
+        var format = new PrintfFormat<FSharpFunc<SpriteTarget, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<SpriteTarget, string>>(format).Invoke(this);
       }
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<SpriteTarget, string>, Unit, string, string, SpriteTarget>("%+A");
+        var format = new PrintfFormat<FSharpFunc<SpriteTarget, string>, Microsoft.FSharp.Core.Unit, string, string, SpriteTarget>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<SpriteTarget, string>>(format).Invoke(this);
       }
 
@@ -646,6 +647,7 @@ namespace Telnobex.Presentation
       /// </summary>
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       internal static readonly SpriteImage _unique_WhiteSquare = new SpriteImage._WhiteSquare();
+      internal static readonly SpriteImage _unique_WhiteCircle = new SpriteImage._WhiteCircle();
 
       /// <summary>
       /// Internal constructor: the only cases are the nested Texture, Frame and _WhiteSquare types,
@@ -703,27 +705,38 @@ namespace Telnobex.Presentation
         }
       }
 
+      public static SpriteImage WhiteCircle
+      {
+        [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
+        get
+        {
+          return _unique_WhiteCircle;
+        }
+      }
+
+      public bool IsWhiteCircle => this is SpriteImage._WhiteCircle;
+
       /// <summary>
-      /// Derived from the runtime type rather than stored. Texture is 0, Frame is 1 and WhiteSquare
-      /// is 2, and any other subclass would also read as 0.
+      /// Derived from the runtime type rather than stored. Texture is 0, Frame is 1, WhiteSquare
+      /// is 2 and WhiteCircle is 3.
       /// </summary>
       public int Tag
       {
         get
         {
-          return (object)this is SpriteImage._WhiteSquare ? 2 : (object)this is SpriteImage.Frame ? 1 : 0;
+          return (object)this is SpriteImage._WhiteCircle ? 3 : (object)this is SpriteImage._WhiteSquare ? 2 : (object)this is SpriteImage.Frame ? 1 : 0;
         }
       }
 
       internal object __DebugDisplay()
       {
-        var format = new PrintfFormat<FSharpFunc<SpriteImage, string>, Unit, string, string, string>("%+0.8A");
+        var format = new PrintfFormat<FSharpFunc<SpriteImage, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<SpriteImage, string>>(format).Invoke(this);
       }
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<SpriteImage, string>, Unit, string, string, SpriteImage>("%+A");
+        var format = new PrintfFormat<FSharpFunc<SpriteImage, string>, Microsoft.FSharp.Core.Unit, string, string, SpriteImage>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<SpriteImage, string>>(format).Invoke(this);
       }
 
@@ -777,8 +790,8 @@ namespace Telnobex.Presentation
           SpriteImage that = obj as SpriteImage;
           if (that != null)
           {
-            // With equal tags, a side that is neither Texture nor Frame must be WhiteSquare, and
-            // two white squares are always equal.
+            // With equal tags, a side that is neither Texture nor Frame is the same payload-free
+            // case on both sides, so they are equal.
             return (this.Tag == that.Tag)
               ? (this is SpriteImage.Texture)
                 ? LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, ((SpriteImage.Texture)this).item, ((SpriteImage.Texture)that).item)
@@ -907,6 +920,12 @@ namespace Telnobex.Presentation
       internal class _WhiteSquare : SpriteImage
       {
       }
+
+      [Serializable]
+      [DebuggerDisplay("{__DebugDisplay(),nq}")]
+      internal class _WhiteCircle : SpriteImage
+      {
+      }
     }
 
     /// <summary>
@@ -919,7 +938,7 @@ namespace Telnobex.Presentation
         : IEquatable<Sprite>,
         IStructuralEquatable
     {
-      public Sprite(SpriteTarget target, double rotation, Color color, float layer, SpriteImage image)
+      public Sprite(SpriteTarget target, double rotation, XnaColor color, float layer, SpriteImage image)
       {
         spriteTarget = target;
         spriteRotation = rotation;
@@ -936,7 +955,7 @@ namespace Telnobex.Presentation
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 
-      internal readonly Color spriteColor;
+      internal readonly XnaColor spriteColor;
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       internal readonly float spriteLayer;
@@ -965,7 +984,7 @@ namespace Telnobex.Presentation
 
       [CompilationMapping(SourceConstructFlags.Field, 2)]
 
-      public Color Color
+      public XnaColor Color
       {
         get
         {
@@ -993,7 +1012,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<Sprite, string>, Unit, string, string, Sprite>("%+A");
+        var format = new PrintfFormat<FSharpFunc<Sprite, string>, Microsoft.FSharp.Core.Unit, string, string, Sprite>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Sprite, string>>(format).Invoke(this);
       }
 
@@ -1064,7 +1083,7 @@ namespace Telnobex.Presentation
           : IEquatable<Path>,
           IStructuralEquatable
     {
-      public Path(Color color, FSharpList<Vec> points, float layer)
+      public Path(XnaColor color, FSharpList<Vec> points, float layer)
       {
         pathColor = color;
         pathPoints = points;
@@ -1072,7 +1091,7 @@ namespace Telnobex.Presentation
       }
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-      internal readonly Color pathColor;
+      internal readonly XnaColor pathColor;
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       internal readonly FSharpList<Vec> pathPoints;
@@ -1082,7 +1101,7 @@ namespace Telnobex.Presentation
 
       [CompilationMapping(SourceConstructFlags.Field, 0)]
 
-      public Color Color
+      public XnaColor Color
       {
         get
         {
@@ -1111,7 +1130,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<Path, string>, Unit, string, string, Path>("%+A");
+        var format = new PrintfFormat<FSharpFunc<Path, string>, Microsoft.FSharp.Core.Unit, string, string, Path>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Path, string>>(format).Invoke(this);
       }
 
@@ -1204,7 +1223,7 @@ namespace Telnobex.Presentation
           : IEquatable<ScreenPath>,
           IStructuralEquatable
     {
-      public ScreenPath(Color color, FSharpList<VecI> points, float layer)
+      public ScreenPath(XnaColor color, FSharpList<VecI> points, float layer)
       {
         screenPathColor = color;
         screenPathPoints = points;
@@ -1212,7 +1231,7 @@ namespace Telnobex.Presentation
       }
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-      internal readonly Color screenPathColor;
+      internal readonly XnaColor screenPathColor;
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 
@@ -1225,7 +1244,7 @@ namespace Telnobex.Presentation
 
       [CompilationMapping(SourceConstructFlags.Field, 0)]
 
-      public Color Color
+      public XnaColor Color
       {
         get
         {
@@ -1254,7 +1273,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<ScreenPath, string>, Unit, string, string, ScreenPath>("%+A");
+        var format = new PrintfFormat<FSharpFunc<ScreenPath, string>, Microsoft.FSharp.Core.Unit, string, string, ScreenPath>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<ScreenPath, string>>(format).Invoke(this);
       }
 
@@ -1343,7 +1362,7 @@ namespace Telnobex.Presentation
           : IEquatable<Text>,
           IStructuralEquatable
     {
-      public Text(string message, SpriteTarget target, SpriteFont font, Color color, float layer, float scale)
+      public Text(string message, SpriteTarget target, SpriteFont font, XnaColor color, float layer, float scale)
       {
         textMessage = message;
         textTarget = target;
@@ -1363,7 +1382,7 @@ namespace Telnobex.Presentation
       internal readonly SpriteFont textFont;
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-      internal readonly Color textColor;
+      internal readonly XnaColor textColor;
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       internal readonly float textLayer;
@@ -1402,7 +1421,7 @@ namespace Telnobex.Presentation
 
       [CompilationMapping(SourceConstructFlags.Field, 3)]
 
-      public Color Color
+      public XnaColor Color
       {
         get
         {
@@ -1430,7 +1449,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<Text, string>, Unit, string, string, Text>("%+A");
+        var format = new PrintfFormat<FSharpFunc<Text, string>, Microsoft.FSharp.Core.Unit, string, string, Text>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Text, string>>(format).Invoke(this);
       }
 
@@ -1598,7 +1617,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<DiscreteBar, string>, Unit, string, string, DiscreteBar>("%+A");
+        var format = new PrintfFormat<FSharpFunc<DiscreteBar, string>, Microsoft.FSharp.Core.Unit, string, string, DiscreteBar>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<DiscreteBar, string>>(format).Invoke(this);
       }
 
@@ -1751,7 +1770,7 @@ namespace Telnobex.Presentation
           : IEquatable<SolidBar>,
           IStructuralEquatable
     {
-      public SolidBar(double ratio, Vec pos, double width, Color color)
+      public SolidBar(double ratio, Vec pos, double width, XnaColor color)
       {
         solidRatio = ratio;
         solidPos = pos;
@@ -1769,7 +1788,7 @@ namespace Telnobex.Presentation
       internal readonly double solidWidth;
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-      internal readonly Color solidColor;
+      internal readonly XnaColor solidColor;
 
       [CompilationMapping(SourceConstructFlags.Field, 0)]
       public double Ratio
@@ -1801,7 +1820,7 @@ namespace Telnobex.Presentation
 
       [CompilationMapping(SourceConstructFlags.Field, 3)]
 
-      public Color Color
+      public XnaColor Color
       {
         get
         {
@@ -1811,7 +1830,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<SolidBar, string>, Unit, string, string, SolidBar>("%+A");
+        var format = new PrintfFormat<FSharpFunc<SolidBar, string>, Microsoft.FSharp.Core.Unit, string, string, SolidBar>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<SolidBar, string>>(format).Invoke(this);
       }
 
@@ -1954,7 +1973,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<SpinningActor, string>, Unit, string, string, SpinningActor>("%+A");
+        var format = new PrintfFormat<FSharpFunc<SpinningActor, string>, Microsoft.FSharp.Core.Unit, string, string, SpinningActor>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<SpinningActor, string>>(format).Invoke(this);
       }
 
@@ -2106,7 +2125,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<TweenedVec, string>, Unit, string, string, TweenedVec>("%+A");
+        var format = new PrintfFormat<FSharpFunc<TweenedVec, string>, Microsoft.FSharp.Core.Unit, string, string, TweenedVec>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<TweenedVec, string>>(format).Invoke(this);
       }
 
@@ -2346,7 +2365,7 @@ namespace Telnobex.Presentation
 
       public override string ToString()
       {
-        var format = new PrintfFormat<FSharpFunc<Tail, string>, Unit, string, string, Tail>("%+A");
+        var format = new PrintfFormat<FSharpFunc<Tail, string>, Microsoft.FSharp.Core.Unit, string, string, Tail>("%+A");
         return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Tail, string>>(format).Invoke(this);
       }
 
@@ -2502,7 +2521,7 @@ namespace Telnobex.Presentation
       [CompilationMapping(SourceConstructFlags.RecordType)]
       public sealed class Simple : IEquatable<Simple>, IStructuralEquatable
       {
-        public Simple(Vec pos, Color color, float layer, Vec velocity, SpriteImage image, double size, double lifespan, double remaining, double rotation, double angularVelocity)
+        public Simple(Vec pos, XnaColor color, float layer, Vec velocity, SpriteImage image, double size, double lifespan, double remaining, double rotation, double angularVelocity)
         {
           simplePos = pos;
           simpleColor = color;
@@ -2520,7 +2539,7 @@ namespace Telnobex.Presentation
         internal readonly Vec simplePos;
 
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        internal readonly Color simpleColor;
+        internal readonly XnaColor simpleColor;
 
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         internal readonly float simpleLayer;
@@ -2558,7 +2577,7 @@ namespace Telnobex.Presentation
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public Color Color
+        public XnaColor Color
         {
           get
           {
@@ -2643,7 +2662,7 @@ namespace Telnobex.Presentation
 
         public override string ToString()
         {
-          var format = new PrintfFormat<FSharpFunc<Simple, string>, Unit, string, string, Simple>("%+A");
+          var format = new PrintfFormat<FSharpFunc<Simple, string>, Microsoft.FSharp.Core.Unit, string, string, Simple>("%+A");
           return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Simple, string>>(format).Invoke(this);
         }
 
@@ -2760,7 +2779,7 @@ namespace Telnobex.Presentation
       [CompilationMapping(SourceConstructFlags.RecordType)]
       public sealed class Death : IEquatable<Death>, IStructuralEquatable
       {
-        public Death(Vec pos, double size, Color color, double lifespan, double remaining, int flavor, SpriteSheet explosion, Texture2D shield)
+        public Death(Vec pos, double size, XnaColor color, double lifespan, double remaining, int flavor, SpriteSheet explosion, Texture2D shield)
         {
           deathPos = pos;
           deathSize = size;
@@ -2779,7 +2798,7 @@ namespace Telnobex.Presentation
         internal readonly double deathSize;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal readonly Color deathColor;
+        internal readonly XnaColor deathColor;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly double deathLifespan;
@@ -2817,7 +2836,7 @@ namespace Telnobex.Presentation
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
 
-        public Color Color
+        public XnaColor Color
         {
           get
           {
@@ -2872,7 +2891,7 @@ namespace Telnobex.Presentation
 
         public override string ToString()
         {
-          var format = new PrintfFormat<FSharpFunc<Death, string>, Unit, string, string, Death>("%+A");
+          var format = new PrintfFormat<FSharpFunc<Death, string>, Microsoft.FSharp.Core.Unit, string, string, Death>("%+A");
           return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Death, string>>(format).Invoke(this);
         }
 
@@ -2982,7 +3001,7 @@ namespace Telnobex.Presentation
       [CompilationMapping(SourceConstructFlags.RecordType)]
       public sealed class MoveIndicator : IEquatable<MoveIndicator>, IStructuralEquatable
       {
-        public MoveIndicator(Vec pos, double remaining, Texture2D arrow, Color color)
+        public MoveIndicator(Vec pos, double remaining, Texture2D arrow, XnaColor color)
         {
           indicatorPos = pos;
           indicatorRemaining = remaining;
@@ -3000,7 +3019,7 @@ namespace Telnobex.Presentation
         internal readonly Texture2D indicatorArrow;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal readonly Color indicatorColor;
+        internal readonly XnaColor indicatorColor;
 
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
@@ -3033,7 +3052,7 @@ namespace Telnobex.Presentation
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
 
-        public Color Color
+        public XnaColor Color
         {
           get
           {
@@ -3043,7 +3062,7 @@ namespace Telnobex.Presentation
 
         public override string ToString()
         {
-          var format = new PrintfFormat<FSharpFunc<MoveIndicator, string>, Unit, string, string, MoveIndicator>("%+A");
+          var format = new PrintfFormat<FSharpFunc<MoveIndicator, string>, Microsoft.FSharp.Core.Unit, string, string, MoveIndicator>("%+A");
           return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<MoveIndicator, string>>(format).Invoke(this);
         }
 
@@ -3237,13 +3256,13 @@ namespace Telnobex.Presentation
         [DebuggerNonUserCode]
         internal object __DebugDisplay()
         {
-          var format = new PrintfFormat<FSharpFunc<Any, string>, Unit, string, string, string>("%+0.8A");
+          var format = new PrintfFormat<FSharpFunc<Any, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A");
           return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Any, string>>(format).Invoke(this);
         }
 
         public override string ToString()
         {
-          var format = new PrintfFormat<FSharpFunc<Any, string>, Unit, string, string, Any>("%+A");
+          var format = new PrintfFormat<FSharpFunc<Any, string>, Microsoft.FSharp.Core.Unit, string, string, Any>("%+A");
           return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Any, string>>(format).Invoke(this);
         }
 

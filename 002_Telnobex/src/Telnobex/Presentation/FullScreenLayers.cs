@@ -5,14 +5,26 @@ using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using FSharpPlus;
+using XnaColor = Microsoft.Xna.Framework.Color;
 
 namespace Telnobex.Presentation
 {
     using static Geometry.DomainTypes;
 
     [Serializable]
-    public partial class FullScreenLayers : IEnumerable<Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>>, IDisposable
+    public partial class FullScreenLayers : IEnumerable<Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>>, IDisposable
     {
+        internal Common.DomainTypes.VecI resolution;
+        /// <summary>Per depth: a full-screen target and the models queued for it this frame.</summary>
+        internal Dictionary<float, Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>> layers = new Dictionary<float, Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>>();
+        internal GraphicsDevice graphicsDevice;
+
+        public FullScreenLayers(GraphicsDevice graphicsDevice, Common.DomainTypes.VecI resolution)
+        {
+            this.graphicsDevice = graphicsDevice;
+            this.resolution = resolution;
+        }
+
         public Common.DomainTypes.VecI Resolution
         {
             get => resolution;
@@ -22,14 +34,14 @@ namespace Telnobex.Presentation
                 if (!resolution.Equals(value))
                 {
                     resolution = value;
-                    Dictionary<float, Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>> layersNew = new Dictionary<float, Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>>();
+                    Dictionary<float, Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>> layersNew = new Dictionary<float, Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>>();
                     foreach (var layer in layers)
                     {
                         var (texture, lst) = layer.Value;
                         // The old target is disposed before replacement because its size no longer
                         // matches; the object list is carried over unchanged.
                         texture.Dispose();
-                        layersNew[layer.Key] = new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>(new RenderTarget2D(graphicsDevice, resolution.i, resolution.j, false, default, DepthFormat.Depth24), lst);
+                        layersNew[layer.Key] = new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>(new RenderTarget2D(graphicsDevice, resolution.i, resolution.j, false, default, DepthFormat.Depth24), lst);
                     }
                     layers = layersNew;
                 }
@@ -40,14 +52,14 @@ namespace Telnobex.Presentation
         /// Creates the layer on first request at the current resolution, so a depth never seen
         /// before yields an empty list and a new target.
         /// </summary>
-        public Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, Color>>> Item(float depth)
+        public Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>> Item(float depth)
         {
             if (layers.TryGetValue(depth, out var x))
                 return x;
-            var l = new List<Tuple<Model, Vec, double, Color>>();
+            var l = new List<Tuple<Model, Vec, double, XnaColor>>();
             var m = new RenderTarget2D(graphicsDevice, resolution.i, resolution.j, false, default, DepthFormat.Depth24);
-            layers[depth] = new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>(m, l);
-            return new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>(m, l);
+            layers[depth] = new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>(m, l);
+            return new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>(m, l);
         }
 
         /// <summary>
@@ -64,7 +76,7 @@ namespace Telnobex.Presentation
         /// </summary>
         public void Clear()
         {
-            foreach(Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, Color>>> kvp in layers.Values)
+            foreach(Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>> kvp in layers.Values)
                 kvp.Item2.Clear();
         }
 
@@ -76,15 +88,15 @@ namespace Telnobex.Presentation
             }
         }
 
-        IEnumerator<Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>> IEnumerable<Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>>.GetEnumerator()
+        IEnumerator<Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>> IEnumerable<Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>>.GetEnumerator()
         {
             // Order follows the dictionary, not depth; callers that need depth order must sort.
-            return layers.Select(keyValue => { var depth = keyValue.Key; var (texture, objs) = keyValue.Value; return new Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>(depth, texture, objs); }).GetEnumerator();
+            return layers.Select(keyValue => { var depth = keyValue.Key; var (texture, objs) = keyValue.Value; return new Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>(depth, texture, objs); }).GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((IEnumerable<Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, Color>>>>)this).GetEnumerator();
+            return ((IEnumerable<Tuple<float, RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>>)this).GetEnumerator();
         }
     }
 }

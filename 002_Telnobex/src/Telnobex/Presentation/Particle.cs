@@ -28,7 +28,7 @@ namespace Telnobex.Presentation {
           return DomainTypes.Particle.Any.NewMoveIndicator(MoveIndicator.update(ctx, mi));
         case 3:
           var @in = ((DomainTypes.Particle.Any.RallyIndicator) @this).item;
-          return DomainTypes.Particle.Any.NewRallyIndicator(RallyIndicator.update(ctx, @in));
+          return DomainTypes.Particle.Any.NewRallyIndicator(MoveIndicator.update(ctx, @in));
         default:
           var x = ((DomainTypes.Particle.Any.Simple) @this).item;
           return DomainTypes.Particle.Any.NewSimple(Simple.update(ctx, x));

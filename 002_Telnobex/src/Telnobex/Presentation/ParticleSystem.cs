@@ -1,7 +1,7 @@
 using System.Linq;
 using Telnobex.Common;
 using Telnobex.Geometry;
-using Telnobex.Presentation.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
 using Telnobex.Presentation.IL;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
@@ -12,11 +12,11 @@ namespace Telnobex.Presentation {
             FSharpList<Telnobex.Presentation.DomainTypes.Particle.Any>.Empty;
 
         public void Update(Common.DomainTypes.UpdateInfo ctx) {
-            // Each particle advances first and is then dropped if it has reached Done, so a
+            // Each particle advances first and is then dropped once it is dead, so a
             // finished particle is never rendered again.
             var aliveParticles = SeqModule.Filter(
                 FSharpFunc<Telnobex.Presentation.DomainTypes.Particle.Any, bool>.FromConverter(
-                    particle => !(particle is Telnobex.Presentation.DomainTypes.Particle.Any.Done)), 
+                    particle => !Particle.dead(particle)), 
                 SeqModule.Map(
                     FSharpFunc<Telnobex.Presentation.DomainTypes.Particle.Any, Telnobex.Presentation.DomainTypes.Particle.Any>.FromConverter(
                         particle => Particle.update(ctx, particle)),

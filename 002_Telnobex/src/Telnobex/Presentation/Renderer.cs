@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Telnobex.Extensions;
 using Telnobex.Geometry;
-using Telnobex.Presentation.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
 using Microsoft.FSharp.Core;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -15,6 +15,7 @@ using Telnobex.Presentation.IL;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
 using VecI = Telnobex.Common.DomainTypes.VecI;
 using Texture2D = Microsoft.Xna.Framework.Graphics.Texture2D;
+using XnaColor = Microsoft.Xna.Framework.Color;
 
 
 namespace Telnobex.Presentation {
@@ -40,7 +41,7 @@ namespace Telnobex.Presentation {
         
         internal Texture2D dummyTexture;
 
-        internal Camera camera;
+        internal DomainTypes.Camera camera;
 
         internal int renderInstructionCount;
 
@@ -68,9 +69,9 @@ namespace Telnobex.Presentation {
             paths.Add(path);
         }
 
-        public void Draw(float layer, Model model, Vec pos, double rotation, Color color) {
+        public void Draw(float layer, Model model, Vec pos, double rotation, XnaColor color) {
             var (_, list) = layers.Item(layer);
-            list.Add(new Tuple<Model, Vec, double, Color>(model, pos, rotation, color));
+            list.Add(new Tuple<Model, Vec, double, XnaColor>(model, pos, rotation, color));
         }
 
         internal RenderTarget2D fogLayer;
@@ -84,13 +85,13 @@ namespace Telnobex.Presentation {
             minimapDrawTarget = FSharpOption<Tuple<VecI, VecI>>.Some(new Tuple<VecI, VecI>(pos, size));
         }
 
-        public void DrawMinimap(VecI pos, VecI size, float depth, Color color) {
+        public void DrawMinimap(VecI pos, VecI size, float depth, XnaColor color) {
             // Each side is clamped to at least 1 so a zero-sized entry, such as a unit smaller
             // than one minimap pixel, still shows as a 1x1 pixel.
             minimapPixels.Add(new MinimapRenderingInstruction(pos, new VecI(Math.Max(size.x, 1), Math.Max(size.y, 1)), depth, color));
         }
 
-        public void SetMinimap(DateTime tilesModifiedAt, bool[,] tiles , Color[] shroud, Color[] fog) {
+        public void SetMinimap(DateTime tilesModifiedAt, bool[,] tiles , XnaColor[] shroud, XnaColor[] fog) {
             // The base render is rebuilt only when the tile timestamp changes, because converting
             // every tile is costly. Shroud and fog below are uploaded every call.
             if (!(lastTilesModifiedAt == tilesModifiedAt)) {
@@ -100,8 +101,8 @@ namespace Telnobex.Presentation {
                 MinimapResolution = new VecI(tiles.GetLength(0), tiles.GetLength(1));
                 // Each tile becomes one colour in Array2D.enumerate order; true tiles are drawn
                 // darker (20) than false tiles (40).
-                var minimapColours = SeqModule.ToArray(SeqModule.Map(FSharpFunc<Tuple<VecI, bool>, Color>.FromConverter(values =>
-                    (values.Item2) ? new Color(20, 20, 20, 255) : new Color(40, 40, 40, 255)),
+                var minimapColours = SeqModule.ToArray(SeqModule.Map(FSharpFunc<Tuple<VecI, bool>, XnaColor>.FromConverter(values =>
+                    (values.Item2) ? new XnaColor(20, 20, 20, 255) : new XnaColor(40, 40, 40, 255)),
                     Array2D.enumerate(tiles)));
                 minimapBaseRender.SetData(minimapColours);
             }
@@ -135,6 +136,7 @@ namespace Telnobex.Presentation {
         void IDisposable.Dispose() {
             ((IDisposable)batches).Dispose();
             dummyTexture.Dispose();
+            circleTexture.Dispose();
             ((IDisposable)layers).Dispose();
             fogLayer.Dispose();
             minimapLayer.Dispose();
@@ -171,7 +173,8 @@ namespace Telnobex.Presentation {
             var (targetPos, targetSize) = Detail.posAndSize(camera, resolution, sprite.spriteTarget);
             var topLeft = targetPos;
             // Whole textures use their full size as the source. Sheet frames use a source
-            // rectangle of one frame. Anything else falls back to the dummy texture.
+            // rectangle of one frame. White circles use the circle texture, anything else the dummy
+            // texture.
             var (texture, size, sourceRectMaybe) = sprite.spriteImage is SpriteImage.Texture texturedSprite 
                 ? new Tuple<Texture2D, Vec, Nullable<Rectangle>>(texturedSprite.item, Extensions.Texture2D.size(texturedSprite.item), null)
                 : sprite.spriteImage is SpriteImage.Frame partedSprite 
@@ -186,7 +189,9 @@ namespace Telnobex.Presentation {
                             spriteSheet.sheetFrameSize.toDouble(),
                             rect);
                     }))()
-                    : new Tuple<Texture2D, Vec, Nullable<Rectangle>>(dummyTexture, Extensions.Texture2D.size(dummyTexture), null);
+                    : sprite.spriteImage.IsWhiteCircle
+                        ? new Tuple<Texture2D, Vec, Nullable<Rectangle>>(circleTexture, Extensions.Texture2D.size(circleTexture), null)
+                        : new Tuple<Texture2D, Vec, Nullable<Rectangle>>(dummyTexture, Extensions.Texture2D.size(dummyTexture), null);
             // The origin is the centre of the source image, so rotation turns the sprite around
             // its centre. Because the origin is applied before scaling, the destination
             // rectangle's position acts as the sprite's centre.
@@ -223,22 +228,22 @@ namespace Telnobex.Presentation {
         internal void drawScreenPath(SpriteBatch batch, ScreenPath path) {
             // Pairwise turns the points into consecutive edges, so a path with fewer than two
             // points draws nothing.
-            SeqModule.Iterate(FSharpFunc<Tuple<VecI, VecI>, Unit>.FromConverter(edge => {
+            SeqModule.Iterate(FSharpFunc<Tuple<VecI, VecI>, Microsoft.FSharp.Core.Unit>.FromConverter(edge => {
                 var (start, end) = edge;
-                Detail.drawLine(dummyTexture.toXNA(), batch, start.x, end.x, start.y, end.y, path.color, path.thickness);
+                Detail.drawLine(dummyTexture.toXNA(), batch, start.x, end.x, start.y, end.y, path.screenPathColor, path.screenPathLayer);
                 return null;
             }), SeqModule.Pairwise(path.screenPathPoints));
         }
 
         internal void drawPath(SpriteBatch batch, DomainTypes.Path path) {
-            SeqModule.Iterate(FSharpFunc<Tuple<Vec, Vec>, Unit>.FromConverter(edge => {
+            SeqModule.Iterate(FSharpFunc<Tuple<Vec, Vec>, Microsoft.FSharp.Core.Unit>.FromConverter(edge => {
                 var (start, end) = edge;
-                Detail.drawLine(dummyTexture.toXNA(), batch, start, end, path.color, path.thickness);
+                Detail.drawLine(dummyTexture.toXNA(), batch, start, end, path.pathColor, path.pathLayer);
                 return null;
             }), SeqModule.Pairwise(path.pathPoints));
         }
 
-        internal void drawModel(Model model, Vec pos, double rotation, Color color) {
+        internal void drawModel(Model model, Vec pos, double rotation, XnaColor color) {
             renderInstructionCount++;
             float x = (float)pos.x;
             // Y is negated because world Y and the 3D view's up axis run in opposite directions to
@@ -274,7 +279,7 @@ namespace Telnobex.Presentation {
                     effect.View = view;
                     effect.Projection = projection;
 
-                    effect.AmbientLightColor = Color.White.ToVector3();
+                    effect.AmbientLightColor = XnaColor.White.ToVector3();
 
                     effect.Alpha = 1;
 

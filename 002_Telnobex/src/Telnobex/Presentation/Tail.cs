@@ -1,4 +1,6 @@
+using System;
 using Microsoft.FSharp.Core;
+using Vec = Telnobex.Geometry.DomainTypes.Vec;
 
 namespace Telnobex.Presentation {
   [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.Module)]
@@ -14,6 +16,18 @@ namespace Telnobex.Presentation {
       b i = FSharpFunc<c, d>.InvokeFast<b>(op_Subtraction, dest, from);
       g = FSharpFunc<b, a>.InvokeFast<e>(op_Multiply, i, prog);
       return FSharpFunc<e, d>.InvokeFast<f>(op_Addition, g, from);
+    }
+
+    /// <summary>
+    /// The tail's point trails the unit: it eases toward pos plus the offset turned by rotation,
+    /// closing speed * dt of the gap per step, and faces the unit.
+    /// </summary>
+    [Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new int[] {1, 1, 1, 1})]
+    public static DomainTypes.Tail update(double dt, Vec pos, double rotation, DomainTypes.Tail @this) {
+      var target = pos + Geometry.Vec.rotate(rotation, @this.tailOffset);
+      var newPos = Compose(FuncConvert.FromFunc<Vec, Vec, Vec>((a, b) => a + b), FuncConvert.FromFunc<Vec, double, Vec>((v, k) => v * k),
+        FuncConvert.FromFunc<Vec, Vec, Vec>((a, b) => a - b), Math.Min(1.0, @this.tailSpeed * dt), target, @this.tailPos);
+      return new DomainTypes.Tail(@this.tailSpeed, @this.tailOffset, Geometry.Vec.normalize(pos - newPos), newPos);
     }
   }
 }

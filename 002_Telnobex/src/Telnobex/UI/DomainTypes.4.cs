@@ -8,6 +8,7 @@ using VecI = Telnobex.Common.DomainTypes.VecI;
 
 namespace Telnobex.UI
 {
+    using Unit = Microsoft.FSharp.Core.Unit;
     public static partial class DomainTypes
     {
         public partial class ButtonPress : IEquatable<ButtonPress>, IStructuralEquatable

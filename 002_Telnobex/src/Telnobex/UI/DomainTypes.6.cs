@@ -13,6 +13,7 @@ using Severity = Telnobex.DomainTypes.Severity;
 
 namespace Telnobex.UI
 {
+    using Unit = Microsoft.FSharp.Core.Unit;
     public static partial class DomainTypes
     {
         public abstract partial class Event : IEquatable<Event>, IStructuralEquatable, IComparable<Event>, IComparable, IStructuralComparable

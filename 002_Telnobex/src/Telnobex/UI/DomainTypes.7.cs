@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
-using EpPathFinding.cs;
 using Microsoft.FSharp.Core;
 using MonoGame.Extended.Tweening;
 

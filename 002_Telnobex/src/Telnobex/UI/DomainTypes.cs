@@ -6,6 +6,7 @@ using Microsoft.FSharp.Core;
 
 namespace Telnobex.UI
 {
+    using Unit = Microsoft.FSharp.Core.Unit;
     [AutoOpen]
     [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class DomainTypes

@@ -3,15 +3,16 @@ using System.Collections.Generic;
 using Telnobex.Common;
 using Telnobex.Extensions;
 using Telnobex.Geometry;
-using Telnobex.UI.DomainTypes;
+using static Telnobex.UI.DomainTypes;
 using Telnobex.Presentation;
-using Telnobex.Presentation.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
 using VecI = Telnobex.Common.DomainTypes.VecI;
+using Color = Microsoft.Xna.Framework.Color;
 using Telnobex.Common.IL;
 
 namespace Telnobex.UI {
@@ -22,18 +23,35 @@ namespace Telnobex.UI {
         internal TimeSpan doubleClickDelay;
         internal FSharpOption<VecI> selectStart;
 
+        public InputProcessor() {
+            lastPress = new Dictionary<ButtonPress, Tuple<DateTime, VecI>>();
+            doubleClickDelay = TimeSpan.FromMilliseconds(500);
+        }
+
         public IEnumerable<DomainTypes.Event> Update(MouseState newMouseState, KeyboardState newKeyboardState, DateTime now) {
             // Events are made from the change between the previous and new states, so the stored
             // states must be updated after this call and not before.
             var events = Event.fromStateChange(mouseState, keyboardState, newMouseState, newKeyboardState);
             mouseState = newMouseState;
             keyboardState = newKeyboardState;
-            // A DoublePressed event is added alongside a qualifying ButtonPressed event and does
-            // not replace it.
-            return Seq.intersperseChosen(FSharpFunc<DomainTypes.Event, FSharpOption<DomainTypes.Event>>.FromConverter(item =>
-                item is DomainTypes.Event.ButtonPressed bp && doublePressed(bp.Item1, now, bp.Item3)
-                    ? FSharpOption<DomainTypes.Event>.Some(new DomainTypes.Event.DoublePressed(bp.Item1, bp.Item2, bp.Item3))
-                    : null), events);
+            // A DoublePress event is added alongside a qualifying ButtonDown event and does not
+            // replace it; releasing the left button adds a Select over the dragged rectangle. The
+            // list is built at once, so the presses are recorded exactly once.
+            return ListModule.OfSeq(Seq.intersperseChosen(FSharpFunc<DomainTypes.Event, FSharpOption<DomainTypes.Event>>.FromConverter(item => {
+                if (item is DomainTypes.Event.ButtonDown bp) {
+                    bool isDouble = doublePressed(bp.Item1, now, bp.Item3);
+                    lastPress[bp.Item1] = Tuple.Create(now, bp.Item3);
+                    if (bp.Item1.IsLeft)
+                        selectStart = FSharpOption<VecI>.Some(bp.Item3);
+                    return isDouble ? FSharpOption<DomainTypes.Event>.Some(new DomainTypes.Event.DoublePress(bp.Item1, bp.Item2, bp.Item3)) : null;
+                }
+                if (item is DomainTypes.Event.ButtonUp up && up.Item1.IsLeft && selectStart != null) {
+                    var start = selectStart.Value;
+                    selectStart = null;
+                    return FSharpOption<DomainTypes.Event>.Some(DomainTypes.Event.NewSelect(up.Item2, Tuple.Create(start, up.Item3)));
+                }
+                return null;
+            }), events));
         }
 
         public void Render(Renderer renderer, Common.DomainTypes.Settings settings) {

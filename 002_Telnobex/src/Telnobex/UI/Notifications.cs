@@ -29,7 +29,7 @@ namespace Telnobex.UI {
         var nNotification = new Telnobex.DomainTypes.Notification(prevNotification.pos, notification.text, notification.severity, notification.countable);
         // Both the timestamp and the count are replaced, so any repeat restarts the expiry clock
         // for that entry.
-        ns = Telnobex.Extensions.List.replaceAt<Tuple<DateTime, int, Telnobex.DomainTypes.Notification>>(index, new Tuple<DateTime, int, Telnobex.DomainTypes.Notification>(now, prevCount + 1, nNotification), @this.entries);
+        ns = Telnobex.Extensions.List.set<Tuple<DateTime, int, Telnobex.DomainTypes.Notification>>(index, new Tuple<DateTime, int, Telnobex.DomainTypes.Notification>(now, prevCount + 1, nNotification), @this.entries);
       }
       // lastUpdate moves to now, and clean later measures expiry against it.
       return new DomainTypes.Notifications(now, ns);
@@ -62,6 +62,9 @@ namespace Telnobex.UI {
     [Serializable]
     internal sealed partial class ExpiryFilter : FSharpFunc<Tuple<DateTime, int, Telnobex.DomainTypes.Notification>, bool> {
       public DomainTypes.Notifications @this;
+      internal ExpiryFilter(DomainTypes.Notifications @this) {
+        this.@this = @this;
+      }
       public override bool Invoke(Tuple<DateTime, int, Telnobex.DomainTypes.Notification> entry) {
         // An entry stays while its time plus Lifespan is not earlier than lastUpdate; one added at
         // 10s is still kept at exactly 15s.

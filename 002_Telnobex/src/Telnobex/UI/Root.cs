@@ -19,6 +19,12 @@ namespace Telnobex.UI
         internal FSharpList<DomainTypes.Element<T>> elements = FSharpList<DomainTypes.Element<T>>.Empty;
         internal FSharpList<State.INode<T>> dying = FSharpList<State.INode<T>>.Empty;
         internal FSharpOption<Ability> PendingAbility;
+        internal List<State.INode<T>> nodes = new List<State.INode<T>>();
+
+        public Root(IResourceManager resourceManager)
+        {
+            ResourceManager = resourceManager;
+        }
 
         public FSharpOption<Ability> Aiming
         {
@@ -76,10 +82,7 @@ namespace Telnobex.UI
                     PendingAbility = null;
 
                     // Shift schedules the use as Queued; otherwise it is Immediate.
-                    AbilityScheduling scheduling =
-                        down.Item2.Contains(DomainTypes.ButtonModifier.Shift)
-                            ? AbilityScheduling.Queued
-                            : AbilityScheduling.Immediate;
+                    AbilityScheduling scheduling = State.Helper.schedule(down.Item2);
 
                     aim = FSharpOption<DomainTypes.UIResponse<T>>.Some(
                         DomainTypes.UIResponse<T>.NewUseAbility(

@@ -23,8 +23,22 @@ namespace Telnobex.Unit
         internal Texture2D texture;
         internal FSharpOption<BoundProjectileModule.Core> core;
 
+        /// <summary>
+        /// The last argument is the time the shot waits before it starts to fly.
+        /// </summary>
+        public BoundProjectile(DomainTypes.IWorld world, Vec pos, DomainTypes.IUnit target, int damage, double speed, double delay)
+        {
+            this.target = target;
+            this.speed = speed;
+            this.damage = damage;
+            texture = world.ResourceManager.Texture("Projectile");
+            core = FSharpOption<BoundProjectileModule.Core>.Some(BoundProjectileModule.create(pos, target, speed, delay));
+        }
+
         public override Vec Pos
         {
+            // With no core left, the shot is where it hit its target.
+            get { return core != null ? core.Value.pos : target.Pos; }
             // With no core, the new position is dropped.
             set
             {
@@ -37,7 +51,7 @@ namespace Telnobex.Unit
         /// Computes the next core now but commits it only in the returned function, so core stays
         /// unchanged until the caller invokes it.
         /// </summary>
-        public override FSharpFunc<Unit, Unit> Update(DomainTypes.IContext ctx)
+        public override FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Update(DomainTypes.IContext ctx)
         {
             FSharpOption<BoundProjectileModule.Core> advanced =
                 OptionModule.Bind<BoundProjectileModule.Core, BoundProjectileModule.Core>(
@@ -74,6 +88,39 @@ namespace Telnobex.Unit
                     SpriteImage.NewTexture(texture)));
             }
         }
+
+        public override double Radius => 4.0;
+
+        /// <summary>
+        /// The shot is gone once its core is, i.e. after it hit.
+        /// </summary>
+        public override bool Dead => core == null;
+
+        public override Microsoft.FSharp.Collections.FSharpSet<DomainTypes.Tag> Tags => Microsoft.FSharp.Collections.SetModule.Empty<DomainTypes.Tag>();
+
+        public override void Command(DomainTypes.IContext ctx, Tuple<Common.DomainTypes.AbilityScheduling, Common.DomainTypes.Ability, Vec> command)
+        {
+        }
+
+        public override DomainTypes.Team Team => DomainTypes.Team.Neutral;
+
+        public override double Range => 0.0;
+
+        public override double SpotRange => 0.0;
+
+        public override double VisionRange => 0.0;
+
+        public override void Damage(int amount)
+        {
+        }
+
+        public override void OnDeath(DomainTypes.IContext ctx)
+        {
+        }
+
+        public override DomainTypes.UnitUIInfo UIInfo => new DomainTypes.UnitUIInfo("Projectile", null, null, null, texture, 1.0, OptionModule.DefaultValue(0.0, rotation()));
+
+        public override FSharpOption<DomainTypes.AbilityGroup> AbilityGroup => null;
 
         /// <summary>
         /// None when there is no core or the core has no velocity; Render then skips drawing.

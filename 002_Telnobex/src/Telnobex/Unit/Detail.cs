@@ -64,6 +64,20 @@ namespace Telnobex.Unit
 					DomainTypes.Severity.Information, true)), Collections.FSharpList<DomainTypes.Effect>.Empty)
 			);
 		}
+		/// <summary>
+		/// While something is being built: its progress as a bar, and under it one square per
+		/// queue slot, filled for each queued task.
+		/// </summary>
+		public static void renderBuildIndicator(Presentation.Renderer renderer, Behavior.DomainTypes.BuildQueue queue, Vec pos)
+		{
+			Core.FSharpOption<double> ratio = Behavior.BuildQueue.completionRatio(queue);
+			if (ratio == null)
+			{
+				return;
+			}
+			Presentation.SolidBar.render(renderer, new Presentation.DomainTypes.SolidBar(ratio.Value, pos + Geometry.DomainTypes.vec(0.0, 40.0), 50.0, Xna.Color.Cyan));
+			Presentation.DiscreteBar.render(renderer, new Presentation.DomainTypes.DiscreteBar(queue.tasks.Length, queue.max, pos + Geometry.DomainTypes.vec(0.0, 48.0), 5.0 * queue.max));
+		}
 		public static void renderRallyPoint(Presentation.Renderer renderer, Xna.Color color, double lfo, Xna.Graphics.Texture2D texture, Vec thisPos, Vec pos)
 		{
 			// The first 60 units from the building are skipped, matching the spawn offset. For a

@@ -1,7 +1,6 @@
-using Telnobex.Common.DomainTypes;
-using Telnobex.Logic;
+using static Telnobex.Common.DomainTypes;
 using Telnobex.Presentation;
-using Telnobex.Presentation.DomainTypes;
+using static Telnobex.Presentation.DomainTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +11,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using DomainTypes = Telnobex.DomainTypes;
+using Color = Microsoft.Xna.Framework.Color;
 
 namespace Telnobex.Unit
 { 
@@ -43,6 +43,42 @@ namespace Telnobex.Unit
             }
 
             return @this;
+        }
+
+        /// <summary>
+        /// The primary part of a selection: the units of its current ability group.
+        /// </summary>
+        public static IEnumerable<DomainTypes.IUnit> primary(DomainTypes.Selection @this)
+        {
+            var group = FSharpOption<DomainTypes.AbilityGroup>.Some(@this.abilityGroup);
+            return Microsoft.FSharp.Collections.SeqModule.Filter(FSharpFunc<DomainTypes.IUnit, bool>.FromConverter(unit => group.Equals(unit.AbilityGroup)), @this.unitList);
+        }
+
+        public static DomainTypes.Selection set(FSharpList<DomainTypes.IUnit> units, DomainTypes.Selection @this)
+        {
+            return alignAbilityGroup(new DomainTypes.Selection(units, @this.abilityGroup));
+        }
+
+        public static DomainTypes.Selection cycle(DomainTypes.Selection @this)
+        {
+            return alignAbilityGroup(new DomainTypes.Selection(@this.unitList, AbilityGroup.cycle(@this.abilityGroup)));
+        }
+
+        /// <summary>
+        /// Kami casts (range, damage and armour buffs, as KamiCoreModule.perform reads Ability1 to
+        /// 3) before the shared commands; each cast costs 50 energy, so they are offered while a
+        /// kami of the group has that much.
+        /// </summary>
+        internal static FSharpList<DomainTypes.AbilityInfo> bdl(IResourceManager rm, FSharpList<DomainTypes.AbilityInfo> common, IEnumerable<DomainTypes.IUnit> primary)
+        {
+            var status = Microsoft.FSharp.Collections.SeqModule.Exists(FSharpFunc<DomainTypes.IUnit, bool>.FromConverter(unit => unit.UIInfo.energy != null && unit.UIInfo.energy.Value.Cur >= 50d), primary)
+                ? AbilityStatus.NewAvailable(Color.Cyan) : AbilityStatus.NewUnavailable("Not enough energy");
+            return ListModule.Append(ListModule.OfArray(new[]
+            {
+                new DomainTypes.AbilityInfo(new VecI(0, 0), rm.Texture("Vision-Indicator"), Keys.Q, "RNG", "Range Buff\nIncrease the range of the target unit.", Ability.Ability1, AbilityTargeting.Aimed, status),
+                new DomainTypes.AbilityInfo(new VecI(1, 0), rm.Texture("Fist"), Keys.W, "DMG", "Damage Buff\nIncrease the damage of the units in the area.", Ability.Ability2, AbilityTargeting.Aimed, status),
+                new DomainTypes.AbilityInfo(new VecI(2, 0), rm.Texture("Armor-Indicator"), Keys.E, "ARM", "Armor Buff\nIncrease the armor of the units in the area.", Ability.Ability3, AbilityTargeting.Aimed, status)
+            }), common);
         }
 
         internal static FSharpList<DomainTypes.AbilityInfo> BuildProducerAbilities(Microsoft.Xna.Framework.Graphics.Texture2D marineTexture, Microsoft.Xna.Framework.Graphics.Texture2D workerTexture, Microsoft.Xna.Framework.Graphics.Texture2D tankTexture, Microsoft.Xna.Framework.Graphics.Texture2D wraithTexture, Microsoft.Xna.Framework.Graphics.Texture2D kamiTexture, Microsoft.Xna.Framework.Graphics.Texture2D rallyPointTexutre, Microsoft.Xna.Framework.Graphics.Texture2D workerRallyPointTexture, Microsoft.Xna.Framework.Graphics.Texture2D abortIcon, DomainTypes.AbilityInfo attackMove, DomainTypes.AbilityInfo stop, DomainTypes.AbilityInfo hold, int resources, bool isProducing, bool available)

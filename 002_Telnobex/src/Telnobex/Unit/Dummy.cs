@@ -20,15 +20,43 @@ namespace Telnobex.Unit
         internal Texture2D texture;
         internal Vec Location;
 
+        public Dummy(DomainTypes.IWorld world, Vec pos)
+        {
+            texture = world.ResourceManager.Texture("Target");
+            Location = pos;
+        }
+
+        public override double Radius => 15d;
+        /// <summary>
+        /// An enemy that never dies: hits land on it and change nothing.
+        /// </summary>
+        public override bool Dead => false;
+        public override Microsoft.FSharp.Collections.FSharpSet<DomainTypes.Tag> Tags => new Microsoft.FSharp.Collections.FSharpSet<DomainTypes.Tag>(new[] { DomainTypes.Tag.Collidable });
+        public override void Command(DomainTypes.IContext ctx, Tuple<Common.DomainTypes.AbilityScheduling, Common.DomainTypes.Ability, Vec> command)
+        {
+        }
+        public override DomainTypes.Team Team => DomainTypes.Team.Enemy;
+        public override double Range => 0d;
+        public override double SpotRange => 0d;
+        public override double VisionRange => 0d;
+        public override void Damage(int amount)
+        {
+        }
+        public override void OnDeath(DomainTypes.IContext ctx)
+        {
+        }
+        public override DomainTypes.UnitUIInfo UIInfo => new DomainTypes.UnitUIInfo("Dummy", null, null, null, texture, 1d, global::Common.Pi);
+        public override FSharpOption<DomainTypes.AbilityGroup> AbilityGroup => null;
+
         public override Vec Pos
         {
             get { return Location; }
             set { Location = value; }
         }
 
-        public override FSharpFunc<Unit, Unit> Update(DomainTypes.IContext ctx)
+        public override FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Update(DomainTypes.IContext ctx)
         {
-            return new IdentityFunctionsSecond.IdentityUnitFunctionSecond();
+            return new SpawnerHelpers.IdentityUnitFunc2();
         }
 
         public override void Render(Renderer renderer, Settings _settings, DomainTypes.Selection selection)

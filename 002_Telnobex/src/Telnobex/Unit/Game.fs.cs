@@ -283,12 +283,31 @@ namespace Telnobex.Unit
 
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             internal FSharpList<Tuple<DomainTypes.Buff, double>> buffs;
+
+            public Core(DomainTypes.IUnit unit, int health, global::Telnobex.Behavior.DomainTypes.FlyingBody body2, global::Telnobex.Behavior.CooldownCore cooldown, global::Telnobex.Behavior.CooldownCore particleCooldown, global::Microsoft.Xna.Framework.Graphics.Texture2D particleTexture, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, global::Telnobex.Unit.UnitAi.Context, global::Telnobex.Unit.Component.DomainTypes.RangedAI.Action> ai, DomainTypes.Team team2, global::Telnobex.Unit.Component.DomainTypes.Queue queue, FSharpList<Tuple<DomainTypes.Buff, double>> buffs)
+            {
+                this.unit = unit;
+                this.health = health;
+                this.body2 = body2;
+                this.cooldown = cooldown;
+                this.particleCooldown = particleCooldown;
+                this.particleTexture = particleTexture;
+                this.ai = ai;
+                this.team2 = team2;
+                this.queue = queue;
+                this.buffs = buffs;
+            }
         }
 
         [Serializable]
         internal sealed partial class WithBodyClosure : global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Behavior.DomainTypes.FlyingBody, global::Telnobex.Unit.Marine.Core>
         {
             public global::Telnobex.Unit.Marine.Core @this;
+
+            internal WithBodyClosure(global::Telnobex.Unit.Marine.Core @this)
+            {
+                this.@this = @this;
+            }
 
             public override global::Telnobex.Unit.Marine.Core Invoke(global::Telnobex.Behavior.DomainTypes.FlyingBody v)
             {
@@ -303,6 +322,11 @@ namespace Telnobex.Unit
         {
             public global::Telnobex.Unit.Marine.Core @this;
 
+            internal WithCooldownClosure(global::Telnobex.Unit.Marine.Core @this)
+            {
+                this.@this = @this;
+            }
+
             public override global::Telnobex.Unit.Marine.Core Invoke(global::Telnobex.Behavior.CooldownCore v)
             {
                 // The weapon cooldown field is replaced. The particle cooldown is left as it was.
@@ -314,6 +338,11 @@ namespace Telnobex.Unit
         internal sealed partial class WithParticleCooldownClosure : global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Behavior.CooldownCore, global::Telnobex.Unit.Marine.Core>
         {
             public global::Telnobex.Unit.Marine.Core @this;
+
+            internal WithParticleCooldownClosure(global::Telnobex.Unit.Marine.Core @this)
+            {
+                this.@this = @this;
+            }
 
             public override global::Telnobex.Unit.Marine.Core Invoke(global::Telnobex.Behavior.CooldownCore v)
             {
@@ -327,6 +356,11 @@ namespace Telnobex.Unit
         {
             public global::Telnobex.Unit.Marine.Core @this;
 
+            internal WithAiClosure(global::Telnobex.Unit.Marine.Core @this)
+            {
+                this.@this = @this;
+            }
+
             public override global::Telnobex.Unit.Marine.Core Invoke(global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, global::Telnobex.Unit.UnitAi.Context, global::Telnobex.Unit.Component.DomainTypes.RangedAI.Action> v)
             {
                 return new global::Telnobex.Unit.Marine.Core(this.@this.unit, this.@this.health, this.@this.body2, this.@this.cooldown, this.@this.particleCooldown, this.@this.particleTexture, v, this.@this.team2, this.@this.queue, this.@this.buffs);
@@ -337,6 +371,11 @@ namespace Telnobex.Unit
         internal sealed partial class WithBuffsClosure : global::Microsoft.FSharp.Core.FSharpFunc<FSharpList<Tuple<DomainTypes.Buff, double>>, global::Telnobex.Unit.Marine.Core>
         {
             public global::Telnobex.Unit.Marine.Core @this;
+
+            internal WithBuffsClosure(global::Telnobex.Unit.Marine.Core @this)
+            {
+                this.@this = @this;
+            }
 
             public override global::Telnobex.Unit.Marine.Core Invoke(FSharpList<Tuple<DomainTypes.Buff, double>> v)
             {
@@ -349,6 +388,11 @@ namespace Telnobex.Unit
         {
             public global::Telnobex.Unit.Marine.Core @this;
 
+            internal WithQueueClosure(global::Telnobex.Unit.Marine.Core @this)
+            {
+                this.@this = @this;
+            }
+
             public override global::Telnobex.Unit.Marine.Core Invoke(global::Telnobex.Unit.Component.DomainTypes.Queue v)
             {
                 return new global::Telnobex.Unit.Marine.Core(this.@this.unit, this.@this.health, this.@this.body2, this.@this.cooldown, this.@this.particleCooldown, this.@this.particleTexture, this.@this.ai, this.@this.team2, v, this.@this.buffs);
@@ -359,6 +403,11 @@ namespace Telnobex.Unit
         internal sealed partial class WithLauncherCooldownClosure : global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Behavior.CooldownCore, global::Telnobex.Unit.Marine.Core>
         {
             public global::Telnobex.Unit.Marine.Core @this;
+
+            internal WithLauncherCooldownClosure(global::Telnobex.Unit.Marine.Core @this)
+            {
+                this.@this = @this;
+            }
 
             public override global::Telnobex.Unit.Marine.Core Invoke(global::Telnobex.Behavior.CooldownCore v)
             {
@@ -699,6 +748,25 @@ namespace Telnobex.Unit
             internal global::Telnobex.Unit.Marine.Core core;
 
             internal int initStage;
+
+            internal List<global::Telnobex.Unit.Component.DomainTypes.RangedAI.Action> actionLog = new List<global::Telnobex.Unit.Component.DomainTypes.RangedAI.Action>();
+
+            /// <summary>
+            /// A marine starts with 100 health, idle and seeking enemies on its own, and grows in
+            /// over half a second.
+            /// </summary>
+            public Shell(DomainTypes.IWorld world, global::Telnobex.Geometry.DomainTypes.Vec pos, DomainTypes.Team team)
+            {
+                this.world = world;
+                this.team = team;
+                this.texture = world.ResourceManager.Texture("Marine");
+                this.icon = world.ResourceManager.Texture("Marine-Icon");
+                this.tail = new global::Telnobex.Presentation.DomainTypes.Tail(8.0, global::Telnobex.Geometry.DomainTypes.vec(-8.0, 0.0), global::Telnobex.Geometry.DomainTypes.vec(1.0, 0.0), pos + global::Telnobex.Geometry.DomainTypes.vec(-8.0, 0.0));
+                global::Telnobex.Behavior.DomainTypes.FlyingBody body = new global::Telnobex.Behavior.DomainTypes.FlyingBody(this, pos, global::Telnobex.Behavior.DomainTypes.Detail.Dest.Stop, 0.0, null, 100.0, 0.0, 300.0, 0.0, 10.0, 8.0, global::Telnobex.Geometry.DomainTypes.Vec.Zero, false);
+                this.core = new global::Telnobex.Unit.Marine.Core(this, 100, body, global::Telnobex.Behavior.CooldownCoreModule.create(0.5), global::Telnobex.Behavior.CooldownCoreModule.create(0.05), world.ResourceManager.Texture("Square-Particle"),
+                    UnitAi.seekPassively<global::Telnobex.Unit.Component.DomainTypes.RangedAI.Action, UnitAi.Context>().Invoke(global::Telnobex.Unit.Component.DomainTypes.RangedAI.config), team, global::Telnobex.Unit.Component.Queue.empty, FSharpList<Tuple<DomainTypes.Buff, double>>.Empty);
+                this.initStage = 1;
+            }
         }
 
         [Serializable]
@@ -711,6 +779,14 @@ namespace Telnobex.Unit
             public global::Telnobex.Unit.Marine.Core newCore;
 
             public FSharpList<global::Telnobex.Unit.Component.DomainTypes.RangedAI.Action> actions;
+
+            internal PostUpdateContinuation(Marine.Shell @this, DomainTypes.IContext ctx, global::Telnobex.Unit.Marine.Core newCore, FSharpList<global::Telnobex.Unit.Component.DomainTypes.RangedAI.Action> actions)
+            {
+                this.@this = @this;
+                this.ctx = ctx;
+                this.newCore = newCore;
+                this.actions = actions;
+            }
 
             public override global::Microsoft.FSharp.Core.Unit Invoke(global::Microsoft.FSharp.Core.Unit unitVar0)
             {

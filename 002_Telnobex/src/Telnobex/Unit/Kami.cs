@@ -33,6 +33,21 @@ public class Kami : DomainTypes.IUnit
     /// below 1, so it must be raised once construction has filled the fields.
     /// </summary>
     internal int InitLevel;
+
+    /// <summary>
+    /// A kami starts idle with full health (150) and 50 energy, enough for one cast.
+    /// </summary>
+    public Kami(DomainTypes.IWorld world, Vec pos, DomainTypes.Team team)
+    {
+        this.world = world;
+        this.team = team;
+        texture = world.ResourceManager.Texture("Kami");
+        core = new KamiCore(this, new Telnobex.Behavior.DomainTypes.GroundBody(this, pos, null, 0.0, null, 100.0, 10.0, Vec.Zero), 150, 50.0, 0, KamiAI.idleImpl.Invoke(KamiAI.config), Component.Queue.empty);
+        oscillator = 0.0;
+        tail1 = new Telnobex.Presentation.DomainTypes.Tail(8.0, Telnobex.Geometry.DomainTypes.vec(-10.0, 0.0), Telnobex.Geometry.DomainTypes.vec(1.0, 0.0), pos + Telnobex.Geometry.DomainTypes.vec(-10.0, 0.0));
+        tail2 = new Telnobex.Presentation.DomainTypes.Tail(4.0, Telnobex.Geometry.DomainTypes.vec(-20.0, 0.0), Telnobex.Geometry.DomainTypes.vec(1.0, 0.0), pos + Telnobex.Geometry.DomainTypes.vec(-20.0, 0.0));
+        InitLevel = 1;
+    }
     
     public override Microsoft.FSharp.Collections.FSharpSet<DomainTypes.Tag> Tags
     {
@@ -274,6 +289,21 @@ public class Spawner : DomainTypes.IUnit
         /// moves the unit.
         /// </summary>
         internal Vec Position;
+
+    /// <summary>
+    /// Starts with 500 health and a full 20 second spawn cooldown.
+    /// </summary>
+    public Spawner(DomainTypes.IWorld world, Vec pos)
+    {
+        this.world = world;
+        texture = world.ResourceManager.Texture("Spawner");
+        rotation = 0.0;
+        health = 500;
+        cooldown = new Telnobex.Behavior.Cooldown();
+        cooldown.cooldown = new Telnobex.Behavior.CooldownCore(20.0, 20.0);
+        wasHit = false;
+        Position = pos;
+    }
     
     public override double Range
     {

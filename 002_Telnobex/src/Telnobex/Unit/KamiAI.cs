@@ -11,13 +11,13 @@ using Microsoft.FSharp.Collections;
 using static Telnobex.Unit.UnitAi;
 
 namespace Telnobex.Unit {
-using Unit = Microsoft.FSharp.Core.Unit;
-using IUnit = global::DomainTypes.IUnit;
-using Buff = global::DomainTypes.Buff;
+using FUnit = Microsoft.FSharp.Core.Unit;
+using IUnit = Telnobex.DomainTypes.IUnit;
+using Buff = Telnobex.DomainTypes.Buff;
 
 [CompilationMapping(SourceConstructFlags.Module)]
 public static partial class KamiAI {
-  internal static int HashAction(IEqualityComparer comp, Action action, Unit unitVar) {
+  internal static int HashAction(IEqualityComparer comp, Action action, FUnit unitVar) {
     int hash = 0;
     switch (action) {
       case Action.GoTo goTo:
@@ -53,7 +53,7 @@ public static partial class KamiAI {
   /// Comparer-based equality used by IStructuralEquatable. The tags are compared first so that the
   /// casts below are guaranteed to succeed.
   /// </summary>
-  internal static bool EqualsWithComparer(Action action, Action other, IEqualityComparer comp, Unit unitVar) {
+  internal static bool EqualsWithComparer(Action action, Action other, IEqualityComparer comp, FUnit unitVar) {
     if (action._tag != other._tag) {
       return false;
     }
@@ -91,7 +91,7 @@ public static partial class KamiAI {
   /// Equality used by Equals(Action) and Equals(object). It differs from EqualsWithComparer only in
   /// the radius check below, where NaN is treated as equal to NaN.
   /// </summary>
-  internal static bool EqualsStructural(Action action, Action other, Unit unitVar) {
+  internal static bool EqualsStructural(Action action, Action other, FUnit unitVar) {
     if (action._tag != other._tag) {
       return false;
     }
@@ -214,10 +214,10 @@ public static partial class KamiAI {
     [DebuggerNonUserCode]
     internal object __DebugDisplay() {
       // This is the debugger display text. It formats the value with %A at a precision of 8.
-      return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Action, string>, Unit, string, string>("%+0.8A")).Invoke(this);
+      return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Action, string>, FUnit, string, string>("%+0.8A")).Invoke(this);
     }
     public override string ToString() {
-      return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Action, string>, Unit, string, string, Action>("%+A")).Invoke(this);
+      return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<Action, string>, FUnit, string, string, Action>("%+A")).Invoke(this);
     }
     public int GetHashCode(IEqualityComparer comp) {
       // The unit argument is passed as null. The F# unit value is represented as null.
@@ -474,69 +474,73 @@ public static partial class KamiAI {
     }
   }
   [Serializable]
-  internal sealed class AlwaysTrue : FSharpFunc<Unit, bool> {
+  internal sealed class AlwaysTrue : FSharpFunc<FUnit, bool> {
     [DebuggerNonUserCode]
     internal AlwaysTrue() {
     }
-    public override bool Invoke(Unit unitVar) {
+    public override bool Invoke(FUnit unitVar) {
       return true;
     }
   }
   [Serializable]
-  internal sealed class SingleActionMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class SingleActionMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
     public Action item;
     [DebuggerNonUserCode]
     internal SingleActionMachine(Action item) {
       this.item = item;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> _config) {
-      return Behavior.DomainTypes.StateMachine<Unit, IContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> _config) {
+      return Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
     }
   }
   [Serializable]
-  internal sealed class EmptyMachine : OptimizedClosures.FSharpFunc<Unit, IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class EmptyMachine : OptimizedClosures.FSharpFunc<FUnit, IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerNonUserCode]
     internal EmptyMachine() {
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(Unit unitVar, IMobile<Action> config) {
-      return Behavior.DomainTypes.StateMachine<Unit, IContext, Action>.NewValue(null, FSharpList<Action>.Empty);
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(FUnit unitVar, IMobile<Action> config) {
+      return Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>.NewValue(null, FSharpList<Action>.Empty);
     }
   }
   [Serializable]
-  internal sealed partial class BindMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed partial class BindMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func;
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> @this;
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.bind<Unit, IMobile<Action>, Unit, IContext, Action>(func, @this, config);
+    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> @this;
+    internal BindMachine(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> @this) {
+      this.func = func;
+      this.@this = @this;
+    }
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.bind<FUnit, IMobile<Action>, FUnit, IContext, Action>(func, @this, config);
     }
   }
   /// <summary>
   /// Builds "wait one step, then finish". It is used after Consume in the idle loop.
   /// </summary>
   [Serializable]
-  internal sealed class WaitOnceFactory : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class WaitOnceFactory : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     [DebuggerNonUserCode]
     internal WaitOnceFactory() {
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
-      FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> next = new EmptyMachine();
-      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> wait = StateMachine.waitOnce<IMobile<Action>, IContext, Action>();
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
+      FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> next = new EmptyMachine();
+      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> wait = StateMachine.waitOnce<IMobile<Action>, IContext, Action>();
       return new BindMachine(next, wait);
     }
   }
   [Serializable]
-  internal sealed class DelayedMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class DelayedMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func;
     [DebuggerNonUserCode]
-    internal DelayedMachine(FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func) {
+    internal DelayedMachine(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func) {
       this.func = func;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.delay<IMobile<Action>, Unit, IContext, Action>(func, config);
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.delay<IMobile<Action>, FUnit, IContext, Action>(func, config);
     }
   }
   /// <summary>
@@ -544,44 +548,44 @@ public static partial class KamiAI {
   /// produce actions without ever yielding.
   /// </summary>
   [Serializable]
-  internal sealed class ConsumeThenIdle : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class ConsumeThenIdle : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     [DebuggerNonUserCode]
     internal ConsumeThenIdle() {
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
       Action consume = Action.Consume;
       // Consume is emitted before the wait. Swapping the two would delay the first Consume by one
       // step.
       SingleActionMachine step = new SingleActionMachine(consume);
-      FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> rest = new WaitOnceFactory();
-      return StateMachine.Detail.combine<IMobile<Action>, IContext, Action, Unit>(step, new DelayedMachine(rest));
+      FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> rest = new WaitOnceFactory();
+      return StateMachine.Detail.combine<IMobile<Action>, IContext, Action, FUnit>(step, new DelayedMachine(rest));
     }
   }
   [Serializable]
-  internal sealed class DelayedStep : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class DelayedStep : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func;
     [DebuggerNonUserCode]
-    internal DelayedStep(FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func) {
+    internal DelayedStep(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func) {
       this.func = func;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.delay<IMobile<Action>, Unit, IContext, Action>(func, config);
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.delay<IMobile<Action>, FUnit, IContext, Action>(func, config);
     }
   }
   [Serializable]
-  internal sealed class WhileLoopMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class WhileLoopMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, bool> pred;
+    public FSharpFunc<FUnit, bool> pred;
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> body;
+    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> body;
     [DebuggerNonUserCode]
-    internal WhileLoopMachine(FSharpFunc<Unit, bool> pred, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> body) {
+    internal WhileLoopMachine(FSharpFunc<FUnit, bool> pred, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> body) {
       this.pred = pred;
       this.body = body;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.whileLoop<IMobile<Action>, Unit, IContext, Action>(pred, body, config);
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.whileLoop<IMobile<Action>, FUnit, IContext, Action>(pred, body, config);
     }
   }
   /// <summary>
@@ -589,32 +593,32 @@ public static partial class KamiAI {
   /// machine stops running it.
   /// </summary>
   [Serializable]
-  internal sealed class WhileIdleFactory : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class WhileIdleFactory : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     [DebuggerNonUserCode]
     internal WhileIdleFactory() {
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
-      FSharpFunc<Unit, bool> condition = new AlwaysTrue();
-      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> body;
-      FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> bodyFactory = new ConsumeThenIdle();
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
+      FSharpFunc<FUnit, bool> condition = new AlwaysTrue();
+      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> body;
+      FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> bodyFactory = new ConsumeThenIdle();
       body = new DelayedStep(bodyFactory);
       return new WhileLoopMachine(condition, body);
     }
   }
   [Serializable]
-  internal sealed class DelayedBody : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class DelayedBody : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func;
     [DebuggerNonUserCode]
-    internal DelayedBody(FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func) {
+    internal DelayedBody(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func) {
       this.func = func;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.delay<IMobile<Action>, Unit, IContext, Action>(func, config);
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.delay<IMobile<Action>, FUnit, IContext, Action>(func, config);
     }
   }
   [Serializable]
-  internal sealed class ActionMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class ActionMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
     public Action item;
     [DebuggerNonUserCode]
@@ -624,22 +628,22 @@ public static partial class KamiAI {
     /// <summary>
     /// The configuration argument is ignored. The step always yields the stored action once.
     /// </summary>
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> _config) {
-      return Behavior.DomainTypes.StateMachine<Unit, IContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> _config) {
+      return Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
     }
   }
   [Serializable]
-  internal sealed class IdleStartFactory : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class IdleStartFactory : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     [DebuggerNonUserCode]
     internal IdleStartFactory() {
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
       // Resolved through idleImpl each time the factory is invoked, not captured when it is built.
       return KamiAI.idleImpl;
     }
   }
   [CompilationMapping(SourceConstructFlags.Value)]
-  public static FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> idleImpl {
+  public static FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> idleImpl {
     get {
       return UnitWiring.MobileStateMachine;
     }
@@ -658,43 +662,47 @@ public static partial class KamiAI {
     }
   }
   [Serializable]
-  internal sealed partial class BoundMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed partial class BoundMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func;
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> @this;
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.bind<Unit, IMobile<Action>, Unit, IContext, Action>(func, @this, config);
+    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> @this;
+    internal BoundMachine(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> @this) {
+      this.func = func;
+      this.@this = @this;
+    }
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.bind<FUnit, IMobile<Action>, FUnit, IContext, Action>(func, @this, config);
     }
   }
   /// <summary>
   /// After GoTo, waits until the unit is within 50 of pos and then switches to the idle script.
   /// </summary>
   [Serializable]
-  internal sealed class WaitUntilNearFactory : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class WaitUntilNearFactory : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     public Geometry.DomainTypes.Vec pos;
     [DebuggerNonUserCode]
     internal WaitUntilNearFactory(Geometry.DomainTypes.Vec pos) {
       this.pos = pos;
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
-      FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> next = new IdleStartFactory();
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
+      FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> next = new IdleStartFactory();
       // waitUntil re-checks the proximity test on later steps, so the idle script starts only
       // after arrival. If the unit never gets within 50, it stays waiting.
-      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> wait = StateMachine.waitUntil<IContext, IMobile<Action>, Action>(new ProximityTo50(pos));
+      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> wait = StateMachine.waitUntil<IContext, IMobile<Action>, Action>(new ProximityTo50(pos));
       return new BoundMachine(next, wait);
     }
   }
   [Serializable]
-  internal sealed class DelayedChain : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class DelayedChain : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func;
     [DebuggerNonUserCode]
-    internal DelayedChain(FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func) {
+    internal DelayedChain(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func) {
       this.func = func;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.delay<IMobile<Action>, Unit, IContext, Action>(func, config);
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.delay<IMobile<Action>, FUnit, IContext, Action>(func, config);
     }
   }
   /// <summary>
@@ -702,37 +710,37 @@ public static partial class KamiAI {
   /// once, so no new GoTo is sent while waiting.
   /// </summary>
   [Serializable]
-  internal sealed class MoveToPosition : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class MoveToPosition : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     public Geometry.DomainTypes.Vec pos;
     [DebuggerNonUserCode]
     internal MoveToPosition(Geometry.DomainTypes.Vec pos) {
       this.pos = pos;
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
       Action goTo = Action.NewGoTo(pos);
       ActionMachine step = new ActionMachine(goTo);
-      FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> rest = new WaitUntilNearFactory(pos);
-      return StateMachine.Detail.combine<IMobile<Action>, IContext, Action, Unit>(step, new DelayedChain(rest));
+      FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> rest = new WaitUntilNearFactory(pos);
+      return StateMachine.Detail.combine<IMobile<Action>, IContext, Action, FUnit>(step, new DelayedChain(rest));
     }
   }
   /// <summary>
   /// Public entry point for moving. Example: move(p) yields GoTo(p), waits for the unit to be
   /// within 50 of p, then idles.
   /// </summary>
-  public static Behavior.DomainTypes.StateMachine<Unit, IContext, Action> move(Geometry.DomainTypes.Vec pos) {
+  public static Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> move(Geometry.DomainTypes.Vec pos) {
     // delay postpones building the script until it runs, so each run creates fresh steps.
-    return StateMachine.Detail.delay<IMobile<Action>, Unit, IContext, Action>(new MoveToPosition(pos), config);
+    return StateMachine.Detail.delay<IMobile<Action>, FUnit, IContext, Action>(new MoveToPosition(pos), config);
   }
   [Serializable]
-  internal sealed class GenericActionMachine<TContext> : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>> where TContext : IContext {
+  internal sealed class GenericActionMachine<TContext> : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>> where TContext : IContext {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
     public Action item;
     [DebuggerNonUserCode]
     internal GenericActionMachine(Action item) {
       this.item = item;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, TContext, Action> Invoke(IMobile<Action> _config) {
-      return Behavior.DomainTypes.StateMachine<Unit, TContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+    public override Behavior.DomainTypes.StateMachine<FUnit, TContext, Action> Invoke(IMobile<Action> _config) {
+      return Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
     }
   }
   /// <summary>
@@ -740,7 +748,7 @@ public static partial class KamiAI {
   /// factory is invoked.
   /// </summary>
   [Serializable]
-  internal sealed class CastTargetFactory<TContext> : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>>> where TContext : IContext {
+  internal sealed class CastTargetFactory<TContext> : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>>> where TContext : IContext {
     public IUnit target;
     public Buff buff;
     [DebuggerNonUserCode]
@@ -748,19 +756,23 @@ public static partial class KamiAI {
       this.target = target;
       this.buff = buff;
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>> Invoke(Unit unitVar) {
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>> Invoke(FUnit unitVar) {
       Action castTarget = Action.NewCastTarget(target, buff);
       return new GenericActionMachine<TContext>(castTarget);
     }
   }
   [Serializable]
-  internal sealed partial class BoundCastMachine<TContext> : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>> where TContext : IContext {
+  internal sealed partial class BoundCastMachine<TContext> : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>> where TContext : IContext {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>>> func;
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>> @this;
-    public override Behavior.DomainTypes.StateMachine<Unit, TContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.bind<Unit, IMobile<Action>, Unit, TContext, Action>(func, @this, config);
+    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>> @this;
+    internal BoundCastMachine(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>>> func, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>> @this) {
+      this.func = func;
+      this.@this = @this;
+    }
+    public override Behavior.DomainTypes.StateMachine<FUnit, TContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.bind<FUnit, IMobile<Action>, FUnit, TContext, Action>(func, @this, config);
     }
   }
   /// <summary>
@@ -768,7 +780,7 @@ public static partial class KamiAI {
   /// once. After the cast the script ends, with no fallback to idle.
   /// </summary>
   [Serializable]
-  internal sealed class CastOnUnitFactory<TContext> : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>>> where TContext : IContext {
+  internal sealed class CastOnUnitFactory<TContext> : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>>> where TContext : IContext {
     public IUnit target;
     public Buff buff;
     [DebuggerNonUserCode]
@@ -776,61 +788,61 @@ public static partial class KamiAI {
       this.target = target;
       this.buff = buff;
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>> Invoke(Unit unitVar) {
-      FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>>> next = new CastTargetFactory<TContext>(target, buff);
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>> Invoke(FUnit unitVar) {
+      FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>>> next = new CastTargetFactory<TContext>(target, buff);
       // How close "reached" means is decided by goToUnit. The cast step is bound to run only after
       // the approach finishes.
-      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, TContext, Action>> approach = UnitAi.goToUnit<Action, TContext>(target);
+      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, TContext, Action>> approach = UnitAi.goToUnit<Action, TContext>(target);
       return new BoundCastMachine<TContext>(next, approach);
     }
   }
   [CompilationArgumentCounts(new int[] { 1, 1 })]
-  public static Behavior.DomainTypes.StateMachine<Unit, TContext, Action> castOnUnit<TContext>(IUnit target, Buff buff) where TContext : IContext {
-    return StateMachine.Detail.delay<IMobile<Action>, Unit, TContext, Action>(new CastOnUnitFactory<TContext>(target, buff), config);
+  public static Behavior.DomainTypes.StateMachine<FUnit, TContext, Action> castOnUnit<TContext>(IUnit target, Buff buff) where TContext : IContext {
+    return StateMachine.Detail.delay<IMobile<Action>, FUnit, TContext, Action>(new CastOnUnitFactory<TContext>(target, buff), config);
   }
   [Serializable]
-  internal sealed class GoToStep : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class GoToStep : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
     public Action item;
     [DebuggerNonUserCode]
     internal GoToStep(Action item) {
       this.item = item;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> _config) {
-      return Behavior.DomainTypes.StateMachine<Unit, IContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> _config) {
+      return Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
     }
   }
   [Serializable]
-  internal sealed class CastAoeStep : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class CastAoeStep : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
     public Action item;
     [DebuggerNonUserCode]
     internal CastAoeStep(Action item) {
       this.item = item;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> _config) {
-      return Behavior.DomainTypes.StateMachine<Unit, IContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> _config) {
+      return Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
     }
   }
   [Serializable]
-  internal sealed class IdleFallbackFactory : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class IdleFallbackFactory : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     [DebuggerNonUserCode]
     internal IdleFallbackFactory() {
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
       return KamiAI.idleImpl;
     }
   }
   [Serializable]
-  internal sealed class DelayedFallback : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class DelayedFallback : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func;
     [DebuggerNonUserCode]
-    internal DelayedFallback(FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func) {
+    internal DelayedFallback(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func) {
       this.func = func;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.delay<IMobile<Action>, Unit, IContext, Action>(func, config);
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.delay<IMobile<Action>, FUnit, IContext, Action>(func, config);
     }
   }
   /// <summary>
@@ -838,7 +850,7 @@ public static partial class KamiAI {
   /// not freeze after casting.
   /// </summary>
   [Serializable]
-  internal sealed class CastAoeSequence : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class CastAoeSequence : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     public Geometry.DomainTypes.Vec pos;
     public double radius;
     public Buff buff;
@@ -848,11 +860,11 @@ public static partial class KamiAI {
       this.radius = radius;
       this.buff = buff;
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
       Action cast = Action.NewCastAoe(pos, radius, buff);
       CastAoeStep step = new CastAoeStep(cast);
-      FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> rest = new IdleFallbackFactory();
-      return StateMachine.Detail.combine<IMobile<Action>, IContext, Action, Unit>(step, new DelayedFallback(rest));
+      FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> rest = new IdleFallbackFactory();
+      return StateMachine.Detail.combine<IMobile<Action>, IContext, Action, FUnit>(step, new DelayedFallback(rest));
     }
   }
   [Serializable]
@@ -873,13 +885,17 @@ public static partial class KamiAI {
     }
   }
   [Serializable]
-  internal sealed partial class BoundAoeMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed partial class BoundAoeMachine : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func;
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> @this;
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.bind<Unit, IMobile<Action>, Unit, IContext, Action>(func, @this, config);
+    public FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> @this;
+    internal BoundAoeMachine(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> @this) {
+      this.func = func;
+      this.@this = @this;
+    }
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.bind<FUnit, IMobile<Action>, FUnit, IContext, Action>(func, @this, config);
     }
   }
   /// <summary>
@@ -887,7 +903,7 @@ public static partial class KamiAI {
   /// never reached, it keeps waiting.
   /// </summary>
   [Serializable]
-  internal sealed class AoeApproachFactory : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class AoeApproachFactory : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     public Geometry.DomainTypes.Vec pos;
     public double radius;
     public Buff buff;
@@ -897,22 +913,22 @@ public static partial class KamiAI {
       this.radius = radius;
       this.buff = buff;
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
-      FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> next = new CastAoeSequence(pos, radius, buff);
-      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> wait = StateMachine.waitUntil<IContext, IMobile<Action>, Action>(new WithinRangeTest(pos));
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
+      FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> next = new CastAoeSequence(pos, radius, buff);
+      FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> wait = StateMachine.waitUntil<IContext, IMobile<Action>, Action>(new WithinRangeTest(pos));
       return new BoundAoeMachine(next, wait);
     }
   }
   [Serializable]
-  internal sealed class DelayedApproach : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> {
+  internal sealed class DelayedApproach : FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-    public FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func;
+    public FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func;
     [DebuggerNonUserCode]
-    internal DelayedApproach(FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> func) {
+    internal DelayedApproach(FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> func) {
       this.func = func;
     }
-    public override Behavior.DomainTypes.StateMachine<Unit, IContext, Action> Invoke(IMobile<Action> config) {
-      return StateMachine.Detail.delay<IMobile<Action>, Unit, IContext, Action>(func, config);
+    public override Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> Invoke(IMobile<Action> config) {
+      return StateMachine.Detail.delay<IMobile<Action>, FUnit, IContext, Action>(func, config);
     }
   }
   /// <summary>
@@ -920,7 +936,7 @@ public static partial class KamiAI {
   /// so the unit heads toward pos while the range check waits.
   /// </summary>
   [Serializable]
-  internal sealed class CastOnGroundFactory : FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> {
+  internal sealed class CastOnGroundFactory : FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> {
     public Geometry.DomainTypes.Vec pos;
     public double radius;
     public Buff buff;
@@ -930,16 +946,16 @@ public static partial class KamiAI {
       this.radius = radius;
       this.buff = buff;
     }
-    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>> Invoke(Unit unitVar) {
+    public override FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>> Invoke(FUnit unitVar) {
       Action goTo = Action.NewGoTo(pos);
       GoToStep step = new GoToStep(goTo);
-      FSharpFunc<Unit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<Unit, IContext, Action>>> rest = new AoeApproachFactory(pos, radius, buff);
-      return StateMachine.Detail.combine<IMobile<Action>, IContext, Action, Unit>(step, new DelayedApproach(rest));
+      FSharpFunc<FUnit, FSharpFunc<IMobile<Action>, Behavior.DomainTypes.StateMachine<FUnit, IContext, Action>>> rest = new AoeApproachFactory(pos, radius, buff);
+      return StateMachine.Detail.combine<IMobile<Action>, IContext, Action, FUnit>(step, new DelayedApproach(rest));
     }
   }
   [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
-  public static Behavior.DomainTypes.StateMachine<Unit, IContext, Action> castOnGround(Geometry.DomainTypes.Vec pos, double radius, Buff buff) {
-    return StateMachine.Detail.delay<IMobile<Action>, Unit, IContext, Action>(new CastOnGroundFactory(pos, radius, buff), config);
+  public static Behavior.DomainTypes.StateMachine<FUnit, IContext, Action> castOnGround(Geometry.DomainTypes.Vec pos, double radius, Buff buff) {
+    return StateMachine.Detail.delay<IMobile<Action>, FUnit, IContext, Action>(new CastOnGroundFactory(pos, radius, buff), config);
   }
 }
 }

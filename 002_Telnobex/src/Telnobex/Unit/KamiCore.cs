@@ -4,15 +4,15 @@ namespace Telnobex.Unit
     using System.Collections.Generic;
     using System.Diagnostics;
     using App.Spawning;
-    using Common.DomainTypes;
-    using Behavior.DomainTypes;
-    using Component.DomainTypes;
-    using DomainTypes;
-    using Geometry.DomainTypes;
+    using static Telnobex.Common.DomainTypes;
+    using static Telnobex.Behavior.DomainTypes;
+    using static Telnobex.Unit.Component.DomainTypes;
+    using static Telnobex.DomainTypes;
+    using static Telnobex.Geometry.DomainTypes;
     using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Core;
     using Presentation;
-    using Presentation.DomainTypes;
+    using static Telnobex.Presentation.DomainTypes;
     using static global::Common;
 
     /// <summary>
@@ -40,6 +40,17 @@ namespace Telnobex.Unit
         internal StateMachine<Microsoft.FSharp.Core.Unit,UnitAi.IContext,KamiAI.Action> AiMachine;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal Queue QueueSlot;
+
+        public KamiCore(IUnit OwnerUnit, GroundBody BodyState, int HealthValue, double EnergyValue, int MineralsValue, StateMachine<Microsoft.FSharp.Core.Unit,UnitAi.IContext,KamiAI.Action> AiMachine, Queue QueueSlot)
+        {
+            this.OwnerUnit = OwnerUnit;
+            this.BodyState = BodyState;
+            this.HealthValue = HealthValue;
+            this.EnergyValue = EnergyValue;
+            this.MineralsValue = MineralsValue;
+            this.AiMachine = AiMachine;
+            this.QueueSlot = QueueSlot;
+        }
 
         public IUnit This
         {

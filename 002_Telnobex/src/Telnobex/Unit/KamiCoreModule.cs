@@ -1,7 +1,7 @@
 using System;
-using Telnobex.Common.DomainTypes;
-using Telnobex.Geometry.DomainTypes;
-using Telnobex.Unit.DomainTypes;
+using static Telnobex.Common.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
+using static Telnobex.DomainTypes;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using GroundBody = Telnobex.Behavior.DomainTypes.GroundBody;
@@ -53,6 +53,28 @@ namespace Telnobex.Unit
                 );
         }
         
+        /// <summary>
+        /// Hands the AI a fresh walk to pos; the body follows the GoTo the AI emits.
+        /// </summary>
+        public static KamiCore goTo(KamiCore core, Vec pos)
+        {
+            return new KamiCore(core.OwnerUnit, core.BodyState, core.HealthValue, core.EnergyValue, core.MineralsValue, KamiAI.move(pos), core.QueueSlot);
+        }
+
+        /// <summary>
+        /// Hands the AI a ground cast: walk until pos is in reach, then cast buff on the allies
+        /// within radius of pos. A cast already in reach goes off at once.
+        /// </summary>
+        public static KamiCore castAoe(IContext ctx, IWorld world, Vec pos, KamiCore core, double radius, Buff buff)
+        {
+            IUnit @this = core.OwnerUnit;
+            if (Telnobex.Geometry.Vec.inProximity(pos, @this.Radius + @this.Range, @this.Pos))
+            {
+                return yieldBuffs(ctx, buff, findBuffTargets(world, pos, radius, core), core);
+            }
+            return new KamiCore(core.OwnerUnit, core.BodyState, core.HealthValue, core.EnergyValue, core.MineralsValue, KamiAI.castOnGround(pos, radius, buff), core.QueueSlot);
+        }
+
         public static KamiCore perform(IContext ctx,
             IWorld world,
             Ability action,
@@ -63,12 +85,12 @@ namespace Telnobex.Unit
             {
                 // Attack has no behaviour of its own here; the unit only moves to the target
                 // position.
-                case Ability.Tags.GoTo:
-                case Ability.Tags.Attack:
+                case Ability.Tags.Move:
+                case Ability.Tags.AttackMove:
                     return goTo(core, pos);
-                case Ability.Tags.Idle:
-                    // Idle stops the unit by making its current position the goal and resets the
-                    // AI to its idle state, keeping the queue.
+                case Ability.Tags.Stop:
+                    // Stop makes the unit's current position its goal and resets the AI to its
+                    // idle state, keeping the queue.
                     return new KamiCore(core.OwnerUnit,
                         Telnobex.Behavior.GroundBody.goTo(core.BodyState.pos, core.BodyState),
                         core.HealthValue,
@@ -77,11 +99,11 @@ namespace Telnobex.Unit
                         KamiAI.idleImpl.Invoke(KamiAI.config),
                         core.QueueSlot);
                 // This cast passes 0 while the other two pass 50.
-                case Ability.Tags.SelfBuff:
+                case Ability.Tags.Ability1:
                     return castAoe(ctx, world, pos, core, 0, Buff.NewRange(200));
-                case Ability.Tags.IncreaseDamage:
+                case Ability.Tags.Ability2:
                     return castAoe(ctx, world, pos, core, 50, Buff.NewDamage(10));
-                case Ability.Tags.IncreaseArmor:
+                case Ability.Tags.Ability3:
                     return castAoe(ctx, world, pos, core, 50, Buff.NewArmor(5));
                 // Unknown abilities leave the core unchanged.
                 default: return core;
@@ -268,6 +290,11 @@ namespace Telnobex.Unit
             {
                 this.world = world;
                 this.info = info;
+            }
+
+            public override GroundBody Invoke(GroundBody body)
+            {
+                return Telnobex.Behavior.GroundBody.update(info, world, body);
             }
         }
     }

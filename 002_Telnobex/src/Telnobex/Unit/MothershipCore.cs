@@ -5,7 +5,7 @@ using FlyingBody = Telnobex.Behavior.DomainTypes.FlyingBody;
 using BuildQueue = Telnobex.Behavior.DomainTypes.BuildQueue;
 using SpinningActor = Telnobex.Presentation.DomainTypes.SpinningActor;
 using Targets = Telnobex.Unit.Component.DomainTypes.Proxy<Telnobex.Unit.MothershipCore, Telnobex.Unit.Component.DomainTypes.Queue>;
-using Telnobex.Unit.Component.DomainTypes;
+using static Telnobex.Unit.Component.DomainTypes;
 
 namespace Telnobex.Unit
 {

@@ -21,7 +21,7 @@ namespace Telnobex.Unit
 		{
             get
 			{
-				return App.Spawning.Accessors.MothershipAiStatics.StateTransitionPair;
+				return App.Spawning.MothershipAiStatics.StateTransitionPair;
 			}
 		}
         /// <summary>
@@ -32,7 +32,7 @@ namespace Telnobex.Unit
         {
             get
             {
-                return App.Spawning.Accessors.MothershipAiStatics.FlyingBodyPair;
+                return App.Spawning.MothershipAiStatics.FlyingBodyPair;
             }
         }
 
@@ -44,7 +44,7 @@ namespace Telnobex.Unit
         {
             get
             {
-                return App.Spawning.Accessors.MothershipAiStatics.QueuePair;
+                return App.Spawning.MothershipAiStatics.QueuePair;
             }
         }
 
@@ -55,7 +55,7 @@ namespace Telnobex.Unit
         {
             get
             {
-                return App.Spawning.Accessors.MothershipAiStatics.BuildQueuePair;
+                return App.Spawning.MothershipAiStatics.BuildQueuePair;
             }
         }
 
@@ -87,6 +87,48 @@ namespace Telnobex.Unit
         }
 
         /// <summary>
+        /// Carries out one order, as the producer palette gives them: Move (and AttackMove, having
+        /// no weapon) and Stop steer the body, Ability1 to 5 order a Marine, Worker, Tank, Wraith
+        /// or Kami, the rally points are set, and Cancel stops the current production. Orders
+        /// reach the player's minerals through Produce and CancelProduction effects.
+        /// </summary>
+        public static MothershipCore perform(DomainTypes.IContext ctx, DomainTypes.IWorld world, DomainTypes.IProducer @this, Common.DomainTypes.Ability action, Geometry.DomainTypes.Vec pos, MothershipCore core)
+        {
+            switch (action.Tag)
+            {
+                case Common.DomainTypes.Ability.Tags.Move:
+                case Common.DomainTypes.Ability.Tags.AttackMove:
+                    return Aether.Optic.Map.op_HatPercent<MothershipCore, Behavior.DomainTypes.FlyingBody>(Aether.Optic.Map.Map, body).Invoke(new GoToPositionMover(pos)).Invoke(core);
+                case Common.DomainTypes.Ability.Tags.Stop:
+                    return Aether.Optic.Map.op_HatPercent<MothershipCore, Behavior.DomainTypes.FlyingBody>(Aether.Optic.Map.Map, body).Invoke(new FlyingBodyStopper()).Invoke(core);
+                case Common.DomainTypes.Ability.Tags.Ability1:
+                    ctx.Yield(DomainTypes.Effect.NewProduce(@this, DomainTypes.BuildQueueTask.Marine));
+                    return core;
+                case Common.DomainTypes.Ability.Tags.Ability2:
+                    ctx.Yield(DomainTypes.Effect.NewProduce(@this, DomainTypes.BuildQueueTask.Worker));
+                    return core;
+                case Common.DomainTypes.Ability.Tags.Ability3:
+                    ctx.Yield(DomainTypes.Effect.NewProduce(@this, DomainTypes.BuildQueueTask.Tank));
+                    return core;
+                case Common.DomainTypes.Ability.Tags.Ability4:
+                    ctx.Yield(DomainTypes.Effect.NewProduce(@this, DomainTypes.BuildQueueTask.Wraith));
+                    return core;
+                case Common.DomainTypes.Ability.Tags.Ability5:
+                    ctx.Yield(DomainTypes.Effect.NewProduce(@this, DomainTypes.BuildQueueTask.Kami));
+                    return core;
+                case Common.DomainTypes.Ability.Tags.RallyPoint:
+                    return new MothershipCore(core.stateMachine, core.hitPoints, core.flyingBody, core.buildOrders, FSharpOption<Geometry.DomainTypes.Vec>.Some(pos), core.workerRally, core.spinningActor, core.unitQueue);
+                case Common.DomainTypes.Ability.Tags.WorkerRallyPoint:
+                    return new MothershipCore(core.stateMachine, core.hitPoints, core.flyingBody, core.buildOrders, core.rallyTarget, FSharpOption<Geometry.DomainTypes.Vec>.Some(pos), core.spinningActor, core.unitQueue);
+                case Common.DomainTypes.Ability.Tags.Cancel:
+                    ctx.Yield(DomainTypes.Effect.NewCancelProduction(@this));
+                    return core;
+                default:
+                    return core;
+            }
+        }
+
+        /// <summary>
         /// Builds a curried command function. Given the scheduling, the ability and the target
         /// position, it returns a core transformer that defers to Queue.command with this
         /// mothership's context. Nothing is performed until that transformer is invoked.
@@ -109,7 +151,7 @@ namespace Telnobex.Unit
                 // Consuming runs the next queued order through the same perform path used for
                 // immediate commands.
                 FSharpFunc<Common.DomainTypes.Ability, FSharpFunc<Geometry.DomainTypes.Vec, FSharpFunc<MothershipCore, MothershipCore>>> body = new ConsumeQueueHandler(ctx, world, @this);
-                return Unit.Component.Queue.consume<MothershipCore>(body, core);
+                return Component.Queue.consume<MothershipCore>(body, core);
             }
             else
             {
@@ -310,6 +352,13 @@ namespace Telnobex.Unit
 
             public DomainTypes.IProducer @this;
 
+            internal AbilityPerformer(DomainTypes.IContext ctx, DomainTypes.IWorld world, DomainTypes.IProducer @this)
+            {
+                this.ctx = ctx;
+                this.world = world;
+                this.@this = @this;
+            }
+
             public override MothershipCore Invoke(Common.DomainTypes.Ability action, Geometry.DomainTypes.Vec pos, MothershipCore core)
             {
                 return perform(ctx, world, this.@this, action, pos, core);
@@ -349,7 +398,7 @@ namespace Telnobex.Unit
 
             public override MothershipCore Invoke(MothershipCore core)
             {
-                return Unit.Component.Queue.command<MothershipCore>(isImmediate, perform, Scheduling, Ability, Position, core);
+                return Component.Queue.command<MothershipCore>(isImmediate, perform, Scheduling, Ability, Position, core);
             }
         }
         [Serializable]
@@ -388,6 +437,13 @@ namespace Telnobex.Unit
             public DomainTypes.IWorld world;
 
             public DomainTypes.IProducer @this;
+
+            internal ConsumeQueueHandler(DomainTypes.IContext ctx, DomainTypes.IWorld world, DomainTypes.IProducer @this)
+            {
+                this.ctx = ctx;
+                this.world = world;
+                this.@this = @this;
+            }
 
             public override MothershipCore Invoke(Common.DomainTypes.Ability action, Geometry.DomainTypes.Vec pos, MothershipCore core)
             {
@@ -497,6 +553,13 @@ namespace Telnobex.Unit
             public DomainTypes.IWorld world;
 
             public DomainTypes.IProducer @this;
+
+            internal ActionApplier(DomainTypes.IContext ctx, DomainTypes.IWorld world, DomainTypes.IProducer @this)
+            {
+                this.ctx = ctx;
+                this.world = world;
+                this.@this = @this;
+            }
 
             public override MothershipCore Invoke(MothershipCore core, MothershipAI.Action action)
             {

@@ -23,6 +23,45 @@ namespace Telnobex.Unit
         internal double speed;
         internal Vec Location;
 
+        public Projectile(DomainTypes.IWorld world, Vec pos, double heading, double speed)
+        {
+            this.world = world;
+            texture = world.ResourceManager.Texture("Projectile");
+            Heading = heading;
+            this.speed = speed;
+            Location = pos;
+        }
+
+        public override double Radius => 4.0;
+
+        public override bool Dead => false;
+
+        public override Microsoft.FSharp.Collections.FSharpSet<DomainTypes.Tag> Tags => Microsoft.FSharp.Collections.SetModule.Empty<DomainTypes.Tag>();
+
+        public override void Command(DomainTypes.IContext ctx, Tuple<Common.DomainTypes.AbilityScheduling, Common.DomainTypes.Ability, Vec> command)
+        {
+        }
+
+        public override DomainTypes.Team Team => DomainTypes.Team.Neutral;
+
+        public override double Range => 0.0;
+
+        public override double SpotRange => 0.0;
+
+        public override double VisionRange => 0.0;
+
+        public override void Damage(int amount)
+        {
+        }
+
+        public override void OnDeath(DomainTypes.IContext ctx)
+        {
+        }
+
+        public override DomainTypes.UnitUIInfo UIInfo => new DomainTypes.UnitUIInfo("Projectile", null, null, null, texture, 1.0, Heading);
+
+        public override FSharpOption<DomainTypes.AbilityGroup> AbilityGroup => null;
+
         public override Vec Pos
         {
             get { return Location; }
@@ -33,7 +72,7 @@ namespace Telnobex.Unit
         /// Update itself changes nothing. The returned step carries this projectile and ctx for the
         /// caller to run.
         /// </summary>
-        public override FSharpFunc<Unit, Unit> Update(DomainTypes.IContext ctx)
+        public override FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Update(DomainTypes.IContext ctx)
         {
             return new ProjectileMotion.AdvanceStep(this, ctx);
         }

@@ -32,7 +32,7 @@ namespace Telnobex.Unit
         {
             get
             {
-                return h.ac.Unit.Tank.beg;
+                return h.ac.Unit.Tank.buffsLens;
             }
         }
 
@@ -78,6 +78,18 @@ namespace Telnobex.Unit
             internal double targetRotation;
             internal int health;
             internal int initState;
+
+            public Shell(IWorld world, Vec pos, Telnobex.DomainTypes.Team team)
+            {
+                this.world = world;
+                this.team = team;
+                texture = world.ResourceManager.Texture("Tank");
+                targetTexture = world.ResourceManager.Texture("Target");
+                siegedTexture = world.ResourceManager.Texture("Sentry");
+                core = Tank.Core.create(this, pos, 0.0);
+                health = 100;
+                initState = 1;
+            }
 
             public override double Range
             {
@@ -550,6 +562,13 @@ namespace Telnobex.Unit
 
             public TankCore newCore;
 
+            internal ShellUpdateAction(Shell @this, IContext ctx, TankCore newCore)
+            {
+                this.@this = @this;
+                this.ctx = ctx;
+                this.newCore = newCore;
+            }
+
             public override FSharpUnit Invoke(FSharpUnit unitVar0)
             {
                 @this.core = newCore;
@@ -610,7 +629,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.bei;
+                    return h.ac.Unit.Tank.modeLens;
                 }
             }
 
@@ -626,7 +645,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.bej;
+                    return h.ac.Unit.Tank.queueLens;
                 }
             }
 
@@ -635,7 +654,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.bek;
+                    return h.ac.Unit.Tank.performAbility;
                 }
             }
 
@@ -691,9 +710,9 @@ namespace Telnobex.Unit
                             FlyingBody flyingBody = sieging.item1;
                             FSharpFunc<FSharpUnit, FSharpOption<FSharpUnit>> wrap = new SomeUnitWrapper();
                             CooldownStep produce = new CooldownProducer(wrap);
-                            if ((object)global::Common.btr<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>>(cooldown, new CooldownTicker(dt, produce)) == null)
+                            if ((object)global::Common.updateWith<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>>(cooldown, new CooldownTicker(dt, produce)) == null)
                             {
-                                // A null result from btr means the deploy cooldown has not
+                                // A null result from updateWith means the deploy cooldown has not
                                 // finished. The body keeps updating and the facing turns at half
                                 // pi radians per second while it deploys.
                                 return new TankCore(core.thisUnit, TankMode.NewSieging(Telnobex.Behavior.FlyingBody.update(new Telnobex.Common.DomainTypes.UpdateInfo(ctx.Dt, ctx.Random), world, flyingBody), angle + global::Common.Pi * 0.5 * ctx.Dt, cooldown.contents), core.actionQueue, core.buffList, core.lastTargetUnit);
@@ -715,7 +734,7 @@ namespace Telnobex.Unit
                             TankSiegeMode site = unsieging.item1;
                             FSharpFunc<FSharpUnit, FSharpOption<FSharpUnit>> wrap = new SomeUnitFunc();
                             CooldownStep produce = new CooldownProducerWrapper(wrap);
-                            if ((object)global::Common.btr<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>>(cooldown, new CooldownTickerUnsieging(dt, produce)) == null)
+                            if ((object)global::Common.updateWith<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>>(cooldown, new CooldownTickerUnsieging(dt, produce)) == null)
                             {
                                 // While packing up, the site keeps ticking through modeUpdate
                                 // until the unsiege cooldown runs out.
@@ -735,7 +754,7 @@ namespace Telnobex.Unit
                             // The state machine steps before the body moves, so the actions it
                             // produces are applied to the already updated body and cooldown during
                             // the fold below.
-                            FSharpList<TankAction> actions = global::Common.btr<TankStateMachine, FSharpList<TankAction>>(stateMachine, Telnobex.Behavior.StateMachine.step<Telnobex.Unit.UnitAi.IContext, FSharpUnit, TankAction>().Invoke(aiContext));
+                            FSharpList<TankAction> actions = global::Common.updateWith<TankStateMachine, FSharpList<TankAction>>(stateMachine, Telnobex.Behavior.StateMachine.step<Telnobex.Unit.UnitAi.IContext, FSharpUnit, TankAction>().Invoke(aiContext));
                             Telnobex.Common.DomainTypes.UpdateInfo info = new Telnobex.Common.DomainTypes.UpdateInfo(ctx.Dt, ctx.Random);
                             FSharpFunc<FlyingBody, FlyingBody> updateBody = new FlyingBodyUpdater(world, info);
                             flyingBody.contents = updateBody.Invoke(flyingBody.contents);
@@ -752,8 +771,18 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.bel;
+                    return h.ac.Unit.Tank.posLens;
                 }
+            }
+
+            /// <summary>
+            /// A fresh unsieged tank at pos facing angle: idle AI, empty queue, no buffs, no target.
+            /// </summary>
+            [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
+            public static TankCore create(IUnit @this, Vec pos, double angle)
+            {
+                FlyingBody body = new FlyingBody(@this, pos, Telnobex.Behavior.DomainTypes.Detail.Dest.Stop, angle, null, 60.0, 0.0, 120.0, 0.0, 8.0, 20.0, Vec.Zero, false);
+                return new TankCore(@this, TankMode.NewUnsieged(body, Tank.AI.seekPassively, Telnobex.Behavior.CooldownCoreModule.create(1.0)), Telnobex.Unit.Component.Queue.empty, FSharpList<Tuple<Telnobex.DomainTypes.Buff, double>>.Empty, null);
             }
 
             public static double rotation(TankCore core)
@@ -1020,6 +1049,11 @@ namespace Telnobex.Unit
                     this.world = world;
                     this.info = info;
                 }
+
+                public override FlyingBody Invoke(FlyingBody body)
+                {
+                    return Telnobex.Behavior.FlyingBody.update(info, world, body);
+                }
             }
 
             [Serializable]
@@ -1063,6 +1097,11 @@ namespace Telnobex.Unit
                 internal CooldownProducer(FSharpFunc<FSharpUnit, FSharpOption<FSharpUnit>> producer)
                 {
                     this.producer = producer;
+                }
+
+                public override Tuple<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>> Invoke(Cooldown x)
+                {
+                    return Telnobex.Behavior.CooldownCoreModule.trigger<FSharpOption<FSharpUnit>>(producer, x);
                 }
             }
 
@@ -1112,6 +1151,11 @@ namespace Telnobex.Unit
                 {
                     this.producer = producer;
                 }
+
+                public override Tuple<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>> Invoke(Cooldown x)
+                {
+                    return Telnobex.Behavior.CooldownCoreModule.trigger<FSharpOption<FSharpUnit>>(producer, x);
+                }
             }
 
             [Serializable]
@@ -1139,6 +1183,15 @@ namespace Telnobex.Unit
         [CompilationMapping(SourceConstructFlags.Module)]
         public static partial class Mode
         {
+            /// <summary>
+            /// Stops the body and starts deploying with a full 1.0 cooldown, facing where it was.
+            /// </summary>
+            public static TankMode siege(FlyingBody body)
+            {
+                Cooldown fresh = Telnobex.Behavior.CooldownCoreModule.create(1.0);
+                return TankMode.NewSieging(Telnobex.Behavior.FlyingBody.stop(body), body.rotation, new Cooldown(fresh.ayy, fresh.ayy));
+            }
+
             public static TankMode unsiege(TankMode _arg1)
             {
                 if (_arg1.Tag == 2)
@@ -1161,7 +1214,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.beh;
+                    return h.ac.Unit.Tank.modePosLens;
                 }
             }
 
@@ -1232,6 +1285,14 @@ namespace Telnobex.Unit
         [CompilationMapping(SourceConstructFlags.Module)]
         public static partial class SiegeMode
         {
+            /// <summary>
+            /// Counts the site's weapon cooldown down by the frame time.
+            /// </summary>
+            public static TankSiegeMode modeUpdate(IContext ctx, TankSiegeMode mode)
+            {
+                return new TankSiegeMode(mode.sitePosition, mode.facingAngle, Telnobex.Behavior.CooldownCoreModule.update(ctx.Dt, mode.cooldownState));
+            }
+
             [CompilationArgumentCounts(new int[] { 1, 1, 1, 1, 1 })]
             public static TankCore update(IContext ctx, IUnit @this, IWorld world, TankCore core, TankSiegeMode mode)
             {
@@ -1285,6 +1346,12 @@ namespace Telnobex.Unit
 
                 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
                 public FSharpFunc<IUnit, bool> right;
+
+                internal EnemyFilter(IUnit @this, FSharpFunc<IUnit, bool> right)
+                {
+                    this.@this = @this;
+                    this.right = right;
+                }
 
                 public override bool Invoke(IUnit value)
                 {
@@ -1347,6 +1414,11 @@ namespace Telnobex.Unit
                     this.ctx = ctx;
                     this.target = target;
                 }
+
+                public override TankCore Invoke(TankCore core)
+                {
+                    return Telnobex.Unit.Component.ProjectileLauncher.update<TankCore>(ctx, target, core);
+                }
             }
 
             [Serializable]
@@ -1372,7 +1444,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.bec;
+                    return h.ac.Unit.Tank.defaultConfig;
                 }
             }
 
@@ -1381,7 +1453,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.bed;
+                    return h.ac.Unit.Tank.attackMove;
                 }
             }
 
@@ -1390,7 +1462,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.bee;
+                    return h.ac.Unit.Tank.seekPassively;
                 }
             }
 
@@ -1399,7 +1471,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.FallbackConfigValue;
+                    return h.ac.Unit.Tank.config;
                 }
             }
 
@@ -2508,6 +2580,15 @@ namespace Telnobex.Unit
                 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
                 internal FSharpOption<IUnit> lastTargetUnit;
 
+                public Core(IUnit thisUnit, TankMode modeState, Telnobex.Unit.Component.DomainTypes.Queue actionQueue, BuffList buffList, FSharpOption<IUnit> lastTargetUnit)
+                {
+                    this.thisUnit = thisUnit;
+                    this.modeState = modeState;
+                    this.actionQueue = actionQueue;
+                    this.buffList = buffList;
+                    this.lastTargetUnit = lastTargetUnit;
+                }
+
                 [CompilationMapping(SourceConstructFlags.Field, 0)]
                 public IUnit This
                 {
@@ -2753,6 +2834,11 @@ namespace Telnobex.Unit
             {
                 public TankCore @this;
 
+                internal BuffsProxySetter(TankCore @this)
+                {
+                    this.@this = @this;
+                }
+
                 public override TankCore Invoke(BuffList x)
                 {
                     return new TankCore(this.@this.thisUnit, this.@this.modeState, this.@this.actionQueue, x, this.@this.lastTargetUnit);
@@ -2764,6 +2850,11 @@ namespace Telnobex.Unit
             {
                 public TankCore @this;
 
+                internal QueueProxySetter(TankCore @this)
+                {
+                    this.@this = @this;
+                }
+
                 public override TankCore Invoke(Telnobex.Unit.Component.DomainTypes.Queue x)
                 {
                     return new TankCore(this.@this.thisUnit, this.@this.modeState, x, this.@this.buffList, this.@this.lastTargetUnit);
@@ -2774,6 +2865,11 @@ namespace Telnobex.Unit
             internal sealed partial class CooldownProxySetter : FSharpFunc<Telnobex.Behavior.CooldownCore, TankCore>
             {
                 public TankCore @this;
+
+                internal CooldownProxySetter(TankCore @this)
+                {
+                    this.@this = @this;
+                }
 
                 public override TankCore Invoke(Telnobex.Behavior.CooldownCore arg00)
                 {

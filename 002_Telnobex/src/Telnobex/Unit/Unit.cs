@@ -69,6 +69,14 @@ namespace Telnobex.Unit
                 && !target.Team.Equals(@this.Team);
         }
 
+        /// <summary>
+        /// Range counts from edge to edge: the two radii are added to it.
+        /// </summary>
+        public static bool inRange(DomainTypes.IUnit target, double range, DomainTypes.IUnit @this)
+        {
+            return Telnobex.Geometry.Vec.inProximity(@this.Pos, range + @this.Radius + target.Radius, target.Pos);
+        }
+
         internal static readonly DomainTypes.Team FriendlyTeam = DomainTypes.Team.Friendly;
 
         internal static readonly FSharpFunc<DomainTypes.Team, bool> IsFriendlyTeam =
@@ -107,6 +115,8 @@ namespace Telnobex.Unit
 
     public static class AbilityGroup
     {
+        public static DomainTypes.AbilityGroup init => DomainTypes.AbilityGroup.ProductionGroup;
+
         /// <summary>
         /// Steps through the fixed order Production, Worker, Marine, Wraith, Tank, Kami and back to
         /// Production; any tag not listed also falls back to Production.

@@ -60,6 +60,14 @@ namespace Telnobex.Unit
             /// </summary>
             internal double DeltaTime;
 
+            public Context(double dt, DomainTypes.IWorld world, IRandom random, DomainTypes.IUnit @this)
+            {
+                this.DeltaTime = dt;
+                this.world = world;
+                this.random = random;
+                this.@this = @this;
+            }
+
             double IWithDt.Dt => DeltaTime;
             DomainTypes.IWorld IContext.World => world;
             DomainTypes.IUnit IContext.This => @this;
@@ -389,6 +397,12 @@ namespace Telnobex.Unit
             public FSharpFunc<T, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IMobile<T>, StateMachine<T, OwnerT, T>> @this;
 
+            internal BindFiringSearch(FSharpFunc<T, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IMobile<T>, StateMachine<T, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IMobile<T> config) =>
                 Machine.Detail.bind<T, IMobile<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -408,6 +422,12 @@ namespace Telnobex.Unit
             public FSharpFunc<T, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IMobile<T>, StateMachine<T, OwnerT, T>> @this;
 
+            internal BindMoveStep(FSharpFunc<T, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IMobile<T>, StateMachine<T, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IMobile<T> config) =>
                 Machine.Detail.bind<T, IMobile<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -418,6 +438,14 @@ namespace Telnobex.Unit
             public DomainTypes.IWorld world;
             public DomainTypes.IUnit target;
             public double targetDelta;
+
+            internal FiringPositionBuilder(DomainTypes.IUnit @this, DomainTypes.IWorld world, DomainTypes.IUnit target, double targetDelta)
+            {
+                this.@this = @this;
+                this.world = world;
+                this.target = target;
+                this.targetDelta = targetDelta;
+            }
 
             public override FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>> Invoke(FSharpFunc<DomainTypes.IUnit, bool> filter)
             {
@@ -458,6 +486,12 @@ namespace Telnobex.Unit
             public FSharpFunc<FSharpFunc<DomainTypes.IUnit, bool>, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IMobile<T>, StateMachine<FSharpFunc<DomainTypes.IUnit, bool>, OwnerT, T>> @this;
 
+            internal BindFiringPosition(FSharpFunc<FSharpFunc<DomainTypes.IUnit, bool>, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IMobile<T>, StateMachine<FSharpFunc<DomainTypes.IUnit, bool>, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IMobile<T> config) =>
                 Machine.Detail.bind<FSharpFunc<DomainTypes.IUnit, bool>, IMobile<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -467,6 +501,13 @@ namespace Telnobex.Unit
             public DomainTypes.IUnit @this;
             public DomainTypes.IWorld world;
             public DomainTypes.IUnit target;
+
+            internal FiringDelayBuilder(DomainTypes.IUnit @this, DomainTypes.IWorld world, DomainTypes.IUnit target)
+            {
+                this.@this = @this;
+                this.world = world;
+                this.target = target;
+            }
 
             /// <summary>
             /// The delta arriving here comes from ZeroDelay bound in FiringDelayStep, not from the
@@ -483,12 +524,21 @@ namespace Telnobex.Unit
             internal ZeroDelay()
             {
             }
+
+            public override StateMachine<double, OwnerT, T> Invoke(IMobile<T> config) =>
+                StateMachine<double, OwnerT, T>.NewValue(0d, FSharpList<T>.Empty);
         }
 
         internal sealed partial class BindFiringDelay<T, OwnerT> : FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>
         {
             public FSharpFunc<double, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IMobile<T>, StateMachine<double, OwnerT, T>> @this;
+
+            internal BindFiringDelay(FSharpFunc<double, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IMobile<T>, StateMachine<double, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IMobile<T> config) =>
                 Machine.Detail.bind<double, IMobile<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -499,6 +549,13 @@ namespace Telnobex.Unit
             public DomainTypes.IUnit @this;
             public DomainTypes.IWorld world;
             public DomainTypes.IUnit target;
+
+            internal FiringDelayStep(DomainTypes.IUnit @this, DomainTypes.IWorld world, DomainTypes.IUnit target)
+            {
+                this.@this = @this;
+                this.world = world;
+                this.target = target;
+            }
 
             public override FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>> Invoke(FUnit unitVar) =>
                 new BindFiringDelay<T, OwnerT>(new FiringDelayBuilder<T, OwnerT>(@this, world, target), new ZeroDelay<T, OwnerT>());
@@ -547,6 +604,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<FUnit, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>> @this;
+
+            internal BindGoToTarget(FSharpFunc<FUnit, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IMobile<T> config) =>
                 Machine.Detail.bind<FUnit, IMobile<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -614,6 +677,12 @@ namespace Telnobex.Unit
             public FSharpFunc<Tuple<DomainTypes.IUnit, DomainTypes.IWorld>, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IMobile<T>, StateMachine<Tuple<DomainTypes.IUnit, DomainTypes.IWorld>, OwnerT, T>> @this;
 
+            internal BindTupleState(FSharpFunc<Tuple<DomainTypes.IUnit, DomainTypes.IWorld>, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IMobile<T>, StateMachine<Tuple<DomainTypes.IUnit, DomainTypes.IWorld>, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IMobile<T> config) =>
                 Machine.Detail.bind<Tuple<DomainTypes.IUnit, DomainTypes.IWorld>, IMobile<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -676,6 +745,8 @@ namespace Telnobex.Unit
             {
                 this.self = self;
             }
+
+            public override bool Invoke(DomainTypes.IUnit unit) => Unit.isEnemyOf(unit, self);
         }
 
         internal sealed class DistanceFromOrigin : FSharpFunc<Vec, double>
@@ -762,6 +833,12 @@ namespace Telnobex.Unit
             public FSharpFunc<DomainTypes.IUnit, bool> filter;
             public DomainTypes.IUnit @this;
 
+            internal EnemyFilter(FSharpFunc<DomainTypes.IUnit, bool> filter, DomainTypes.IUnit @this)
+            {
+                this.filter = filter;
+                this.@this = @this;
+            }
+
             public override bool Invoke(DomainTypes.IUnit value) =>
                 Unit.isEnemyOf(@this, value) ? filter.Invoke(value) : false;
         }
@@ -844,6 +921,12 @@ namespace Telnobex.Unit
             public FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this;
 
+            internal BindAttack(FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<T, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -889,6 +972,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this;
+
+            internal BindAttackConfig(FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<FUnit, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -995,6 +1084,12 @@ namespace Telnobex.Unit
             public FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this;
 
+            internal BindAttackStep(FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<T, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1015,6 +1110,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this;
+
+            internal BindWaitStep(FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<FUnit, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -1103,6 +1204,12 @@ namespace Telnobex.Unit
             public FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this;
 
+            internal BindThreaten(FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<FUnit, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1173,6 +1280,12 @@ namespace Telnobex.Unit
             public FSharpFunc<Tuple<DomainTypes.IUnit, DomainTypes.IWorld, double>, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<Tuple<DomainTypes.IUnit, DomainTypes.IWorld, double>, OwnerT, T>> @this;
 
+            internal BindTupleDt(FSharpFunc<Tuple<DomainTypes.IUnit, DomainTypes.IWorld, double>, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<Tuple<DomainTypes.IUnit, DomainTypes.IWorld, double>, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<Tuple<DomainTypes.IUnit, DomainTypes.IWorld, double>, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1240,6 +1353,12 @@ namespace Telnobex.Unit
             public FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this;
 
+            internal BindGoToItem(FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<T, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1260,6 +1379,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this;
+
+            internal BindMoveOrAttack(FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<T, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -1331,6 +1456,12 @@ namespace Telnobex.Unit
             public FSharpFunc<Vec, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<Vec, OwnerT, T>> @this;
 
+            internal BindPosition(FSharpFunc<Vec, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<Vec, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<Vec, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1381,6 +1512,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this;
+
+            internal BindSeekStep(FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<FUnit, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -1452,6 +1589,12 @@ namespace Telnobex.Unit
             public FSharpFunc<FSharpOption<DomainTypes.IUnit>, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<FSharpOption<DomainTypes.IUnit>, OwnerT, T>> @this;
 
+            internal BindFoundTarget(FSharpFunc<FSharpOption<DomainTypes.IUnit>, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FSharpOption<DomainTypes.IUnit>, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<FSharpOption<DomainTypes.IUnit>, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1488,6 +1631,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<FSharpFunc<DomainTypes.IUnit, bool>, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<FSharpFunc<DomainTypes.IUnit, bool>, OwnerT, T>> @this;
+
+            internal BindFilterState(FSharpFunc<FSharpFunc<DomainTypes.IUnit, bool>, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FSharpFunc<DomainTypes.IUnit, bool>, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<FSharpFunc<DomainTypes.IUnit, bool>, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -1586,6 +1735,12 @@ namespace Telnobex.Unit
             public FSharpFunc<Vec, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<Vec, OwnerT, T>> @this;
 
+            internal BindSelfPosition(FSharpFunc<Vec, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<Vec, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<Vec, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1637,6 +1792,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<T, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IMobile<T>, StateMachine<T, OwnerT, T>> @this;
+
+            internal BindArriveOrTarget(FSharpFunc<T, FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IMobile<T>, StateMachine<T, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IMobile<T> config) =>
                 Machine.Detail.bind<T, IMobile<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -1705,6 +1866,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<FSharpFunc<DomainTypes.IUnit, bool>, FSharpFunc<IMobile<T>, StateMachine<AttackMoveOutcome, OwnerT, T>>> func;
             public FSharpFunc<IMobile<T>, StateMachine<FSharpFunc<DomainTypes.IUnit, bool>, OwnerT, T>> @this;
+
+            internal BindMoveFilter(FSharpFunc<FSharpFunc<DomainTypes.IUnit, bool>, FSharpFunc<IMobile<T>, StateMachine<AttackMoveOutcome, OwnerT, T>>> func, FSharpFunc<IMobile<T>, StateMachine<FSharpFunc<DomainTypes.IUnit, bool>, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<AttackMoveOutcome, OwnerT, T> Invoke(IMobile<T> config) =>
                 Machine.Detail.bind<FSharpFunc<DomainTypes.IUnit, bool>, IMobile<T>, AttackMoveOutcome, OwnerT, T>(func, @this, config);
@@ -1795,6 +1962,12 @@ namespace Telnobex.Unit
             public FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this;
 
+            internal BindAttackMoveStep(FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<FUnit, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1820,6 +1993,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this;
+
+            internal BindAttackMoveTarget(FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<FUnit, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -1872,6 +2051,12 @@ namespace Telnobex.Unit
             public FSharpFunc<AttackMoveOutcome, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<AttackMoveOutcome, OwnerT, T>> @this;
 
+            internal BindAttackMoveOutcome(FSharpFunc<AttackMoveOutcome, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<AttackMoveOutcome, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<AttackMoveOutcome, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1923,6 +2108,12 @@ namespace Telnobex.Unit
             public FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this;
 
+            internal BindGoToStep(FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
+
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<T, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
         }
@@ -1943,6 +2134,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this;
+
+            internal BindConsumeStep(FSharpFunc<T, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<T, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<T, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);
@@ -2016,6 +2213,12 @@ namespace Telnobex.Unit
         {
             public FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func;
             public FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this;
+
+            internal BindWaitUntilStep(FSharpFunc<FUnit, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>>> func, FSharpFunc<IAttackMoveConfig<T>, StateMachine<FUnit, OwnerT, T>> @this)
+            {
+                this.func = func;
+                this.@this = @this;
+            }
 
             public override StateMachine<FUnit, OwnerT, T> Invoke(IAttackMoveConfig<T> config) =>
                 Machine.Detail.bind<FUnit, IAttackMoveConfig<T>, FUnit, OwnerT, T>(func, @this, config);

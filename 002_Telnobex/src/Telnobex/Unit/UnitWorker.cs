@@ -4,16 +4,16 @@ namespace Telnobex.Unit
     using System.Collections.Generic;
     using System.Diagnostics;
     using App.Spawning;
-    using Common.DomainTypes;
+    using static Telnobex.Common.DomainTypes;
     using Behavior;
-    using Behavior.DomainTypes;
-    using Component.DomainTypes;
-    using DomainTypes;
-    using Geometry.DomainTypes;
+    using static Telnobex.Behavior.DomainTypes;
+    using static Telnobex.Unit.Component.DomainTypes;
+    using static Telnobex.DomainTypes;
+    using static Telnobex.Geometry.DomainTypes;
     using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Core;
     using Presentation;
-    using Presentation.DomainTypes;
+    using static Telnobex.Presentation.DomainTypes;
     using GroundBody = Telnobex.Behavior.DomainTypes.GroundBody;
     using static global::Common;
 
@@ -47,6 +47,20 @@ namespace Telnobex.Unit
         internal CooldownCore ParticleCooldown2;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal double LfoValue;
+
+        public WorkerCore(IUnit OwnerUnit, GroundBody BodyState, int HealthValue, int MineralsValue, bool RepulsionFlag, StateMachine<Microsoft.FSharp.Core.Unit,UnitAi.Context,WorkerAI.Action> AiMachine, Queue QueueSlot, CooldownCore ParticleCooldown1, CooldownCore ParticleCooldown2, double LfoValue)
+        {
+            this.OwnerUnit = OwnerUnit;
+            this.BodyState = BodyState;
+            this.HealthValue = HealthValue;
+            this.MineralsValue = MineralsValue;
+            this.RepulsionFlag = RepulsionFlag;
+            this.AiMachine = AiMachine;
+            this.QueueSlot = QueueSlot;
+            this.ParticleCooldown1 = ParticleCooldown1;
+            this.ParticleCooldown2 = ParticleCooldown2;
+            this.LfoValue = LfoValue;
+        }
 
         public IUnit This
         {
@@ -160,19 +174,30 @@ namespace Telnobex.Unit
         internal WorkerCore core;
         internal Microsoft.Xna.Framework.Graphics.Texture2D texture;
         internal int initLevel;
+        internal List<WorkerAI.Action> actionLog = new List<WorkerAI.Action>();
+
+        /// <summary>
+        /// A worker starts with 50 health, carrying nothing, idle.
+        /// </summary>
+        public Worker(IWorld world, Vec pos)
+        {
+            this.world = world;
+            this.texture = world.ResourceManager.Texture("Worker");
+            this.core = new WorkerCore(this, new GroundBody(this, pos, null, 0.0, null, 100.0, 10.0, Vec.Zero), 50, 0, true, WorkerAI.idleImpl.Invoke(WorkerAI.config), Component.Queue.empty, Behavior.CooldownCoreModule.create(0.2), Behavior.CooldownCoreModule.create(0.1), 0.0);
+        }
 
         /// <summary>
         /// Gets tags.
         /// </summary>
-        public override FSharpSet<Tag> Tags
+        public override FSharpSet<Telnobex.DomainTypes.Tag> Tags
         {
             get
             {
-                FSharpSet<Tag> tags = new FSharpSet<Tag>(new List<Tag>(new Tag[] { Tag.Collidable, Tag.Miner }));
+                FSharpSet<Telnobex.DomainTypes.Tag> tags = new FSharpSet<Telnobex.DomainTypes.Tag>(new List<Telnobex.DomainTypes.Tag>(new Telnobex.DomainTypes.Tag[] { Telnobex.DomainTypes.Tag.Collidable, Telnobex.DomainTypes.Tag.Miner }));
                 // InUse is added only while the world reports this worker as locked; the same lock
                 // check drives the wobble in Render.
                 if (this.world.IsLocked(this))
-                    return tags.Add(Tag.InUse);
+                    return tags.Add(Telnobex.DomainTypes.Tag.InUse);
                 return tags;
             }
         }
@@ -217,7 +242,7 @@ namespace Telnobex.Unit
         /// Commands the unit.
         /// </summary>
         [CompilationArgumentCounts(new int[] { 1,1 })]
-        public override void Command(IContext _ctx, Tuple<AbilityScheduling,Common.DomainTypes.Ability,Vec> command)
+        public override void Command(IContext _ctx, Tuple<AbilityScheduling,Ability,Vec> command)
         {
             // Commands are routed through the shared queue component, with this type's ability
             // predicate and ability runner, and the core it returns replaces the current one.
@@ -266,7 +291,7 @@ namespace Telnobex.Unit
         /// Renders the unit.
         /// </summary>
         [CompilationArgumentCounts(new int[] { 1,1,1 })]
-        public override void Render(Renderer renderer, Settings settings, Selection selection)
+        public override void Render(Renderer renderer, Settings settings, Telnobex.DomainTypes.Selection selection)
         {
             double a;
             // The wobble shows only while the worker is locked, so an idle worker is drawn at its
@@ -310,11 +335,11 @@ namespace Telnobex.Unit
         /// <summary>
         /// Gets ability group.
         /// </summary>
-        public override FSharpOption<AbilityGroup> AbilityGroup
+        public override FSharpOption<Telnobex.DomainTypes.AbilityGroup> AbilityGroup
         {
             get
             {
-                return FSharpOption<AbilityGroup>.Some(DomainTypes.AbilityGroup.WorkerGroup);
+                return FSharpOption<Telnobex.DomainTypes.AbilityGroup>.Some(Telnobex.DomainTypes.AbilityGroup.WorkerGroup);
             }
         }
 

@@ -14,6 +14,7 @@ namespace Telnobex.Unit
     using static Telnobex.Behavior.StateMachine.Detail;
     using static Telnobex.Geometry.DomainTypes;
     using static Telnobex.Unit.UnitAi;
+    using IContext = Telnobex.Unit.UnitAi.IContext;
 
     [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class WorkerAI
@@ -22,7 +23,7 @@ namespace Telnobex.Unit
         public static Config config => App.Spawning.WorkerBindings.DefaultConfig;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        public static FSharpFunc<WorkerAI.Config, StateMachine<FSharpUnit, Context, WorkerAI.Action>> idleImpl =>
+        public static FSharpFunc<WorkerAI.Config, StateMachine<FSharpUnit, UnitAi.Context, WorkerAI.Action>> idleImpl =>
             App.Spawning.WorkerBindings.DefaultStateMachine;
 
         [CompilationMapping(SourceConstructFlags.Value)]
@@ -86,9 +87,9 @@ namespace Telnobex.Unit
         /// not when it is built.
         /// </summary>
         [CompilationArgumentCounts(new[] { 1, 1 })]
-        public static FSharpFunc<WorkerAI.Config, StateMachine<FSharpUnit, Context, WorkerAI.Action>> mineImpl(Vec pos, double radius)
+        public static FSharpFunc<WorkerAI.Config, StateMachine<FSharpUnit, UnitAi.Context, WorkerAI.Action>> mineImpl(Vec pos, double radius)
         {
-            FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> starter =
+            FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> starter =
                 new MineSearchStarter(pos, radius);
             return new DelayedSearchStarter(starter);
         }
@@ -98,10 +99,10 @@ namespace Telnobex.Unit
         /// mineLoop through mineImpl. Building it eagerly would recurse without end.
         /// </summary>
         [CompilationArgumentCounts(new[] { 1, 1, 1 })]
-        public static FSharpFunc<WorkerAI.Config, StateMachine<FSharpUnit, Context, WorkerAI.Action>>
+        public static FSharpFunc<WorkerAI.Config, StateMachine<FSharpUnit, UnitAi.Context, WorkerAI.Action>>
             mineLoop(Vec pos, double radius, IUnit field)
         {
-            FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> goTo =
+            FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> goTo =
                 new GoToLivingUnitFactory(pos, radius, field);
             return new DelayedGoToFactory(goTo);
         }
@@ -592,6 +593,18 @@ namespace Telnobex.Unit
             {
                 get { return new GoToFactory(); }
             }
+
+            Action IMobile<Action>.Consume => Action.Consume;
+
+            /// <summary>
+            /// Accepts every unit.
+            /// </summary>
+            bool IMobile<Action>.Filter(IUnit unit) => true;
+
+            /// <summary>
+            /// The arrival tolerance of the worker's ground body.
+            /// </summary>
+            double IMobile<Action>.TargetDelta => Behavior.GroundBody.targetDelta;
         }
 
         [Serializable]
@@ -601,6 +614,8 @@ namespace Telnobex.Unit
             internal GoToFactory()
             {
             }
+
+            public override Action Invoke(Vec pos) => Action.NewGoTo(pos);
         }
 
         /// <summary>
@@ -608,7 +623,7 @@ namespace Telnobex.Unit
         /// *Step class below, differing only in which action is captured.
         /// </summary>
         [Serializable]
-        internal sealed class EnableRepulsionStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class EnableRepulsionStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -619,14 +634,14 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
         [Serializable]
-        internal sealed class UnlockStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class UnlockStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -637,9 +652,9 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
@@ -661,7 +676,7 @@ namespace Telnobex.Unit
         }
 
         [Serializable]
-        internal sealed class ConsumeStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class ConsumeStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -672,21 +687,21 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
         [Serializable]
-        internal sealed class ConsumeStepFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class ConsumeStepFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             [DebuggerNonUserCode]
             internal ConsumeStepFactory()
             {
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit _arg1)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit _arg1)
             {
                 WorkerAI.Action act = Action.Consume;
                 return new ConsumeStep(act);
@@ -694,16 +709,22 @@ namespace Telnobex.Unit
         }
 
         [Serializable]
-        internal sealed partial class BindStateMachine : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class BindStateMachine : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal BindStateMachine(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this)
             {
-                return bind<FSharpUnit, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<FSharpUnit, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
@@ -711,57 +732,57 @@ namespace Telnobex.Unit
         /// One pass of the endless loop: wait once, then emit Consume.
         /// </summary>
         [Serializable]
-        internal sealed class ConsumeOnceFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class ConsumeOnceFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             [DebuggerNonUserCode]
             internal ConsumeOnceFactory()
             {
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg101 = new ConsumeStepFactory();
-                FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> arg201 = waitOnce<Config, Context, Action>();
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg101 = new ConsumeStepFactory();
+                FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> arg201 = waitOnce<Config, UnitAi.Context, Action>();
                 return new BindStateMachine(arg101, arg201);
             }
         }
 
         [Serializable]
-        internal sealed class DelayedMachine : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedMachine : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedMachine(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedMachine(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
         [Serializable]
-        internal sealed class WhileLoopMachine : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class WhileLoopMachine : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpFunc<FSharpUnit, bool> pred;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> body;
+            public FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> body;
 
             [DebuggerNonUserCode]
-            internal WhileLoopMachine(FSharpFunc<FSharpUnit, bool> pred, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> body)
+            internal WhileLoopMachine(FSharpFunc<FSharpUnit, bool> pred, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> body)
             {
                 this.pred = pred;
                 this.body = body;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return whileLoop<Config, FSharpUnit, Context, Action>(pred, body, config);
+                return whileLoop<Config, FSharpUnit, UnitAi.Context, Action>(pred, body, config);
             }
         }
 
@@ -769,38 +790,38 @@ namespace Telnobex.Unit
         /// Repeats Consume-after-wait forever. The body is delayed so each pass is built fresh.
         /// </summary>
         [Serializable]
-        internal sealed class LoopForeverFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class LoopForeverFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             [DebuggerNonUserCode]
             internal LoopForeverFactory()
             {
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
                 FSharpFunc<FSharpUnit, bool> tmp1 = new AlwaysTruePredicate();
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> consumeOnce =
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> consumeOnce =
                     new ConsumeOnceFactory();
-                FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> arg201 = new DelayedMachine(consumeOnce);
+                FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> arg201 = new DelayedMachine(consumeOnce);
                 return new WhileLoopMachine(tmp1, arg201);
             }
         }
 
         [Serializable]
-        internal sealed class DelayedStepMachine : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedStepMachine : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedStepMachine(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedStepMachine(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -809,38 +830,38 @@ namespace Telnobex.Unit
         /// before any consumption.
         /// </summary>
         [Serializable]
-        internal sealed class UnlockThenLoopFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class UnlockThenLoopFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             [DebuggerNonUserCode]
             internal UnlockThenLoopFactory()
             {
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
                 WorkerAI.Action arg100 = Action.Unlock;
                 UnlockStep clo1_1 = new UnlockStep(arg100);
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg101 =
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg101 =
                     new LoopForeverFactory();
-                return combine<Config, Context, Action, FSharpUnit>(clo1_1, new DelayedStepMachine(arg101));
+                return combine<Config, UnitAi.Context, Action, FSharpUnit>(clo1_1, new DelayedStepMachine(arg101));
             }
         }
 
         [Serializable]
-        internal sealed class DelayedFactory : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedFactory : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedFactory(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedFactory(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -848,38 +869,38 @@ namespace Telnobex.Unit
         /// Turns repulsion on, then unlocks and starts the Consume loop.
         /// </summary>
         [Serializable]
-        internal sealed class EnableRepulsionThenFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class EnableRepulsionThenFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             [DebuggerNonUserCode]
             internal EnableRepulsionThenFactory()
             {
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
                 WorkerAI.Action arg100 = Action.NewSetRepulsion(true);
                 EnableRepulsionStep clo1_1 = new EnableRepulsionStep(arg100);
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> clo1_2 =
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> clo1_2 =
                     new UnlockThenLoopFactory();
-                return combine<Config, Context, Action, FSharpUnit>(clo1_1, new DelayedFactory(clo1_2));
+                return combine<Config, UnitAi.Context, Action, FSharpUnit>(clo1_1, new DelayedFactory(clo1_2));
             }
         }
 
         [Serializable]
-        internal sealed class DelayedAction : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedAction : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedAction(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedAction(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -901,7 +922,7 @@ namespace Telnobex.Unit
         }
 
         [Serializable]
-        internal sealed class GoToStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class GoToStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -912,9 +933,9 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
@@ -922,21 +943,21 @@ namespace Telnobex.Unit
         /// Switches to the shared idle machine once the worker has reached the spot.
         /// </summary>
         [Serializable]
-        internal sealed class IdleFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class IdleFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             [DebuggerNonUserCode]
             internal IdleFactory()
             {
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit _arg4)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit _arg4)
             {
                 return WorkerAI.idleImpl;
             }
         }
 
         [Serializable]
-        internal sealed partial class PositionReachedPredicate : FSharpFunc<Context, bool>
+        internal sealed partial class PositionReachedPredicate : FSharpFunc<UnitAi.Context, bool>
         {
             public Vec pos;
 
@@ -945,19 +966,31 @@ namespace Telnobex.Unit
             {
                 this.pos = pos;
             }
+
+            /// <summary>
+            /// True once the worker stands within its body's arrival tolerance of pos.
+            /// </summary>
+            public override bool Invoke(UnitAi.Context ctx) =>
+                Telnobex.Geometry.Vec.inProximity(((IContext)ctx).This.Pos, Behavior.GroundBody.targetDelta, pos);
         }
 
         [Serializable]
-        internal sealed partial class SequenceMachine : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class SequenceMachine : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal SequenceMachine(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this)
             {
-                return bind<FSharpUnit, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<FSharpUnit, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
@@ -966,7 +999,7 @@ namespace Telnobex.Unit
         /// was found.
         /// </summary>
         [Serializable]
-        internal sealed class WaitUntilAtPositionFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class WaitUntilAtPositionFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
 
@@ -976,36 +1009,36 @@ namespace Telnobex.Unit
                 this.pos = pos;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg201 =
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg201 =
                     new IdleFactory();
-                FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> arg301 =
-                    waitUntil<Context, Config, Action>(new PositionReachedPredicate(pos));
+                FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> arg301 =
+                    waitUntil<UnitAi.Context, Config, Action>(new PositionReachedPredicate(pos));
                 return new SequenceMachine(arg201, arg301);
             }
         }
 
         [Serializable]
-        internal sealed class DelayedMoveFactory : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedMoveFactory : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedMoveFactory(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedMoveFactory(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
         [Serializable]
-        internal sealed class UnlockTargetStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class UnlockTargetStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -1016,14 +1049,14 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
         [Serializable]
-        internal sealed class DisableRepulsionStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DisableRepulsionStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -1034,9 +1067,9 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
@@ -1045,7 +1078,7 @@ namespace Telnobex.Unit
         /// the unit read from the context, not the original radius.
         /// </summary>
         [Serializable]
-        internal sealed class MineAtUnitFactory : FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class MineAtUnitFactory : FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public IUnit field;
 
@@ -1055,55 +1088,63 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(IUnit _arg3)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(IUnit _arg3)
             {
                 return mineImpl(field.Pos, _arg3.SpotRange);
             }
         }
 
         [Serializable]
-        internal sealed partial class ContextUnitSelector : FSharpFunc<Context, IUnit>
+        internal sealed partial class ContextUnitSelector : FSharpFunc<UnitAi.Context, IUnit>
         {
             [DebuggerNonUserCode]
             internal ContextUnitSelector()
             {
             }
+
+            public override IUnit Invoke(UnitAi.Context ctx) => ((IContext)ctx).This;
         }
 
         [Serializable]
-        internal sealed class UnitSelectorState : FSharpFunc<Config, StateMachine<IUnit, Context, Action>>
+        internal sealed class UnitSelectorState : FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Context, IUnit> func;
+            public FSharpFunc<UnitAi.Context, IUnit> func;
 
             [DebuggerNonUserCode]
-            internal UnitSelectorState(FSharpFunc<Context, IUnit> func)
+            internal UnitSelectorState(FSharpFunc<UnitAi.Context, IUnit> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<IUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<IUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return state<Context, IUnit, Config, Action>(func, _config);
+                return state<UnitAi.Context, IUnit, Config, Action>(func, _config);
             }
         }
 
         [Serializable]
-        internal sealed partial class UnitSelectionBind : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class UnitSelectionBind : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<IUnit, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal UnitSelectionBind(FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>> @this)
             {
-                return bind<IUnit, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<IUnit, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
         [Serializable]
-        internal sealed class MineUnitFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class MineUnitFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public IUnit field;
 
@@ -1113,28 +1154,34 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit _arg2)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit _arg2)
             {
-                FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg201 = new MineAtUnitFactory(field);
+                FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg201 = new MineAtUnitFactory(field);
 
-                FSharpFunc<Context, IUnit> selector = new ContextUnitSelector();
-                FSharpFunc<Config, StateMachine<IUnit, Context, WorkerAI.Action>> arg301 = new UnitSelectorState(selector);
+                FSharpFunc<UnitAi.Context, IUnit> selector = new ContextUnitSelector();
+                FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, WorkerAI.Action>> arg301 = new UnitSelectorState(selector);
 
                 return new UnitSelectionBind(arg201, arg301);
             }
         }
 
         [Serializable]
-        internal sealed partial class MineBindMachine : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class MineBindMachine : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal MineBindMachine(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this)
             {
-                return bind<FSharpUnit, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<FSharpUnit, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
@@ -1143,7 +1190,7 @@ namespace Telnobex.Unit
         /// round ends when field is dead, the worker moves on to the next resource nearby.
         /// </summary>
         [Serializable]
-        internal sealed class MineLoopFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class MineLoopFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1157,29 +1204,29 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg201 = new MineUnitFactory(field);
-                FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> arg301 = mineLoop(pos, radius, field);
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg201 = new MineUnitFactory(field);
+                FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> arg301 = mineLoop(pos, radius, field);
                 return new MineBindMachine(arg201, arg301);
             }
         }
 
         [Serializable]
-        internal sealed class DelayedMineLoop : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedMineLoop : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedMineLoop(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedMineLoop(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -1188,7 +1235,7 @@ namespace Telnobex.Unit
         /// so units do not push the worker away from the resource while it works there.
         /// </summary>
         [Serializable]
-        internal sealed class MineSearchFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class MineSearchFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1202,30 +1249,30 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
                 WorkerAI.Action arg100 = Action.NewSetRepulsion(false);
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> clo1_1 =
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> clo1_1 =
                     new MineLoopFactory(pos, radius, field);
-                return combine<Config, Context, Action, FSharpUnit>(new DisableRepulsionStep(arg100), new DelayedMineLoop(clo1_1));
+                return combine<Config, UnitAi.Context, Action, FSharpUnit>(new DisableRepulsionStep(arg100), new DelayedMineLoop(clo1_1));
             }
         }
 
         [Serializable]
-        internal sealed class DelayedSearch : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedSearch : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedSearch(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedSearch(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -1234,7 +1281,7 @@ namespace Telnobex.Unit
         /// context.
         /// </summary>
         [Serializable]
-        internal sealed class FindMineTargetFactory : FSharpFunc<IContext, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class FindMineTargetFactory : FSharpFunc<IContext, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1246,11 +1293,11 @@ namespace Telnobex.Unit
                 this.radius = radius;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(IContext _arg1)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(IContext _arg1)
             {
                 IWorld world = _arg1.World;
                 FSharpList<IUnit> clusters = SeqModule.ToList(
-                    Telnobex.Environment.World.findClusterAt(pos, radius, Unit.hasTag(Tag.Resource), world));
+                    Telnobex.Environment.World.findClusterAt(pos, radius, Unit.hasTag(DomainTypes.Tag.Resource), world));
                 // Only units passing isAvailable count as free. Busy ones stay in clusters as a
                 // fallback.
                 FSharpList<IUnit> availables = ListModule.Filter(isAvailable, clusters);
@@ -1272,63 +1319,69 @@ namespace Telnobex.Unit
                 if (available == null)
                 {
                     WorkerAI.Action arg201 = Action.NewGoTo(pos);
-                    FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> dum1 =
+                    FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> dum1 =
                         new WaitUntilAtPositionFactory(pos);
-                    return combine<Config, Context, Action, FSharpUnit>(new GoToStep(arg201), new DelayedMoveFactory(dum1));
+                    return combine<Config, UnitAi.Context, Action, FSharpUnit>(new GoToStep(arg201), new DelayedMoveFactory(dum1));
                 }
 
                 IUnit unit = available.Value;
                 // Unlock is emitted before the mining round starts at the chosen resource.
                 WorkerAI.Action arg1 = Action.Unlock;
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> search =
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> search =
                     new MineSearchFactory(pos, radius, unit);
-                return combine<Config, Context, Action, FSharpUnit>(new UnlockTargetStep(arg1), new DelayedSearch(search));
+                return combine<Config, UnitAi.Context, Action, FSharpUnit>(new UnlockTargetStep(arg1), new DelayedSearch(search));
             }
         }
 
         [Serializable]
-        internal sealed class ContextToInterfaceConverter : FSharpFunc<Context, IContext>
+        internal sealed class ContextToInterfaceConverter : FSharpFunc<UnitAi.Context, IContext>
         {
             [DebuggerNonUserCode]
             internal ContextToInterfaceConverter()
             {
             }
 
-            public override IContext Invoke(Context x)
+            public override IContext Invoke(UnitAi.Context x)
             {
                 return x;
             }
         }
 
         [Serializable]
-        internal sealed class ContextStateMachine : FSharpFunc<Config, StateMachine<IContext, Context, Action>>
+        internal sealed class ContextStateMachine : FSharpFunc<Config, StateMachine<IContext, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Context, IContext> func;
+            public FSharpFunc<UnitAi.Context, IContext> func;
 
             [DebuggerNonUserCode]
-            internal ContextStateMachine(FSharpFunc<Context, IContext> func)
+            internal ContextStateMachine(FSharpFunc<UnitAi.Context, IContext> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<IContext, Context, Action> Invoke(Config _config)
+            public override StateMachine<IContext, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return state<Context, IContext, Config, Action>(func, _config);
+                return state<UnitAi.Context, IContext, Config, Action>(func, _config);
             }
         }
 
         [Serializable]
-        internal sealed partial class ContextBind : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class ContextBind : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<IContext, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<IContext, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<IContext, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<IContext, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal ContextBind(FSharpFunc<IContext, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<IContext, UnitAi.Context, Action>> @this)
             {
-                return bind<IContext, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<IContext, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
@@ -1337,7 +1390,7 @@ namespace Telnobex.Unit
         /// worker's position.
         /// </summary>
         [Serializable]
-        internal sealed class MineSearchStarter : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class MineSearchStarter : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1349,31 +1402,31 @@ namespace Telnobex.Unit
                 this.radius = radius;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
-                FSharpFunc<IContext, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg201 =
+                FSharpFunc<IContext, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg201 =
                     new FindMineTargetFactory(pos, radius);
-                FSharpFunc<Config, StateMachine<IContext, Context, Action>> arg301 =
+                FSharpFunc<Config, StateMachine<IContext, UnitAi.Context, Action>> arg301 =
                     new ContextStateMachine(new ContextToInterfaceConverter());
                 return new ContextBind(arg201, arg301);
             }
         }
 
         [Serializable]
-        internal sealed class DelayedSearchStarter : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedSearchStarter : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedSearchStarter(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedSearchStarter(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -1454,21 +1507,21 @@ namespace Telnobex.Unit
         /// dead, which ends the mining round.
         /// </summary>
         [Serializable]
-        internal sealed class EmptyActionMachine : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class EmptyActionMachine : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerNonUserCode]
             internal EmptyActionMachine()
             {
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config a)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config a)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<WorkerAI.Action>.Empty);
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<WorkerAI.Action>.Empty);
             }
         }
 
         [Serializable]
-        internal sealed class MoveToStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class MoveToStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -1479,14 +1532,14 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
         [Serializable]
-        internal sealed class TryStartMiningStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class TryStartMiningStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -1497,14 +1550,14 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
         [Serializable]
-        internal sealed class FinishMiningStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class FinishMiningStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -1515,14 +1568,14 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
         [Serializable]
-        internal sealed class DepositStep : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DepositStep : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Action item;
@@ -1533,14 +1586,14 @@ namespace Telnobex.Unit
                 this.item = item;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<Action>.Cons(item, FSharpList<Action>.Empty));
             }
         }
 
         [Serializable]
-        internal sealed class MineLoopDeferred : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class MineLoopDeferred : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1554,27 +1607,27 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
                 return mineLoop(pos, radius, field);
             }
         }
 
         [Serializable]
-        internal sealed class DelayedMineLoopDeferred : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedMineLoopDeferred : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedMineLoopDeferred(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedMineLoopDeferred(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -1583,7 +1636,7 @@ namespace Telnobex.Unit
         /// mineLoop keeps the cycle from being built eagerly.
         /// </summary>
         [Serializable]
-        internal sealed class DepositThenMineFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class DepositThenMineFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1597,45 +1650,51 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit _arg9)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit _arg9)
             {
                 WorkerAI.Action arg100 = Action.Deposit;
                 DepositStep clo1_1 = new DepositStep(arg100);
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> clo1_2 =
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> clo1_2 =
                     new MineLoopDeferred(pos, radius, field);
-                return combine<Config, Context, Action, FSharpUnit>(clo1_1, new DelayedMineLoopDeferred(clo1_2));
+                return combine<Config, UnitAi.Context, Action, FSharpUnit>(clo1_1, new DelayedMineLoopDeferred(clo1_2));
             }
         }
 
         [Serializable]
-        internal sealed class GoToUnitMachine : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class GoToUnitMachine : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<IMobile<Action>, StateMachine<FSharpUnit, Context, Action>> GoToUnitFactory;
+            public FSharpFunc<IMobile<Action>, StateMachine<FSharpUnit, UnitAi.Context, Action>> GoToUnitFactory;
 
             [DebuggerNonUserCode]
-            internal GoToUnitMachine(FSharpFunc<IMobile<Action>, StateMachine<FSharpUnit, Context, Action>> goToUnitFactory)
+            internal GoToUnitMachine(FSharpFunc<IMobile<Action>, StateMachine<FSharpUnit, UnitAi.Context, Action>> goToUnitFactory)
             {
                 this.GoToUnitFactory = goToUnitFactory;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config arg10)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config arg10)
             {
                 return GoToUnitFactory.Invoke(arg10);
             }
         }
 
         [Serializable]
-        internal sealed partial class DepositBind : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class DepositBind : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal DepositBind(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this)
             {
-                return bind<FSharpUnit, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<FSharpUnit, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
@@ -1643,7 +1702,7 @@ namespace Telnobex.Unit
         /// Walks to the storage unit found by the search, then deposits and loops.
         /// </summary>
         [Serializable]
-        internal sealed class GoToUnitSequence : FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class GoToUnitSequence : FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1657,28 +1716,34 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(IUnit _arg8)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(IUnit _arg8)
             {
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg201 =
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg201 =
                     new DepositThenMineFactory(pos, radius, field);
-                FSharpFunc<IMobile<Action>, StateMachine<FSharpUnit, Context, Action>> arg3 =
-                    goToUnit<Action, Context>(_arg8);
-                FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> arg301 = new GoToUnitMachine(arg3);
+                FSharpFunc<IMobile<Action>, StateMachine<FSharpUnit, UnitAi.Context, Action>> arg3 =
+                    goToUnit<Action, UnitAi.Context>(_arg8);
+                FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> arg301 = new GoToUnitMachine(arg3);
                 return new DepositBind(arg201, arg301);
             }
         }
 
         [Serializable]
-        internal sealed partial class GoToUnitBind : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class GoToUnitBind : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<IUnit, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal GoToUnitBind(FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>> @this)
             {
-                return bind<IUnit, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<IUnit, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
@@ -1687,7 +1752,7 @@ namespace Telnobex.Unit
         /// to.
         /// </summary>
         [Serializable]
-        internal sealed class KeepSearchingFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class KeepSearchingFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1701,31 +1766,31 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
-                FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg201 =
+                FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg201 =
                     new GoToUnitSequence(pos, radius, field);
-                FSharpFunc<Config, StateMachine<IUnit, Context, Action>> arg301 =
-                    keepSearching<Config, Context, WorkerAI.Action>(Unit.hasTag(Tag.Storage));
+                FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>> arg301 =
+                    keepSearching<Config, UnitAi.Context, WorkerAI.Action>(Unit.hasTag(DomainTypes.Tag.Storage));
                 return new GoToUnitBind(arg201, arg301);
             }
         }
 
         [Serializable]
-        internal sealed class DelayedKeepSearching : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedKeepSearching : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedKeepSearching(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedKeepSearching(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -1733,7 +1798,7 @@ namespace Telnobex.Unit
         /// Emits FinishMining for field, then carries the yield to storage.
         /// </summary>
         [Serializable]
-        internal sealed class FinishMiningThenLoopFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class FinishMiningThenLoopFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1747,41 +1812,47 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit _arg7)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit _arg7)
             {
                 WorkerAI.Action arg100 = Action.NewFinishMining(field);
                 FinishMiningStep clo1_1 = new FinishMiningStep(arg100);
-                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> clo1_2 =
+                FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> clo1_2 =
                     new KeepSearchingFactory(pos, radius, field);
-                return combine<Config, Context, Action, FSharpUnit>(clo1_1, new DelayedKeepSearching(clo1_2));
+                return combine<Config, UnitAi.Context, Action, FSharpUnit>(clo1_1, new DelayedKeepSearching(clo1_2));
             }
         }
 
         [Serializable]
-        internal sealed partial class FinishMiningBind : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class FinishMiningBind : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal FinishMiningBind(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> @this)
             {
-                return bind<FSharpUnit, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<FSharpUnit, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
         [Serializable]
-        internal sealed class NoActionMachine : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class NoActionMachine : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerNonUserCode]
             internal NoActionMachine()
             {
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config a)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config a)
             {
-                return StateMachine<FSharpUnit, Context, Action>.NewValue(null, FSharpList<WorkerAI.Action>.Empty);
+                return StateMachine<FSharpUnit, UnitAi.Context, Action>.NewValue(null, FSharpList<WorkerAI.Action>.Empty);
             }
         }
 
@@ -1791,7 +1862,7 @@ namespace Telnobex.Unit
         /// the round ends, so the caller searches again.
         /// </summary>
         [Serializable]
-        internal sealed class WaitWhileInUseFactory : FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class WaitWhileInUseFactory : FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1805,14 +1876,14 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(IUnit _arg6)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(IUnit _arg6)
             {
-                if (_arg6.Tags.Contains(Tag.InUse))
+                if (_arg6.Tags.Contains(DomainTypes.Tag.InUse))
                 {
-                    FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg201 =
+                    FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg201 =
                         new FinishMiningThenLoopFactory(pos, radius, field);
                     // The worker stays put for 5.0 before FinishMining is emitted.
-                    FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> arg301 = waitFor<Config, Context, Action>(5.0);
+                    FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> arg301 = waitFor<Config, UnitAi.Context, Action>(5.0);
                     return new FinishMiningBind(arg201, arg301);
                 }
                 else
@@ -1821,43 +1892,51 @@ namespace Telnobex.Unit
         }
 
         [Serializable]
-        internal sealed partial class ContextUnitProvider : FSharpFunc<Context, IUnit>
+        internal sealed partial class ContextUnitProvider : FSharpFunc<UnitAi.Context, IUnit>
         {
             [DebuggerNonUserCode]
             internal ContextUnitProvider()
             {
             }
+
+            public override IUnit Invoke(UnitAi.Context ctx) => ((IContext)ctx).This;
         }
 
         [Serializable]
-        internal sealed class UnitContextState : FSharpFunc<Config, StateMachine<IUnit, Context, Action>>
+        internal sealed class UnitContextState : FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Context, IUnit> func;
+            public FSharpFunc<UnitAi.Context, IUnit> func;
 
             [DebuggerNonUserCode]
-            internal UnitContextState(FSharpFunc<Context, IUnit> func)
+            internal UnitContextState(FSharpFunc<UnitAi.Context, IUnit> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<IUnit, Context, Action> Invoke(Config _config)
+            public override StateMachine<IUnit, UnitAi.Context, Action> Invoke(Config _config)
             {
-                return state<Context, IUnit, Config, Action>(func, _config);
+                return state<UnitAi.Context, IUnit, Config, Action>(func, _config);
             }
         }
 
         [Serializable]
-        internal sealed partial class UnitContextBind : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class UnitContextBind : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<IUnit, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal UnitContextBind(FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>> @this)
             {
-                return bind<IUnit, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<IUnit, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
@@ -1865,7 +1944,7 @@ namespace Telnobex.Unit
         /// Reads the current unit from the context and decides whether mining actually began.
         /// </summary>
         [Serializable]
-        internal sealed class InUseWaitFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class InUseWaitFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1879,31 +1958,31 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
-                FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg201 =
+                FSharpFunc<IUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg201 =
                     new WaitWhileInUseFactory(pos, radius, field);
-                FSharpFunc<Context, IUnit> provider = new ContextUnitProvider();
-                FSharpFunc<Config, StateMachine<IUnit, Context, Action>> arg301 = new UnitContextState(provider);
+                FSharpFunc<UnitAi.Context, IUnit> provider = new ContextUnitProvider();
+                FSharpFunc<Config, StateMachine<IUnit, UnitAi.Context, Action>> arg301 = new UnitContextState(provider);
                 return new UnitContextBind(arg201, arg301);
             }
         }
 
         [Serializable]
-        internal sealed class DelayedInUseWait : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedInUseWait : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedInUseWait(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedInUseWait(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -1913,7 +1992,7 @@ namespace Telnobex.Unit
         /// </summary>
         [Serializable]
         internal sealed class WaitResultHandler :
-            FSharpFunc<WaitWithTimeoutResult, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+            FSharpFunc<WaitWithTimeoutResult, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1927,7 +2006,7 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(WaitWithTimeoutResult
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(WaitWithTimeoutResult
                 _arg5)
             {
                 if (_arg5.Tag == 0)
@@ -1940,15 +2019,15 @@ namespace Telnobex.Unit
                     // of the attempt.
                     WorkerAI.Action arg100 = Action.NewTryStartMining(field);
                     TryStartMiningStep clo1_1 = new TryStartMiningStep(arg100);
-                    FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> clo1_2 =
+                    FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> clo1_2 =
                         new InUseWaitFactory(pos, radius, field);
-                    return combine<Config, Context, Action, FSharpUnit>(clo1_1, new DelayedInUseWait(clo1_2));
+                    return combine<Config, UnitAi.Context, Action, FSharpUnit>(clo1_1, new DelayedInUseWait(clo1_2));
                 }
             }
         }
 
         [Serializable]
-        internal sealed partial class UnitAliveCheck : FSharpFunc<Context, bool>
+        internal sealed partial class UnitAliveCheck : FSharpFunc<UnitAi.Context, bool>
         {
             public IUnit field;
 
@@ -1957,19 +2036,31 @@ namespace Telnobex.Unit
             {
                 this.field = field;
             }
+
+            /// <summary>
+            /// True once the worker touches the living field, so mining can start.
+            /// </summary>
+            public override bool Invoke(UnitAi.Context ctx) =>
+                !field.Dead && Telnobex.Geometry.Vec.inProximity(((IContext)ctx).This.Pos, ((IContext)ctx).This.Radius + field.Radius, field.Pos);
         }
 
         [Serializable]
-        internal sealed partial class WaitResultBind : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed partial class WaitResultBind : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<WaitWithTimeoutResult, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<WaitWithTimeoutResult, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Config, StateMachine<WaitWithTimeoutResult, Context, Action>> @this;
+            public FSharpFunc<Config, StateMachine<WaitWithTimeoutResult, UnitAi.Context, Action>> @this;
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            internal WaitResultBind(FSharpFunc<WaitWithTimeoutResult, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func, FSharpFunc<Config, StateMachine<WaitWithTimeoutResult, UnitAi.Context, Action>> @this)
             {
-                return bind<WaitWithTimeoutResult, Config, FSharpUnit, Context, Action>(func, @this, config);
+                this.func = func;
+                this.@this = @this;
+            }
+
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
+            {
+                return bind<WaitWithTimeoutResult, Config, FSharpUnit, UnitAi.Context, Action>(func, @this, config);
             }
         }
 
@@ -1978,7 +2069,7 @@ namespace Telnobex.Unit
         /// handler then branches on which of the two happened.
         /// </summary>
         [Serializable]
-        internal sealed class WaitOrUntilFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class WaitOrUntilFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -1992,31 +2083,31 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
-                FSharpFunc<WaitWithTimeoutResult, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> arg201 =
+                FSharpFunc<WaitWithTimeoutResult, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> arg201 =
                     new WaitResultHandler(pos, radius, field);
-                FSharpFunc<Config, StateMachine<WaitWithTimeoutResult, Context, Action>> arg301 =
-                    waitForOrUntil<Context, Config, Action>(4.0, new UnitAliveCheck(field));
+                FSharpFunc<Config, StateMachine<WaitWithTimeoutResult, UnitAi.Context, Action>> arg301 =
+                    waitForOrUntil<UnitAi.Context, Config, Action>(4.0, new UnitAliveCheck(field));
                 return new WaitResultBind(arg201, arg301);
             }
         }
 
         [Serializable]
-        internal sealed class DelayedWaitOrUntil : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedWaitOrUntil : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedWaitOrUntil(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedWaitOrUntil(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
 
@@ -2025,7 +2116,7 @@ namespace Telnobex.Unit
         /// field's current position and then waits on it.
         /// </summary>
         [Serializable]
-        internal sealed class GoToLivingUnitFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>>
+        internal sealed class GoToLivingUnitFactory : FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>>
         {
             public Vec pos;
             public double radius;
@@ -2039,7 +2130,7 @@ namespace Telnobex.Unit
                 this.field = field;
             }
 
-            public override FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>> Invoke(FSharpUnit unitVar)
+            public override FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>> Invoke(FSharpUnit unitVar)
             {
                 if (field.Dead)
                 {
@@ -2051,28 +2142,28 @@ namespace Telnobex.Unit
                     // reached.
                     WorkerAI.Action arg100 = Action.NewGoTo(field.Pos);
                     MoveToStep clo1_1 = new MoveToStep(arg100);
-                    FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> clo1_2 =
+                    FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> clo1_2 =
                         new WaitOrUntilFactory(pos, radius, field);
-                    return combine<Config, Context, Action, FSharpUnit>(clo1_1, new DelayedWaitOrUntil(clo1_2));
+                    return combine<Config, UnitAi.Context, Action, FSharpUnit>(clo1_1, new DelayedWaitOrUntil(clo1_2));
                 }
             }
         }
 
         [Serializable]
-        internal sealed class DelayedGoToFactory : FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>
+        internal sealed class DelayedGoToFactory : FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func;
+            public FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func;
 
             [DebuggerNonUserCode]
-            internal DelayedGoToFactory(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, Context, Action>>> func)
+            internal DelayedGoToFactory(FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> func)
             {
                 this.func = func;
             }
 
-            public override StateMachine<FSharpUnit, Context, Action> Invoke(Config config)
+            public override StateMachine<FSharpUnit, UnitAi.Context, Action> Invoke(Config config)
             {
-                return delay<Config, FSharpUnit, Context, Action>(func, config);
+                return delay<Config, FSharpUnit, UnitAi.Context, Action>(func, config);
             }
         }
     }

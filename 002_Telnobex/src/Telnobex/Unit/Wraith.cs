@@ -4,11 +4,11 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Ability = Telnobex.Common.DomainTypes.Ability;
 using AbilityScheduling = Telnobex.Common.DomainTypes.AbilityScheduling;
-using Buff = Telnobex.Unit.DomainTypes.Buff;
-using Telnobex.Unit.DomainTypes;
-using UnitUIInfo = Telnobex.Unit.DomainTypes.UnitUIInfo;
+using Buff = Telnobex.DomainTypes.Buff;
+using static Telnobex.DomainTypes;
+using UnitUIInfo = Telnobex.DomainTypes.UnitUIInfo;
 using Vec = Telnobex.Geometry.DomainTypes.Vec;
-using AbilityGroup = Telnobex.Unit.DomainTypes.AbilityGroup;
+using AbilityGroup = Telnobex.DomainTypes.AbilityGroup;
 using CooldownCore = Telnobex.Behavior.CooldownCore;
 
 namespace Telnobex.Unit {
@@ -83,6 +83,18 @@ namespace Telnobex.Unit {
             internal Team team;
             internal Microsoft.Xna.Framework.Graphics.Texture2D texture;
             internal Wraith.Core core;
+
+            /// <summary>
+            /// A wraith starts with 100 health, idle and seeking enemies on its own.
+            /// </summary>
+            public Shell(IWorld world, Vec pos, Team team) {
+                this.world = world;
+                this.team = team;
+                this.texture = world.ResourceManager.Texture("X-Wing");
+                Behavior.DomainTypes.FlyingBody body = new Behavior.DomainTypes.FlyingBody(this, pos, Behavior.DomainTypes.Detail.Dest.Stop, 0.0, null, 120.0, 0.0, 200.0, 0.0, 10.0, 12.0, Vec.Zero, true);
+                this.core = new Core(this, 100, body, Behavior.CooldownCoreModule.create(1.0), Behavior.CooldownCoreModule.create(0.05), world.ResourceManager.Texture("Square-Particle"),
+                    UnitAi.seekPassively<Component.DomainTypes.RangedAI.Action, UnitAi.Context>().Invoke(Component.DomainTypes.RangedAI.config), team, Component.Queue.empty, FSharpList<Tuple<Buff, double>>.Empty);
+            }
             public override bool Dead => this.core.Health <= 0;
             /// <summary>
             /// Setting Pos goes through the body lens and replaces the whole core record, because
@@ -94,7 +106,7 @@ namespace Telnobex.Unit {
             /// A new tag set is built on every read; Flying lets other code tell this unit apart
             /// from ground units.
             /// </summary>
-            public override FSharpSet<Tag> Tags => new FSharpSet<Tag>(ListModule.OfSeq(new[] { Tag.Collidable, Tag.Offensive, Tag.Flying }));
+            public override FSharpSet<Telnobex.DomainTypes.Tag> Tags => new FSharpSet<Telnobex.DomainTypes.Tag>(ListModule.OfSeq(new[] { Telnobex.DomainTypes.Tag.Collidable, Telnobex.DomainTypes.Tag.Offensive, Telnobex.DomainTypes.Tag.Flying }));
             public override void Command(IContext _ctx, Tuple<AbilityScheduling, Ability, Vec> command) => this.core = Component.Ranged.command<Core>(command.Item1, command.Item2, command.Item3).Invoke(this.core);
             public override FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Update(IContext ctx) {
                 // The new core is computed now but only stored when the returned function runs, so
@@ -104,7 +116,7 @@ namespace Telnobex.Unit {
                 return FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>.FromConverter(unitVar0 => { this.core = newCore; return null; });
             }
 
-            public override void Render(Telnobex.Presentation.Renderer renderer, Common.DomainTypes.Settings settings, Selection selection) {
+            public override void Render(Telnobex.Presentation.Renderer renderer, Common.DomainTypes.Settings settings, Telnobex.DomainTypes.Selection selection) {
                 Component.Indicators.render(renderer, this.world.CommonTextures, selection, this.core);
                 // The sprite's size is the body's diameter, so the drawn image matches the
                 // collision circle.
@@ -137,7 +149,7 @@ namespace Telnobex.Unit {
             public override double SpotRange => 300.0 + Component.Buffs.rangeBuff(this.core);
             public override double VisionRange => 500.0 + Component.Buffs.rangeBuff(this.core);
             public double Rotation => this.core.Body.rotation;
-            public override FSharpOption<AbilityGroup> AbilityGroup => FSharpOption<AbilityGroup>.Some(DomainTypes.AbilityGroup.WraithGroup);
+            public override FSharpOption<Telnobex.DomainTypes.AbilityGroup> AbilityGroup => FSharpOption<Telnobex.DomainTypes.AbilityGroup>.Some(DomainTypes.AbilityGroup.WraithGroup);
             /// <summary>
             /// The health gauge uses a fixed maximum of 100, which is the scale the current health
             /// is shown against.

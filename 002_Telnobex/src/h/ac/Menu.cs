@@ -2,15 +2,17 @@ using System;
 using System.Linq;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using Telnobex.UI.DomainTypes;
+using static Telnobex.UI.DomainTypes;
 using Telnobex.Presentation;
-using Telnobex.Common.DomainTypes;
+using static Telnobex.Common.DomainTypes;
 using Telnobex.Common;
 using Microsoft.Xna.Framework.Input;
 using System.Reflection;
 using Telnobex;
 using static Telnobex.UI.DomainTypes.Element<Telnobex.GlobalEffect>;
 using static Telnobex.Menu;
+using VecI = Telnobex.Common.DomainTypes.VecI;
+using Presentation = Telnobex.Presentation;
 
 namespace h.ac
 {
@@ -105,7 +107,7 @@ namespace h.ac
             buttonList.Invoke(
                     FList(
                         new Tuple<string, GlobalEffect>("Controls", GlobalEffect.NewPushUIState(controls)),
-                        new Tuple<string, GlobalEffect>("Back", GlobalEffect.PopUIState)
+                        new Tuple<string, GlobalEffect>("Back", GlobalEffect.ExitUIState)
                     ));
 
         internal static readonly FSharpFunc<Microsoft.FSharp.Core.Unit, GlobalEffect> ResetEffectFunc = new PopStateOnExit();
@@ -125,8 +127,8 @@ namespace h.ac
             FSharpList<Element<GlobalEffect>>.Cons(title<GlobalEffect>("Defeat"),
                 buttonList.Invoke(
                     FList(
-                        new Tuple<string, GlobalEffect>("Again", GlobalEffect.Reset),
-                        new Tuple<string, GlobalEffect>("Quit", GlobalEffect.NewPushUIState(confirm(GlobalEffect.Exit,"Quit the game?")))
+                        new Tuple<string, GlobalEffect>("Again", GlobalEffect.OpenMainMenu),
+                        new Tuple<string, GlobalEffect>("Quit", GlobalEffect.NewPushUIState(confirm(GlobalEffect.Quit,"Quit the game?")))
                     )));
 
         /// <summary>

@@ -43,6 +43,18 @@ public class Button<a> : INode<a>
 
     internal bool dying;
 
+    /// <summary>
+    /// A new button starts beyond the edge of its fade, on the side its transition comes from; the
+    /// diff numbers additions upward through the list, so the buttons appear one after another.
+    /// </summary>
+    public Button(IResourceManager rm, int index, DomainTypes.ButtonInfo<a> info, DomainTypes.Transition transition)
+    {
+      this.font = rm.Font("Glass Gauge");
+      this.Definition = info;
+      this.CurrentTransition = transition;
+      this.fade = (transition.Tag == 1 ? 1.0 : -1.0) * (1.0 + 0.5 * index);
+    }
+
     FSharpOption<DomainTypes.Pos> INode<a>.Pos
     {
       get
@@ -64,12 +76,12 @@ public class Button<a> : INode<a>
       if (@event.Tag == 3)
       {
         DomainTypes.Event.Select select = (DomainTypes.Event.Select) @event;
-        fsharpOption1 = Helper.bje(resolution, this.Definition.pos, select.item2.Item1);
+        fsharpOption1 = Element.posToScreen(resolution, this.Definition.pos, select.item2.Item1);
         if (fsharpOption1 != null)
         {
-          fsharpOption2 = Helper.bje(resolution, this.Definition.pos, select.item2.Item2);
+          fsharpOption2 = Element.posToScreen(resolution, this.Definition.pos, select.item2.Item2);
           if (fsharpOption2 != null)
-            return FSharpOption<DomainTypes.UIResponse<a>>.Some(DomainTypes.UIResponse<a>.NewAction(this.Definition.onClick.Invoke((Unit) null)));
+            return FSharpOption<DomainTypes.UIResponse<a>>.Some(DomainTypes.UIResponse<a>.NewAction(this.Definition.onClick.Invoke((Microsoft.FSharp.Core.Unit) null)));
         }
       }
       // A move inside the button sets hover and returns early. A move anywhere else falls through
@@ -77,7 +89,7 @@ public class Button<a> : INode<a>
       if (@event.Tag == 0)
       {
         DomainTypes.Event.MouseMove mouseMove = (DomainTypes.Event.MouseMove) @event;
-        fsharpOption1 = Helper.bje(resolution, this.Definition.pos, mouseMove.item1);
+        fsharpOption1 = Element.posToScreen(resolution, this.Definition.pos, mouseMove.item1);
         if (fsharpOption1 != null)
         {
           this.isHovering = true;
@@ -95,7 +107,7 @@ public class Button<a> : INode<a>
           // the press as handled.
           if (buttonDown.item1.Tag == 0)
           {
-            fsharpOption1 = Helper.bje(resolution, this.Definition.pos, buttonDown.item3);
+            fsharpOption1 = Element.posToScreen(resolution, this.Definition.pos, buttonDown.item3);
             if (fsharpOption1 != null)
             {
               this.isBeingPressed = true;
@@ -133,7 +145,7 @@ public class Button<a> : INode<a>
           this.fade += 5.0 * dt;
       }
       else if (transition.Tag == 1)
-        this.fade = Math.Max(0.0, this.fade) - 5.0 * dt;
+        this.fade = Math.Max(0.0, this.fade - 5.0 * dt);
       else
         this.fade = Math.Min(0.0, this.fade + 5.0 * dt);
       // Pressure saturates in 0.05s (20 per second), so the shrink is felt immediately.

@@ -38,6 +38,23 @@ public class CommandButton<a> : INode<a>
 
     internal Texture2D background;
 
+    public CommandButton(IResourceManager rm, DomainTypes.CommandButtonInfo<a> info)
+    {
+      this.font = rm.Font("Glass Gauge");
+      this.background = rm.Texture("UI/Icon-Background");
+      this.Definition = info;
+    }
+
+    FSharpOption<DomainTypes.Pos> INode<a>.Pos => FSharpOption<DomainTypes.Pos>.Some(this.Definition.position);
+
+    FSharpOption<DomainTypes.UIResponse<a>> INode<a>.Poll(VecI _arg1) => null;
+
+    bool INode<a>.Dead => true;
+
+    void INode<a>.Kill(DomainTypes.Transition _arg1)
+    {
+    }
+
     [Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new int[]
     {
       1,
@@ -55,7 +72,7 @@ public class CommandButton<a> : INode<a>
         DomainTypes.Event.ButtonDown tmpRec = (DomainTypes.Event.ButtonDown) @event;
         if (tmpRec.item1.Tag == 0)
         {
-          fsharpOption = Helper.bje(resolution, this.Definition.position, tmpRec.item3);
+          fsharpOption = Element.posToScreen(resolution, this.Definition.position, tmpRec.item3);
           if (fsharpOption != null)
           {
             mousePos = fsharpOption.Value;
@@ -85,7 +102,7 @@ public class CommandButton<a> : INode<a>
       {
         DomainTypes.Event.MouseMove mouseMove = (DomainTypes.Event.MouseMove) @event;
         mousePos = mouseMove.item1;
-        FSharpOption<VecI> fsharpOption2 = Helper.bje(resolution, this.Definition.position, mousePos);
+        FSharpOption<VecI> fsharpOption2 = Element.posToScreen(resolution, this.Definition.position, mousePos);
         // Hover is recomputed on every move, so leaving the area clears it.
         this.isHovering = fsharpOption2 != null;
       }
@@ -154,7 +171,7 @@ public class CommandButton<a> : INode<a>
       // Nothing more is drawn once the hover fade is over.
       if (this.hover <= 0.0)
         return;
-      string str = PrintfModule.PrintFormatToStringThen<string>(new PrintfFormat<string, Unit, string, string, Tuple<Keys, string>>("[%P()] %P()", new object[] { this.Definition.hotkey, this.Definition.tooltip }, null));
+      string str = PrintfModule.PrintFormatToStringThen<string>(new PrintfFormat<string, Microsoft.FSharp.Core.Unit, string, string, Tuple<Keys, string>>("[%P()] %P()", new object[] { this.Definition.hotkey, this.Definition.tooltip }, null));
       VecI vecI1 = Vec.discrete(num2 * Vec.fromVector2(this.font.MeasureString(str)));
       // The tooltip shows only while the pointer is actually over the button, not during the
       // fade-out.

@@ -11,6 +11,36 @@ public class Image<a> : INode<a>
 {
     internal DomainTypes.ImageInfo Definition;
 
+    public Image(DomainTypes.ImageInfo info)
+    {
+      this.Definition = info;
+    }
+
+    FSharpOption<DomainTypes.Pos> INode<a>.Pos => FSharpOption<DomainTypes.Pos>.Some(this.Definition.position);
+
+    /// <summary>
+    /// A clickable image takes a left press that lands on it, so the press does not reach the
+    /// nodes behind it; other images let every event through.
+    /// </summary>
+    FSharpOption<DomainTypes.UIResponse<a>> INode<a>.Handle(DomainTypes.Event @event, VecI resolution)
+    {
+      if (this.Definition.clickable && @event is DomainTypes.Event.ButtonDown down && down.item1.IsLeft && Element.posToScreen(resolution, this.Definition.position, down.item3) != null)
+        return FSharpOption<DomainTypes.UIResponse<a>>.Some(DomainTypes.UIResponse<a>.Noop);
+      return null;
+    }
+
+    FSharpOption<DomainTypes.UIResponse<a>> INode<a>.Poll(VecI _arg1) => null;
+
+    void INode<a>.Update(double _dt)
+    {
+    }
+
+    bool INode<a>.Dead => true;
+
+    void INode<a>.Kill(DomainTypes.Transition _arg1)
+    {
+    }
+
     [Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new int[]
     {
       1,

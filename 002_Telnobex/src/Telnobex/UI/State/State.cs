@@ -11,6 +11,9 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using DomainTypes = Telnobex.UI.DomainTypes;
+using VecI = Telnobex.Common.DomainTypes.VecI;
+using Color = Microsoft.Xna.Framework.Color;
+using Texture2D = Microsoft.Xna.Framework.Graphics.Texture2D;
 
 using static Common;
 using static Telnobex.Common.DomainTypes;
@@ -29,6 +32,12 @@ namespace Telnobex.UI.State {
 
         internal int fadeIn;
 
+        public Text (IResourceManager rm, TextInfo info) {
+            Info = info;
+            font = rm.Font ("Glass Gauge");
+            fadeIn = info.animate ? 1 : info.value.Length;
+        }
+
         FSharpOption<Pos> INode<a>.Pos => FSharpOption<Pos>.Some (Info.position);
 
         FSharpOption<UIResponse<a>> INode<a>.Handle (Event _resolution, VecI _event) => null;
@@ -38,12 +47,12 @@ namespace Telnobex.UI.State {
         /// full line types out in about half a second. The count is capped at the text length so
         /// Substring never runs past the end.
         /// </summary>
-        void INode<a>.Update (double dt) => fadeIn = Math.Min (fadeIn + (int)Math.Ceiling (Info.Txt.Length * 2 * dt), Info.Txt.Length);
+        void INode<a>.Update (double dt) => fadeIn = Math.Min (fadeIn + (int)Math.Ceiling (Info.value.Length * 2 * dt), Info.value.Length);
 
         void INode<a>.Render (Renderer renderer, VecI resolution) {
             (VecI pos, VecI dimensions) = screenPos (resolution, Info.position);
             renderer.texts.Add (new Presentation.DomainTypes.Text (
-                Info.Txt.Substring (0, Math.Min (fadeIn, Info.Txt.Length)),
+                Info.value.Substring (0, Math.Min (fadeIn, Info.value.Length)),
                 SpriteTarget.NewScreen ((pos, dimensions)),
                 font,
                 Color.AntiqueWhite,
@@ -61,7 +70,7 @@ namespace Telnobex.UI.State {
                     Info = info.item;
                     // Animated text restarts from one visible character; otherwise the whole
                     // string shows at once.
-                    fadeIn = Info.animate ? 1 : Info.Txt.Length;
+                    fadeIn = Info.animate ? 1 : Info.value.Length;
                     break;
                 default: throw new Exception ("Invalid case in set");
             }
@@ -82,6 +91,16 @@ namespace Telnobex.UI.State {
         internal VecI oldPos;
         internal double elapsed;
 
+        /// <summary>
+        /// A new notice slides up into its slot from one row below.
+        /// </summary>
+        public Notification (IResourceManager rm, NotificationInfo info) {
+            Info = info;
+            font = rm.Font ("Glass Gauge");
+            texture = rm.Texture ("Arrow");
+            oldPos = info.Position.position + new VecI (0, info.Position.size.Y);
+        }
+
         FSharpOption<Pos> INode<a>.Pos => FSharpOption<Pos>.Some (Info.Position);
 
         FSharpOption<UIResponse<a>>
@@ -94,7 +113,7 @@ namespace Telnobex.UI.State {
                     // Only a selection whose two corners both map into this notice's area selects
                     // it. A box that starts or ends outside does nothing here.
                     if (first != null && second != null) {
-                        return FSharpOption<UIResponse<a>>.Some (UIResponse<a>.NewLerpCamera (Info.Payload.queueEntryPos));
+                        return FSharpOption<UIResponse<a>>.Some (UIResponse<a>.NewLerpCamera (Info.Payload.pos));
                     }
                     break;
                 default: break;
@@ -133,9 +152,9 @@ namespace Telnobex.UI.State {
 
             double alpha = fadeIn * holdHalf;
             Func<Color, Color> fade = t => t * (float)alpha;
-            (Color priorityColour, double angle) = Info.Payload.priority switch {
-                { IsNormal: true } => (Color.AntiqueWhite, Pi),
-                { IsCritical: true } => (Color.Yellow, Pi),
+            (Color priorityColour, double angle) = Info.Payload.severity switch {
+                { IsInformation: true } => (Color.AntiqueWhite, Pi),
+                { IsWarning: true } => (Color.Yellow, Pi),
                 _ => (Color.Red, Pi)
             };
             Color firstColour = fade (priorityColour);
@@ -156,7 +175,7 @@ namespace Telnobex.UI.State {
                 SpriteImage.WhiteSquare
             ));
             renderer.texts.Add (new Presentation.DomainTypes.Text (
-                $"{Info.Payload.nickname}{(Info.Payload.show && Info.Order != 1 ? $" ({Info.Order})" : "")}",
+                $"{Info.Payload.text}{(Info.Payload.countable && Info.Order != 1 ? $" ({Info.Order})" : "")}",
                 SpriteTarget.NewScreen ((offsetP + new VecI (p2.Y, 0), p2)),
                 font,
                 firstColour,
@@ -206,6 +225,25 @@ namespace Telnobex.UI.State {
 
         internal Texture2D checkedTex;
 
+        public Objective (IResourceManager rm, ObjectiveInfo info) {
+            Info = info;
+            font = rm.Font ("Glass Gauge");
+            uncheckedTex = rm.Texture ("UI/Checkbox-Unchecked");
+            checkedTex = rm.Texture ("UI/Checkbox-Checked");
+        }
+
+        /// <summary>
+        /// Objectives are listed one row each from the top-left corner, in their order.
+        /// </summary>
+        internal Pos pos () => new Pos (new VecI (10, 10 + Info.Index * 25), new VecI (300, 20));
+
+        FSharpOption<Pos> INode<a>.Pos => FSharpOption<Pos>.Some (pos ());
+        FSharpOption<UIResponse<a>> INode<a>.Handle (Event _event, VecI _resolution) => null;
+        FSharpOption<UIResponse<a>> INode<a>.Poll (VecI _arg1) => null;
+        void INode<a>.Update (double _dt) { }
+        bool INode<a>.Dead => true;
+        void INode<a>.Kill (Transition _arg2) { }
+
         void INode<a>.Render (Renderer renderer, VecI resolution) {
             (VecI position, VecI dimensions) = screenPos (resolution, pos ());
             VecI boxsize = toDisplaySize (resolution, new VecI (4, 4));
@@ -249,13 +287,32 @@ namespace Telnobex.UI.State {
 
         internal Texture2D texture;
 
+        public Minimap (IResourceManager rm, MinimapInfo<a> info) {
+            Info = info;
+            texture = rm.Texture ("UI/Alert");
+        }
+
+        /// <summary>
+        /// A point inside the minimap, in design units from its corner, becomes the click action at
+        /// that relative map position.
+        /// </summary>
+        internal FSharpOption<UIResponse<a>> toAction (VecI point) =>
+            FSharpOption<UIResponse<a>>.Some (UIResponse<a>.NewAction (Info.onClick.Invoke (Telnobex.Geometry.DomainTypes.vec (point.X / (double)Info.Location.size.X, point.Y / (double)Info.Location.size.Y))));
+
+        FSharpOption<Pos> INode<a>.Pos => FSharpOption<Pos>.Some (Info.Location);
+        FSharpOption<UIResponse<a>> INode<a>.Poll (VecI _arg1) => null;
+        // The alert pulse repeats once per unit of Phase.
+        void INode<a>.Update (double dt) => Phase = (Phase + dt) % 1.0;
+        bool INode<a>.Dead => true;
+        void INode<a>.Kill (Transition _arg2) { }
+
         FSharpOption<UIResponse<a>> INode<a>.Handle (Event @event, VecI resolution) {
             switch (@event) {
                 case Event.ButtonDown button:
                     // A press inside the minimap starts a drag. Later moves keep issuing
                     // navigation only while the button stays down, and only while the cursor is
                     // inside the minimap.
-                    if (button.item1.IsLeftMouse && posToScreen (resolution, Info.Location, button.item3) is FSharpOption<VecI> v1) {
+                    if (button.item1.IsLeft && posToScreen (resolution, Info.Location, button.item3) is FSharpOption<VecI> v1) {
                         mouseDown = true;
                         return toAction (v1.Value);
                     }
@@ -268,7 +325,7 @@ namespace Telnobex.UI.State {
                 case Event.ButtonUp up:
                     // Release clears the drag even when it happens outside the minimap, so a drag
                     // that leaves the area does not stick.
-                    if (up.item1.IsLeftMouse) {
+                    if (up.item1.IsLeft) {
                         mouseDown = false;
                         return null;
                     }
@@ -280,23 +337,9 @@ namespace Telnobex.UI.State {
         void INode<a>.Render (Renderer renderer, VecI resolution) {
             double amp = 0.5;
             // Sin of Phase times Tau makes lerp swing between 0.5 and 1.5 over one whole unit of
-            // Phase.
+            // Phase; it scales each alert marker.
             double lerp = 1 + amp * Math.Sin (Phase * Tau);
-            SeqModule.Iterate (FuncConvert.FromAction<Telnobex.Geometry.DomainTypes.Vec> (v => {
-                (VecI pt, VecI size) = minimapToScreen (resolution, Info.Location, Info.worldSize, v);
-
-                // ClampUp keeps the marker no smaller than a twentieth of the screen width. At 800
-                // wide, the pulse runs from 30 to 70 pixels, and the clamp holds it at 40 or
-                // above.
-                int radius = (int)(resolution.X / 20.0 * lerp + 10).ClampUp (resolution.X / 20);
-                renderer.sprites.Add (new Sprite (
-                    SpriteTarget.NewScreen ((pt, new VecI (radius, radius))),
-                    0,
-                    Color.Red,
-                    0.95f,
-                    SpriteImage.WhiteCircle
-                ));
-            }), Info.AlertList);
+            SeqModule.Iterate (new App.Spawning.MinimapHandlers.MinimapRenderer<a> (this, renderer, resolution, lerp), Info.AlertList);
             var (pos, dimensions) = screenPos (resolution, Info.Location);
             // The minimap image itself is drawn elsewhere into this rectangle. This node only
             // supplies the target and the alert markers.
@@ -316,6 +359,17 @@ namespace Telnobex.UI.State {
     [Serializable]
     public class KeyHook<a>: INode<a> {
         internal KeyHookInfo<a> Info;
+
+        public KeyHook (KeyHookInfo<a> info) {
+            Info = info;
+        }
+
+        FSharpOption<Pos> INode<a>.Pos => null;
+        void INode<a>.Render (Renderer _renderer, VecI _resolution) { }
+        FSharpOption<UIResponse<a>> INode<a>.Poll (VecI _arg1) => null;
+        void INode<a>.Update (double _dt) { }
+        bool INode<a>.Dead => true;
+        void INode<a>.Kill (Transition _arg2) { }
 
         FSharpOption<UIResponse<a>> INode<a>.
         Handle (Event @event, VecI _resolution) {
@@ -348,6 +402,20 @@ namespace Telnobex.UI.State {
     public class CameraController<a>: INode<a> {
         internal VecI mousePos;
 
+        FSharpOption<Pos> INode<a>.Pos => null;
+        void INode<a>.Render (Renderer _renderer, VecI _resolution) { }
+
+        /// <summary>
+        /// Pans toward the screen edge the pointer rests at, once the pointer has been seen.
+        /// </summary>
+        FSharpOption<UIResponse<a>> INode<a>.Poll (VecI resolution) =>
+            mousePos == null ? null : FSharpOption<UIResponse<a>>.Some (UIResponse<a>.NewPanCamera (Internal.panDirection (mousePos, resolution)));
+
+        void INode<a>.Update (double _dt) { }
+        void INode<a>.Set (Element<a> _element) { }
+        bool INode<a>.Dead => true;
+        void INode<a>.Kill (Transition _arg2) { }
+
         FSharpOption<UIResponse<a>>
         INode<a>.Handle (Event @event, VecI _resolution) {
             switch (@event) {
@@ -370,7 +438,14 @@ namespace Telnobex.UI.State {
     [Serializable]
     public class SelectionController<a>: INode<a> {
         internal FSharpOption<VecI> selectStart;
-        internal VecI mousePos;
+        internal VecI mousePos = new VecI (0, 0);
+
+        FSharpOption<Pos> INode<a>.Pos => null;
+        FSharpOption<UIResponse<a>> INode<a>.Poll (VecI _arg1) => null;
+        void INode<a>.Update (double _dt) { }
+        void INode<a>.Set (Element<a> _element) { }
+        bool INode<a>.Dead => true;
+        void INode<a>.Kill (Transition _arg2) { }
 
         FSharpOption<UIResponse<a>>
         INode<a>.Handle (Event @event, VecI resolution) {
@@ -380,18 +455,18 @@ namespace Telnobex.UI.State {
                     mousePos = pos;
                     break;
                 case Event.ButtonUp up:
-                    if (up.item1.IsLeftMouse) {
+                    if (up.item1.IsLeft) {
                         VecI b = up.item3;
                         // When no press was recorded, the mapped option is empty and the release
-                        // yields nothing.
-                        return OptionModule.Map (FuncConvert.FromFunc<VecI, UIResponse<a>> (v => UIResponse<a>.NewSelectAlike (Tuple.Create (v, b))), selectStart);
+                        // yields nothing; otherwise the modifiers pick the kind of selection.
+                        return OptionModule.Map (new App.Spawning.SelectionHandlers.SelectionStartHandler<a> (this, b, up.item2), selectStart);
                     }
                     break;
                 case Event.ButtonDown bd:
-                    if (bd.item1.IsLeftMouse) {
+                    if (bd.item1.IsLeft) {
                         VecI v = bd.item3;
-                        // The box start is set on every left press and never cleared here. Render
-                        // therefore keeps drawing a box from the last press point to the cursor.
+                        // The box start is set on every left press and cleared on release, so
+                        // Render draws a box from the press point to the cursor while dragging.
                         selectStart = FSharpOption<VecI>.Some (v);
                     }
                     else if (bd.item1 is ButtonPress.Key key) {
@@ -402,12 +477,12 @@ namespace Telnobex.UI.State {
                     }
                     break;
                 case Event.DoublePress button:
-                    if (button.item1.IsLeftMouse) {
+                    if (button.item1.IsLeft) {
                         VecI v = button.item3;
                         // Shift turns the double-click into an append rather than a replacement.
                         // Both corners are the click point, so the selection targets the unit
                         // under the cursor.
-                        if (Telnobex.Extensions.Set.tryContains (ButtonModifier.Shift, button.item2) != null) {
+                        if (Telnobex.Extensions.Set.contains (ButtonModifier.Shift, button.item2) != null) {
                             return FSharpOption<UIResponse<a>>.Some (UIResponse<a>.NewSelectAppendAlike (Tuple.Create (v, v)));
                         }
                         else {
@@ -420,28 +495,26 @@ namespace Telnobex.UI.State {
         }
 
         void INode<a>.Render (Renderer renderer, VecI resolution) {
-            OptionModule.Iterate (FuncConvert.FromAction<VecI> (v => {
-                (VecI p1, VecI p2) = screenRange (resolution, (v, mousePos));
-                renderer.sprites.Add(new Sprite(
-                    SpriteTarget.NewScreen((p1, p2)),
-                    0,
-                    Color.Blue * 0.5f,
-                    0.8f,
-                    SpriteImage.WhiteSquare
-                ));
-            }), selectStart);
+            OptionModule.Iterate (new App.Spawning.SelectionHandlers.SelectionBoxRenderer<a> (this, renderer), selectStart);
         }
     }
 
 
     [Serializable]
     public class MoveController<a>: INode<a> {
+        FSharpOption<Pos> INode<a>.Pos => null;
+        void INode<a>.Render (Renderer _renderer, VecI _resolution) { }
+        FSharpOption<UIResponse<a>> INode<a>.Poll (VecI _arg1) => null;
+        void INode<a>.Update (double _dt) { }
+        void INode<a>.Set (Element<a> _element) { }
+        bool INode<a>.Dead => true;
+        void INode<a>.Kill (Transition _arg2) { }
 
         FSharpOption<UIResponse<a>>
         INode<a>.Handle (Event @event, VecI _arg1) {
             switch (@event) {
                 case Event.ButtonDown button:
-                    if (button.item1.IsRightMouse) {
+                    if (button.item1.IsRight) {
                         VecI v = button.item3;
                         FSharpSet<ButtonModifier> mods = button.item2;
                         // Ctrl turns a right-click into a rally point instead of a move. The other

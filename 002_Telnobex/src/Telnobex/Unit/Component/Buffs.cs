@@ -1,8 +1,8 @@
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using System;
-using Telnobex.Unit.Component.DomainTypes;
-using Telnobex.DomainTypes;
+using static Telnobex.Unit.Component.DomainTypes;
+using static Telnobex.DomainTypes;
 
 namespace Telnobex.Unit.Component
 {
@@ -15,7 +15,7 @@ namespace Telnobex.Unit.Component
         {
             // Each entry pairs a buff with its remaining duration; TryPick scans from the head, so
             // the first match wins.
-            var bs = core.Buffs.value;
+            var bs = core.Buffs.Get;
             // The picker sees only the buff, never its remaining duration.
             return SeqModule.TryPick<Tuple<Buff, Double>, a>(new Converter<Tuple<Buff, Double>, FSharpOption<a>>(x => picker.Invoke(x.Item1)), bs);
         }
@@ -79,7 +79,7 @@ namespace Telnobex.Unit.Component
                     var duration = tupledArg.Item2;
                     return new Tuple<Buff, Double>(buff, duration - dt);
                 }),
-                buffs.value);
+                buffs.Get);
             // Strictly greater than zero, so a buff ticked to exactly 0.0 expires on that same
             // update; a 1.0 buff with dt 0.5 survives one tick and is gone after the second.
             var remaining = SeqModule.Filter<Tuple<Buff, Double>>(
@@ -96,7 +96,7 @@ namespace Telnobex.Unit.Component
             var buffs = core.Buffs;
             // New buffs go to the head, so a fresh buff shadows older ones of the same kind in the
             // pickers until it expires.
-            return buffs.setter.Invoke(FSharpList<Tuple<Buff, Double>>.Cons(new Tuple<Buff, Double>(buff, duration), buffs.value));
+            return buffs.setter.Invoke(FSharpList<Tuple<Buff, Double>>.Cons(new Tuple<Buff, Double>(buff, duration), buffs.Get));
         }
     }
 }

@@ -1,6 +1,5 @@
 namespace Telnobex.Unit.Component;
 
-using EpPathFinding.cs;
 
 using Telnobex.Behavior;
 using Microsoft.FSharp.Core;

@@ -21,7 +21,7 @@ namespace Telnobex.Unit.Component
       FSharpFunc<CooldownCore, Tuple<CooldownCore, FSharpOption<Microsoft.FSharp.Core.Unit>>> func = new ProjectileCooldownStep(new ProjectileSpawner<T>(ctx, target, @this, damageBuff));
       FSharpFunc<CooldownCore, CooldownCore> func1 = new ProjectileCooldownResult(func);
       
-      return cooldown.setter.Invoke(func1.Invoke(cooldown.core));
+      return cooldown.setter.Invoke(func1.Invoke(cooldown.Get));
     }
 
     internal sealed partial class ProjectileSpawner<T> : FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> where T : DomainTypes.IWithProjectileLauncher<T>, DomainTypes.IWithBuffs<T>
@@ -30,6 +30,14 @@ namespace Telnobex.Unit.Component
       public Telnobex.DomainTypes.IUnit target;
       public T @this;
       public int damageBuff;
+
+      internal ProjectileSpawner(Telnobex.DomainTypes.IContext ctx, Telnobex.DomainTypes.IUnit target, T @this, int damageBuff)
+      {
+        this.ctx = ctx;
+        this.target = target;
+        this.@this = @this;
+        this.damageBuff = damageBuff;
+      }
 
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit arg)
       {
@@ -49,6 +57,11 @@ namespace Telnobex.Unit.Component
       internal ProjectileCooldownStep(FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> producer)
       {
         this.producer = producer;
+      }
+
+      public override Tuple<CooldownCore, FSharpOption<Microsoft.FSharp.Core.Unit>> Invoke(CooldownCore x)
+      {
+        return CooldownCoreModule.trigger<Microsoft.FSharp.Core.Unit>(producer, x);
       }
     }
 

@@ -1,9 +1,9 @@
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using System;
-using Telnobex.Unit.Component.DomainTypes;
-using Telnobex.Common.DomainTypes;
-using Telnobex.Geometry.DomainTypes;
+using static Telnobex.Unit.Component.DomainTypes;
+using static Telnobex.Common.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 
 namespace Telnobex.Unit.Component
 {
@@ -60,7 +60,7 @@ namespace Telnobex.Unit.Component
                 var suffix = FSharpList<Tuple<Ability, Vec>>.Cons(new Tuple<Ability, Vec>(command_1, command_2), FSharpList<Tuple<Ability, Vec>>.Empty);
                 var append = Aether.Optic.Map.op_HatPercent(Aether.Optic.Map.Map, abilities).Invoke(
                     new Converter<FSharpList<Tuple<Ability, Vec>>, FSharpList<Tuple<Ability, Vec>>>(y => Operators.op_Append(y, suffix)));
-                return queue.setter.Invoke(append.Invoke(queue.value));
+                return queue.setter.Invoke(append.Invoke(queue.Get));
             }
             var performed = FSharpFunc<Ability, Vec>.InvokeFast(perform, command_1, command_2).Invoke(core);
             // The queue is cleared after perform runs, so any commands perform itself queued are
@@ -76,7 +76,7 @@ namespace Telnobex.Unit.Component
                 T core
             ) where T : IWithQueue<T>
         {
-            var pending = core.Queue.value.abilities;
+            var pending = core.Queue.Get.abilities;
             if (pending.IsEmpty)
             {
                 return core;
@@ -87,7 +87,7 @@ namespace Telnobex.Unit.Component
             var args = pending.Head.Item2;
             var command = pending.Head.Item1;
             var queue = core.Queue;
-            var updated = queue.setter.Invoke(Aether.Optic.Set.op_HatEquals(Aether.Optic.Set.Set, abilities).Invoke(rest).Invoke(queue.value));
+            var updated = queue.setter.Invoke(Aether.Optic.Set.op_HatEquals(Aether.Optic.Set.Set, abilities).Invoke(rest).Invoke(queue.Get));
             // An empty queue returns the core unchanged, so calling this when the unit becomes
             // ready is harmless.
             return FSharpFunc<Ability, Vec>.InvokeFast(perform, command, args).Invoke(updated);

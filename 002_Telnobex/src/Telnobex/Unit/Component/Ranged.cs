@@ -23,7 +23,7 @@ namespace Telnobex.Unit.Component
           // The body is stopped first and the AI is then set through the stopped value, so both
           // changes survive. Setting the AI through core would drop the stop.
           DomainTypes.Proxy<T, Behavior.DomainTypes.FlyingBody> body = core.Body;
-          T stopped = body.setter.Invoke(FlyingBody.stop(body.core));
+          T stopped = body.setter.Invoke(FlyingBody.stop(body.Get));
           return stopped.Ai.setter.Invoke(UnitAi.seekPassively<DomainTypes.RangedAI.Action, UnitAi.Context>().Invoke(DomainTypes.RangedAI.config));
         case 7:
           return core.Ai.setter.Invoke(UnitAi.attackMove<DomainTypes.RangedAI.Action, UnitAi.Context>(pos).Invoke(DomainTypes.RangedAI.config));
@@ -43,7 +43,7 @@ namespace Telnobex.Unit.Component
       {
         DomainTypes.RangedAI.Action.Attack attack = (DomainTypes.RangedAI.Action.Attack) action;
         Telnobex.DomainTypes.IUnit foe = attack.item;
-        Behavior.DomainTypes.FlyingBody bodyCore = core.Body.core;
+        Behavior.DomainTypes.FlyingBody bodyCore = core.Body.Get;
         Telnobex.DomainTypes.IUnit index = bodyCore.thisUnit;
         // The effective reach is the unit's own Range plus the range buff, e.g. 6 + 1.5 = 7.5.
         double num = Buffs.rangeBuff<T>(core);
@@ -55,7 +55,7 @@ namespace Telnobex.Unit.Component
           // The body is read from the launcher's result so the cooldown change made by the shot is
           // kept when the hold is written back.
           DomainTypes.Proxy<T, Behavior.DomainTypes.FlyingBody> body = @this.Body;
-          Behavior.DomainTypes.FlyingBody held = FlyingBody.hold(body.core);
+          Behavior.DomainTypes.FlyingBody held = FlyingBody.hold(body.Get);
           return body.setter.Invoke(held);
         }
     
@@ -74,7 +74,7 @@ namespace Telnobex.Unit.Component
       DomainTypes.RangedAI.Action.GoTo goTo = (DomainTypes.RangedAI.Action.GoTo) action;
       Geometry.DomainTypes.Vec item = goTo.item;
       DomainTypes.Proxy<T, Behavior.DomainTypes.FlyingBody> body1 = core.Body;
-      Behavior.DomainTypes.FlyingBody moving = FlyingBody.goTo(item, body1.core);
+      Behavior.DomainTypes.FlyingBody moving = FlyingBody.goTo(item, body1.Get);
       return body1.setter.Invoke(moving);
     }
     
@@ -84,8 +84,8 @@ namespace Telnobex.Unit.Component
     /// </summary>
     public static T spawnParticles<T>(Telnobex.DomainTypes.IContext ctx, Telnobex.DomainTypes.IWorld world, T core) where T : DomainTypes.IRanged<T>
     {
-      Behavior.DomainTypes.FlyingBody bodyCore = core.Body.core;
-      if (bodyCore.speed >= 5.0 && World.isUnitVisible(bodyCore.thisUnit, world))
+      Behavior.DomainTypes.FlyingBody bodyCore = core.Body.Get;
+      if (bodyCore.speed >= 5.0 && Telnobex.Environment.World.isUnitVisible(bodyCore.thisUnit, world))
       {
         DomainTypes.Proxy<T, CooldownCore> particleCooldown = core.ParticleCooldown;
         
@@ -100,10 +100,37 @@ namespace Telnobex.Unit.Component
         
         // Only the updated cooldown is stored. The particle itself is not returned but is handed
         // to ctx by ParticleEmitter.
-        return particleCooldown.setter.Invoke(func4.Invoke(particleCooldown.core));
+        return particleCooldown.setter.Invoke(func4.Invoke(particleCooldown.Get));
       }
       
       return core;
+    }
+
+    /// <summary>
+    /// Hands a player command to Queue.command; no ability counts as immediate for these units.
+    /// </summary>
+    public static FSharpFunc<T, T> command<T>(Common.DomainTypes.AbilityScheduling scheduling, Common.DomainTypes.Ability action, Geometry.DomainTypes.Vec pos) where T : DomainTypes.IRanged<T>, DomainTypes.IWithQueue<T>
+    {
+      return new ScheduledPerform<T>(scheduling, action, pos, new ImmediateCheck(), new PerformClosure<T>());
+    }
+
+    /// <summary>
+    /// One tick: the AI steps first, then the weapon cooldown and the body advance and the trail
+    /// particles are emitted; the AI's actions are then applied in order to that core. The
+    /// actions are handed back as well.
+    /// </summary>
+    public static Tuple<T, Microsoft.FSharp.Collections.FSharpList<DomainTypes.RangedAI.Action>> update<T>(Telnobex.DomainTypes.IContext ctx, Telnobex.DomainTypes.IWorld world, T core) where T : DomainTypes.IRanged<T>, DomainTypes.IWithBuffs<T>, DomainTypes.IWithProjectileLauncher<T>, DomainTypes.IWithQueue<T>
+    {
+      UnitAi.Context aiContext = new UnitAi.Context(ctx.Dt, world, ctx.Random, core.Body.Get.thisUnit);
+      Tuple<Behavior.DomainTypes.StateMachine<Microsoft.FSharp.Core.Unit, UnitAi.Context, DomainTypes.RangedAI.Action>, Microsoft.FSharp.Collections.FSharpList<DomainTypes.RangedAI.Action>> stepped =
+        StateMachine.step<UnitAi.Context, Microsoft.FSharp.Core.Unit, DomainTypes.RangedAI.Action>().Invoke(aiContext).Invoke(core.Ai.Get);
+      T withAi = core.Ai.setter.Invoke(stepped.Item1);
+      DomainTypes.Proxy<T, CooldownCore> cooldown = ((DomainTypes.IRanged<T>)withAi).Cooldown;
+      T ticked = cooldown.setter.Invoke(new CooldownTick(ctx.Dt).Invoke(cooldown.Get));
+      DomainTypes.Proxy<T, Behavior.DomainTypes.FlyingBody> body = ticked.Body;
+      T moved = body.setter.Invoke(new BodyUpdater(world, new Common.DomainTypes.UpdateInfo(ctx.Dt, ctx.Random)).Invoke(body.Get));
+      T result = Microsoft.FSharp.Collections.SeqModule.Fold<DomainTypes.RangedAI.Action, T>(new ActionApplier<T>(ctx), spawnParticles<T>(ctx, world, moved), stepped.Item2);
+      return new Tuple<T, Microsoft.FSharp.Collections.FSharpList<DomainTypes.RangedAI.Action>>(result, stepped.Item2);
     }
 
     internal sealed partial class ImmediateCheck : FSharpFunc<Common.DomainTypes.Ability, bool>
@@ -111,12 +138,22 @@ namespace Telnobex.Unit.Component
       internal ImmediateCheck()
       {
       }
+
+      public override bool Invoke(Common.DomainTypes.Ability _arg1)
+      {
+        return false;
+      }
     }
 
     internal sealed partial class PerformClosure<T> : OptimizedClosures.FSharpFunc<Common.DomainTypes.Ability, Geometry.DomainTypes.Vec, T, T> where T : DomainTypes.IRanged<T>, DomainTypes.IWithQueue<T>
     {
       internal PerformClosure()
       {
+      }
+
+      public override T Invoke(Common.DomainTypes.Ability action, Geometry.DomainTypes.Vec pos, T core)
+      {
+        return perform<T>(action, pos, core);
       }
     }
 
@@ -135,6 +172,11 @@ namespace Telnobex.Unit.Component
         this.Position = position;
         this.isImmediate = isImmediate;
         this.perform = perform;
+      }
+
+      public override T Invoke(T core)
+      {
+        return Queue.command<T>(isImmediate, perform, Scheduling, Action, Position, core);
       }
     }
 
@@ -160,6 +202,11 @@ namespace Telnobex.Unit.Component
       internal CooldownAdvance(double dt)
       {
         this.dt = dt;
+      }
+
+      public override CooldownCore Invoke(CooldownCore x)
+      {
+        return CooldownCoreModule.update(dt, x);
       }
     }
 
@@ -191,6 +238,11 @@ namespace Telnobex.Unit.Component
       internal ProducerStep(FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> producer)
       {
         this.producer = producer;
+      }
+
+      public override Tuple<CooldownCore, FSharpOption<Microsoft.FSharp.Core.Unit>> Invoke(CooldownCore x)
+      {
+        return CooldownCoreModule.trigger<Microsoft.FSharp.Core.Unit>(producer, x);
       }
     }
 
@@ -236,6 +288,11 @@ namespace Telnobex.Unit.Component
       {
         this.dt = dt;
       }
+
+      public override CooldownCore Invoke(CooldownCore x)
+      {
+        return CooldownCoreModule.update(dt, x);
+      }
     }
 
     internal sealed class ActionApplier<T> : OptimizedClosures.FSharpFunc<T, DomainTypes.RangedAI.Action, T> where T : DomainTypes.IRanged<T>, DomainTypes.IWithBuffs<T>, DomainTypes.IWithProjectileLauncher<T>, DomainTypes.IWithQueue<T>
@@ -266,6 +323,11 @@ namespace Telnobex.Unit.Component
       {
         this.world = world;
         this.info = info;
+      }
+
+      public override Behavior.DomainTypes.FlyingBody Invoke(Behavior.DomainTypes.FlyingBody body)
+      {
+        return FlyingBody.update(info, world, body);
       }
     }
     

@@ -2,12 +2,12 @@ using System;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Telnobex;
-using Telnobex.Common.DomainTypes;
+using static Telnobex.Common.DomainTypes;
 using Telnobex.Extensions;
-using Telnobex.Geometry.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 using Telnobex.Behavior;
-using Telnobex.Behavior.DomainTypes;
-using Telnobex.DomainTypes;
+using static Telnobex.Behavior.DomainTypes;
+using static Telnobex.DomainTypes;
 using Telnobex.Environment;
 
 namespace h.ac.Behavior

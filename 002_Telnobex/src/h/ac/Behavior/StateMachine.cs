@@ -2,7 +2,7 @@ using System;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Telnobex;
-using Telnobex.Geometry.DomainTypes;
+using static Telnobex.Geometry.DomainTypes;
 using Telnobex.Extensions;
 using Telnobex.Behavior;
 using DU = Telnobex.DomainTypes;

@@ -2,13 +2,14 @@ namespace h.ac.Unit
 {
     using System;
 
-    using Telnobex.Common.DomainTypes;
-    using Telnobex.DomainTypes;
-    using Telnobex.Geometry.DomainTypes;
+    using static Telnobex.Common.DomainTypes;
+    using static Telnobex.DomainTypes;
+    using static Telnobex.Geometry.DomainTypes;
     using static Telnobex.Unit.UnitAi;
-    using Telnobex.Unit.Component.DomainTypes;
-    using Aether;
-    using Telnobex.Behavior.DomainTypes;
+    using static Telnobex.Unit.Component.DomainTypes;
+    using static Aether;
+    using IContext = Telnobex.Unit.UnitAi.IContext;
+    using static Telnobex.Behavior.DomainTypes;
 
     static class Tank
     {
