@@ -18,13 +18,14 @@ namespace Telnobex {
       /// </summary>
       public FSharpFunc<FUnit, FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>>> func;
       public FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>> machine;
+      internal BindClosure(FSharpFunc<FUnit, FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>>> func, FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>> machine) { this.func = func; this.machine = machine; }
 
       /// <summary>
       /// Each call builds the bound machine afresh for the given config, so one closure instance
       /// can be reused across runs.
       /// </summary>
       public override Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect> Invoke(A config) =>
-        Detail.bind<FUnit, A, FUnit, W, GlobalEffect>(func, machine, config);
+        bind<FUnit, A, FUnit, W, GlobalEffect>(func, machine, config);
     }
 
     /// <summary>
@@ -59,7 +60,7 @@ namespace Telnobex {
       }
 
       public override Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect> Invoke(A config) =>
-        Detail.delay<A, FUnit, W, GlobalEffect>(func, config);
+        delay<A, FUnit, W, GlobalEffect>(func, config);
     }
 
     /// <summary>
@@ -81,7 +82,7 @@ namespace Telnobex {
           new WaitHalfSecondFactory<A, W>();
         // Combining with a delayed continuation keeps the wait from being built before the lerp
         // effect is produced.
-        return Detail.combine<A, W, GlobalEffect, FUnit>(lerp, new DelayedStep6<A, W>(then));
+        return combine<A, W, GlobalEffect, FUnit>(lerp, new DelayedStep6<A, W>(then));
       }
     }
 
@@ -95,7 +96,7 @@ namespace Telnobex {
       }
 
       public override Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect> Invoke(A config) =>
-        Detail.delay<A, FUnit, W, GlobalEffect>(func, config);
+        delay<A, FUnit, W, GlobalEffect>(func, config);
     }
 
     /// <summary>

@@ -364,6 +364,7 @@ namespace Telnobex
         {
             public ScriptContinuation func;
             public ScriptStep @this;
+            internal ChainedBindStep(ScriptContinuation func, ScriptStep @this) { this.func = func; this.@this = @this; }
 
             public override ScriptMachine Invoke(World config)
             {
@@ -436,6 +437,7 @@ namespace Telnobex
         {
             public ScriptContinuation func;
             public ScriptStep @this;
+            internal DelayedBindStep(ScriptContinuation func, ScriptStep @this) { this.func = func; this.@this = @this; }
 
             public override ScriptMachine Invoke(World config)
             {

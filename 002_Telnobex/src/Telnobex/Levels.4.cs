@@ -16,6 +16,7 @@ namespace Telnobex
         {
             public ScriptContinuation func;
             public ScriptStep @this;
+            internal BoundStep(ScriptContinuation func, ScriptStep @this) { this.func = func; this.@this = @this; }
 
             public override Script Invoke(World config)
             {
@@ -96,6 +97,7 @@ namespace Telnobex
         {
             public ScriptContinuation func;
             public ScriptStep @this;
+            internal SequencedStep(ScriptContinuation func, ScriptStep @this) { this.func = func; this.@this = @this; }
 
             public override Script Invoke(World config)
             {
@@ -185,6 +187,7 @@ namespace Telnobex
         {
             public ScriptContinuation func;
             public ScriptStep @this;
+            internal ContinueStep(ScriptContinuation func, ScriptStep @this) { this.func = func; this.@this = @this; }
 
             public override Script Invoke(World config)
             {
@@ -372,6 +375,7 @@ namespace Telnobex
         {
             public ScriptContinuation func;
             public ScriptStep @this;
+            internal ChainedStep(ScriptContinuation func, ScriptStep @this) { this.func = func; this.@this = @this; }
 
             public override Script Invoke(World config)
             {

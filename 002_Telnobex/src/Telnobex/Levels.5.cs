@@ -149,6 +149,7 @@ namespace Telnobex
       public FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func;
 
       public FSharpFunc<World, Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this;
+      internal BindFilterStep(FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect> Invoke(World config)
       {
@@ -229,6 +230,7 @@ namespace Telnobex
       public FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func;
 
       public FSharpFunc<World, Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this;
+      internal BindFilterWithHint(FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect> Invoke(World config)
       {
@@ -281,6 +283,7 @@ namespace Telnobex
       public FSharpFunc<FSharpUnit, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func;
 
       public FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>> @this;
+      internal BindUnitStep(FSharpFunc<FSharpUnit, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect> Invoke(World config)
       {
@@ -320,6 +323,7 @@ namespace Telnobex
       public FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func;
 
       public FSharpFunc<World, Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this;
+      internal BindFilterAfterWait(FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect> Invoke(World config)
       {
@@ -374,7 +378,7 @@ namespace Telnobex
         var player = world.HumanPlayer;
         // The comparison is strict, so the wait holds at exactly 150 and passes at 151. The script
         // state argument is ignored; only the world's human player is read.
-        return player.self.resources > 150;
+        return player.self.bao > 150;
       }
     }
 
@@ -385,6 +389,7 @@ namespace Telnobex
       public FSharpFunc<FSharpUnit, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func;
 
       public FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>> @this;
+      internal BindUnitAfterWait(FSharpFunc<FSharpUnit, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect> Invoke(World config)
       {
@@ -433,6 +438,7 @@ namespace Telnobex
       public FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func;
 
       public FSharpFunc<World, Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this;
+      internal BindFilterFinal(FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect> Invoke(World config)
       {

@@ -81,6 +81,7 @@ namespace Telnobex
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       public FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this;
+      internal BindStep(FSharpFunc<DomainTypes.UIFilter, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect> Invoke(Telnobex.World config)
       {
@@ -144,6 +145,7 @@ namespace Telnobex
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       public FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this;
+      internal BindUnitStep2(FSharpFunc<FSharpUnit, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect> Invoke(Telnobex.World config)
       {
@@ -202,6 +204,7 @@ namespace Telnobex
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       public FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this;
+      internal BindDelayStep(FSharpFunc<FSharpUnit, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect> Invoke(Telnobex.World config)
       {
@@ -319,6 +322,7 @@ namespace Telnobex
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       public FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this;
+      internal BindFieldsStep(FSharpFunc<FSharpUnit, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect> Invoke(Telnobex.World config)
       {
@@ -379,6 +383,7 @@ namespace Telnobex
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       public FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this;
+      internal BindLabelStep(FSharpFunc<FSharpUnit, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect> Invoke(Telnobex.World config)
       {

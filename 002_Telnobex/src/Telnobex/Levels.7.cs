@@ -71,6 +71,7 @@ namespace Telnobex
         {
             public FSharpFunc<UIFilter, FSharpFunc<World, UnitMachine>> func;
             public FSharpFunc<World, FilterMachine> @this;
+            internal FilterStateBinder(FSharpFunc<UIFilter, FSharpFunc<World, UnitMachine>> func, FSharpFunc<World, FilterMachine> @this) { this.func = func; this.@this = @this; }
 
             public override UnitMachine Invoke(World config)
             {
@@ -132,6 +133,7 @@ namespace Telnobex
         {
             public FSharpFunc<FUnit, FSharpFunc<World, UnitMachine>> func;
             public FSharpFunc<World, UnitMachine> @this;
+            internal UnitStateBinder(FSharpFunc<FUnit, FSharpFunc<World, UnitMachine>> func, FSharpFunc<World, UnitMachine> @this) { this.func = func; this.@this = @this; }
 
             public override UnitMachine Invoke(World config)
             {
@@ -196,6 +198,7 @@ namespace Telnobex
         {
             public FSharpFunc<UIFilter, FSharpFunc<World, UnitMachine>> func;
             public FSharpFunc<World, FilterMachine> @this;
+            internal HighlightFilterStateBinder(FSharpFunc<UIFilter, FSharpFunc<World, UnitMachine>> func, FSharpFunc<World, FilterMachine> @this) { this.func = func; this.@this = @this; }
 
             public override UnitMachine Invoke(World config)
             {
@@ -230,6 +233,7 @@ namespace Telnobex
         {
             public FSharpFunc<UIFilter, FSharpFunc<World, UnitMachine>> func;
             public FSharpFunc<World, FilterMachine> @this;
+            internal SpawnIndicatorStateBinder(FSharpFunc<UIFilter, FSharpFunc<World, UnitMachine>> func, FSharpFunc<World, FilterMachine> @this) { this.func = func; this.@this = @this; }
 
             public override UnitMachine Invoke(World config)
             {
@@ -276,6 +280,7 @@ namespace Telnobex
         {
             public FSharpFunc<FUnit, FSharpFunc<World, UnitMachine>> func;
             public FSharpFunc<World, UnitMachine> @this;
+            internal DelayedUnitStateBinder(FSharpFunc<FUnit, FSharpFunc<World, UnitMachine>> func, FSharpFunc<World, UnitMachine> @this) { this.func = func; this.@this = @this; }
 
             public override UnitMachine Invoke(World config)
             {

@@ -13,14 +13,14 @@ namespace Telnobex
 internal sealed class RunLoopThenContinue : FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>>
 {
 public global::Telnobex.Common.DomainTypes.IRandom random;
-public FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
+public FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public World world;
 public global::Telnobex.Unit.Indicator indicator;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-public global::DomainTypes.UIFilter filter;
+public global::Telnobex.DomainTypes.UIFilter filter;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-internal RunLoopThenContinue(global::Telnobex.Common.DomainTypes.IRandom random, FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::DomainTypes.UIFilter filter) : base()
+internal RunLoopThenContinue(global::Telnobex.Common.DomainTypes.IRandom random, FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::Telnobex.DomainTypes.UIFilter filter) : base()
 {
 this.random = random;
 this.complete = complete;
@@ -54,6 +54,7 @@ internal sealed class SequenceFirstStep : FSharpFunc<World, global::Telnobex.Beh
 public FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this;
+internal SequenceFirstStep(FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 public override global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
 {
 return global::Telnobex.Behavior.StateMachine.Detail.bind<global::Microsoft.FSharp.Core.Unit, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);
@@ -68,14 +69,14 @@ return global::Telnobex.Behavior.StateMachine.Detail.bind<global::Microsoft.FSha
 internal sealed class MoveIndicatorAndContinue : FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>>
 {
 public global::Telnobex.Common.DomainTypes.IRandom random;
-public FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
+public FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public World world;
 public global::Telnobex.Unit.Indicator indicator;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-public global::DomainTypes.UIFilter filter;
+public global::Telnobex.DomainTypes.UIFilter filter;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-internal MoveIndicatorAndContinue(global::Telnobex.Common.DomainTypes.IRandom random, FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::DomainTypes.UIFilter filter) : base()
+internal MoveIndicatorAndContinue(global::Telnobex.Common.DomainTypes.IRandom random, FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::Telnobex.DomainTypes.UIFilter filter) : base()
 {
 this.random = random;
 this.complete = complete;
@@ -90,7 +91,7 @@ next = new global::Telnobex.Levels.RunLoopThenContinue(random, complete, world, 
 FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> first;
 // The shell burst is placed 500 to the right and 100 along y from the indicator's position, read
 // when this step runs rather than when the level was built.
-first = global::Telnobex.Levels.CreateShellBurst<World, ScriptState>(((global::DomainTypes.IUnit)indicator).Pos + global::Telnobex.Geometry.DomainTypes.vec(500d, 100d));
+first = global::Telnobex.Levels.CreateShellBurst<World, ScriptState>(((global::Telnobex.DomainTypes.IUnit)indicator).Pos + global::Telnobex.Geometry.DomainTypes.vec(500d, 100d));
 return new global::Telnobex.Levels.SequenceFirstStep(next, first);
 }
 
@@ -106,6 +107,7 @@ internal sealed class SequenceSecondStep : FSharpFunc<World, global::Telnobex.Be
 public FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this;
+internal SequenceSecondStep(FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 public override global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
 {
 return global::Telnobex.Behavior.StateMachine.Detail.bind<global::Microsoft.FSharp.Core.Unit, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);
@@ -117,22 +119,22 @@ return global::Telnobex.Behavior.StateMachine.Detail.bind<global::Microsoft.FSha
 /// Receives the filter produced by complete and captures it for every step that follows.
 /// </summary>
 [global::System.Serializable]
-internal sealed class WaitOneSecondThen : FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>>
+internal sealed class WaitOneSecondThen : FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>>
 {
 public global::Telnobex.Common.DomainTypes.IRandom random;
-public FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
+public FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public World world;
 public global::Telnobex.Unit.Indicator indicator;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-internal WaitOneSecondThen(global::Telnobex.Common.DomainTypes.IRandom random, FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator) : base()
+internal WaitOneSecondThen(global::Telnobex.Common.DomainTypes.IRandom random, FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator) : base()
 {
 this.random = random;
 this.complete = complete;
 this.world = world;
 this.indicator = indicator;
 }
-public override FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> Invoke(global::DomainTypes.UIFilter filter)
+public override FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> Invoke(global::Telnobex.DomainTypes.UIFilter filter)
 {
 FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> next;
 next = new global::Telnobex.Levels.MoveIndicatorAndContinue(random, complete, world, indicator, filter);
@@ -152,12 +154,13 @@ return new global::Telnobex.Levels.SequenceSecondStep(next, first);
 internal sealed class FilterThenState : FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
 {
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-public FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
+public FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-public FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this;
+public FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this;
+internal FilterThenState(FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 public override global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
 {
-return global::Telnobex.Behavior.StateMachine.Detail.bind<global::DomainTypes.UIFilter, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);
+return global::Telnobex.Behavior.StateMachine.Detail.bind<global::Telnobex.DomainTypes.UIFilter, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);
 }
 
 }
@@ -169,14 +172,14 @@ return global::Telnobex.Behavior.StateMachine.Detail.bind<global::DomainTypes.UI
 internal sealed class CompleteWithFilter : FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>>
 {
 public global::Telnobex.Common.DomainTypes.IRandom random;
-public FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
+public FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public World world;
 public global::Telnobex.Unit.Indicator indicator;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-public global::DomainTypes.UIFilter filter;
+public global::Telnobex.DomainTypes.UIFilter filter;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-internal CompleteWithFilter(global::Telnobex.Common.DomainTypes.IRandom random, FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::DomainTypes.UIFilter filter) : base()
+internal CompleteWithFilter(global::Telnobex.Common.DomainTypes.IRandom random, FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::Telnobex.DomainTypes.UIFilter filter) : base()
 {
 this.random = random;
 this.complete = complete;
@@ -186,9 +189,9 @@ this.filter = filter;
 }
 public override FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> Invoke(global::Microsoft.FSharp.Core.Unit unitVar)
 {
-FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> next;
+FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> next;
 next = new global::Telnobex.Levels.WaitOneSecondThen(random, complete, world, indicator);
-FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>> first;
+FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>> first;
 // complete takes the filter that was handed in and yields a state machine producing a new
 // UIFilter, and WaitOneSecondThen receives that new filter. Every later step uses the new one, so
 // the steps after this point never see the old filter again.
@@ -214,9 +217,9 @@ this.world = world;
 public override bool Invoke(ScriptState state)
 {
 HumanPlayer player = world.HumanPlayer;
-// Passes only while exactly five entries are in player.self.bal.bmt; a sixth entry keeps the wait
+// Passes only while exactly five entries are in player.self.bal.unitList; a sixth entry keeps the wait
 // from ending just as surely as a fourth does.
-return player.self.bal.bmt.Length == 5;
+return player.self.bal.unitList.Length == 5;
 }
 
 }
@@ -231,6 +234,7 @@ internal sealed class SequenceThirdStep : FSharpFunc<World, global::Telnobex.Beh
 public FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this;
+internal SequenceThirdStep(FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 public override global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
 {
 return global::Telnobex.Behavior.StateMachine.Detail.bind<global::Microsoft.FSharp.Core.Unit, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);
@@ -243,16 +247,16 @@ return global::Telnobex.Behavior.StateMachine.Detail.bind<global::Microsoft.FSha
 /// returned by the objective step.
 /// </summary>
 [global::System.Serializable]
-internal sealed class ShowDragHint : FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>>
+internal sealed class ShowDragHint : FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>>
 {
 public global::Telnobex.Common.DomainTypes.IRandom random;
 public global::Telnobex.Geometry.DomainTypes.Vec pos;
-public FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
+public FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public World world;
 public global::Telnobex.Unit.Indicator indicator;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-internal ShowDragHint(global::Telnobex.Common.DomainTypes.IRandom random, global::Telnobex.Geometry.DomainTypes.Vec pos, FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator) : base()
+internal ShowDragHint(global::Telnobex.Common.DomainTypes.IRandom random, global::Telnobex.Geometry.DomainTypes.Vec pos, FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator) : base()
 {
 this.random = random;
 this.pos = pos;
@@ -260,7 +264,7 @@ this.complete = complete;
 this.world = world;
 this.indicator = indicator;
 }
-public override FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> Invoke(global::DomainTypes.UIFilter filter)
+public override FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> Invoke(global::Telnobex.DomainTypes.UIFilter filter)
 {
 World owner;
 global::Telnobex.Unit.Billboard billboard;
@@ -269,7 +273,7 @@ owner = world;
 // from the spot the level passed in. The billboard is added to the world as soon as this closure
 // is invoked, before the wait for five marines begins.
 billboard = new global::Telnobex.Unit.Billboard(owner, pos + global::Telnobex.Geometry.DomainTypes.vec(250d, -100d), "Left click drag\n - select many");
-world.Add<global::Telnobex.Unit.Billboard>(billboard);
+world.Add(billboard);
 FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> next;
 next = new global::Telnobex.Levels.CompleteWithFilter(random, complete, world, indicator, filter);
 FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> first;
@@ -288,12 +292,13 @@ return new global::Telnobex.Levels.SequenceThirdStep(next, first);
 internal sealed class FilterSequenceStep : FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
 {
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-public FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
+public FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-public FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this;
+public FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this;
+internal FilterSequenceStep(FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 public override global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
 {
-return global::Telnobex.Behavior.StateMachine.Detail.bind<global::DomainTypes.UIFilter, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);
+return global::Telnobex.Behavior.StateMachine.Detail.bind<global::Telnobex.DomainTypes.UIFilter, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);
 }
 
 }
@@ -306,14 +311,14 @@ internal sealed class ShowSelectAllHint : FSharpFunc<global::Microsoft.FSharp.Co
 {
 public global::Telnobex.Common.DomainTypes.IRandom random;
 public global::Telnobex.Geometry.DomainTypes.Vec pos;
-public FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
+public FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public World world;
 public global::Telnobex.Unit.Indicator indicator;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-public global::DomainTypes.UIFilter filter;
+public global::Telnobex.DomainTypes.UIFilter filter;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-internal ShowSelectAllHint(global::Telnobex.Common.DomainTypes.IRandom random, global::Telnobex.Geometry.DomainTypes.Vec pos, FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::DomainTypes.UIFilter filter) : base()
+internal ShowSelectAllHint(global::Telnobex.Common.DomainTypes.IRandom random, global::Telnobex.Geometry.DomainTypes.Vec pos, FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::Telnobex.DomainTypes.UIFilter filter) : base()
 {
 this.random = random;
 this.pos = pos;
@@ -324,9 +329,9 @@ this.filter = filter;
 }
 public override FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> Invoke(global::Microsoft.FSharp.Core.Unit unitVar)
 {
-FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> next;
+FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> next;
 next = new global::Telnobex.Levels.ShowDragHint(random, pos, complete, world, indicator);
-FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>> first;
+FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>> first;
 // The objective text goes through the current filter, and the filter it returns is passed to
 // ShowDragHint as that step's parameter.
 first = global::Telnobex.Levels.CreateObjectiveFilter<World, ScriptState>("Select all marines").Invoke(filter);
@@ -345,6 +350,7 @@ internal sealed class SequenceFourthStep : FSharpFunc<World, global::Telnobex.Be
 public FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this;
+internal SequenceFourthStep(FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 public override global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
 {
 return global::Telnobex.Behavior.StateMachine.Detail.bind<global::Microsoft.FSharp.Core.Unit, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);
@@ -361,14 +367,14 @@ internal sealed class IndicatorHintStep : FSharpFunc<global::Microsoft.FSharp.Co
 {
 public global::Telnobex.Common.DomainTypes.IRandom random;
 public global::Telnobex.Geometry.DomainTypes.Vec pos;
-public FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
+public FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public World world;
 public global::Telnobex.Unit.Indicator indicator;
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-public global::DomainTypes.UIFilter filter;
+public global::Telnobex.DomainTypes.UIFilter filter;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
-internal IndicatorHintStep(global::Telnobex.Common.DomainTypes.IRandom random, global::Telnobex.Geometry.DomainTypes.Vec pos, FSharpFunc<global::DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::DomainTypes.UIFilter filter) : base()
+internal IndicatorHintStep(global::Telnobex.Common.DomainTypes.IRandom random, global::Telnobex.Geometry.DomainTypes.Vec pos, FSharpFunc<global::Telnobex.DomainTypes.UIFilter, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Telnobex.DomainTypes.UIFilter, ScriptState, GlobalEffect>>> complete, World world, global::Telnobex.Unit.Indicator indicator, global::Telnobex.DomainTypes.UIFilter filter) : base()
 {
 this.random = random;
 this.pos = pos;

@@ -13,7 +13,7 @@ namespace Telnobex {
       /// applies the filter update, so the move step receives the resulting filter.
       /// </summary>
       public override FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> Invoke(Microsoft.FSharp.Core.Unit unitVar) {
-        FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> moveStep = new MoveMarineTutorialStep(random, pos, complete, _arg3, minion);
+        FSharpFunc<DomainTypes.UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> moveStep = new MoveMarineTutorialStep(random, pos, complete, world, minion);
         // The complete step is given the filter as it is at this moment, read from the shared ref
         // cell, not a copy taken at spawn time.
         FSharpFunc<World, StateMachine<DomainTypes.UIFilter, ScriptState, GlobalEffect>> completeStep = complete.Invoke(filter.contents);
@@ -36,7 +36,7 @@ namespace Telnobex {
       /// </summary>
       public override bool Invoke(ScriptState state) {
         HumanPlayer player = world.HumanPlayer;
-        FSharpList<DomainTypes.IUnit> selection = player.self.bal.bmt;
+        FSharpList<DomainTypes.IUnit> selection = player.self.bal.unitList;
         return ListContains<DomainTypes.IUnit>(minion, selection);
       }
     }
@@ -44,6 +44,7 @@ namespace Telnobex {
     internal sealed partial class BindStateStep : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> {
       public FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
       public FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this;
+      internal BindStateStep(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config) {
         // This binds the waiting machine to the continuation. The continuation runs only once the
@@ -136,6 +137,7 @@ namespace Telnobex {
     internal sealed partial class BindWorldStep2 : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> {
       public FSharpFunc<World, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
       public FSharpFunc<World, StateMachine<World, ScriptState, GlobalEffect>> @this;
+      internal BindWorldStep2(FSharpFunc<World, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<World, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config) {
         return StateMachine.Detail.bind<World, World, Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);

@@ -81,6 +81,7 @@ public static partial class Levels
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this;
+    internal BindStep2(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {
@@ -155,6 +156,7 @@ public static partial class Levels
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this;
+    internal BindFilterStep2(FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {
@@ -206,6 +208,7 @@ public static partial class Levels
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this;
+    internal FilterBindStep2(FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {
@@ -291,6 +294,7 @@ public static partial class Levels
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this;
+    internal BindUnitStep3(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {
@@ -365,6 +369,7 @@ public static partial class Levels
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this;
+    internal BindMoveStep(FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {
@@ -420,6 +425,7 @@ public static partial class Levels
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this;
+    internal BindMoveTutorialStep(FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {

@@ -31,8 +31,8 @@ namespace Telnobex.Unit
             Effect Consume { get; }
             bool Filter(DomainTypes.IUnit unit);
             /// <summary>
-            /// This distance is meant to be taken off the firing distance. Note that the
-            /// firing-position code receives its delta from ZeroDelay instead.
+            /// This distance is taken off the firing distance (ZeroDelay reads it), so a unit that
+            /// stops within it of the firing point is still in range.
             /// </summary>
             double TargetDelta { get; }
         }
@@ -510,8 +510,8 @@ namespace Telnobex.Unit
             }
 
             /// <summary>
-            /// The delta arriving here comes from ZeroDelay bound in FiringDelayStep, not from the
-            /// config's TargetDelta.
+            /// The delta arriving here is the config's TargetDelta, read by ZeroDelay (a step that
+            /// finishes at once) bound in FiringDelayStep.
             /// </summary>
             public override FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>> Invoke(double targetDelta) =>
                 new BindFiringPosition<T, OwnerT>(
@@ -526,7 +526,7 @@ namespace Telnobex.Unit
             }
 
             public override StateMachine<double, OwnerT, T> Invoke(IMobile<T> config) =>
-                StateMachine<double, OwnerT, T>.NewValue(0d, FSharpList<T>.Empty);
+                StateMachine<double, OwnerT, T>.NewValue(config.TargetDelta, FSharpList<T>.Empty);
         }
 
         internal sealed partial class BindFiringDelay<T, OwnerT> : FSharpFunc<IMobile<T>, StateMachine<FUnit, OwnerT, T>>

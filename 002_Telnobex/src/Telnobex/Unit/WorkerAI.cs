@@ -2015,13 +2015,14 @@ namespace Telnobex.Unit
                 }
                 else
                 {
-                    // TryStartMining comes first, so the InUse check that follows sees the outcome
-                    // of the attempt.
+                    // TryStartMining comes first and its lock takes effect when that step's effects
+                    // are applied, so the worker waits one step and the InUse check that follows
+                    // sees the outcome of the attempt.
                     WorkerAI.Action arg100 = Action.NewTryStartMining(field);
                     TryStartMiningStep clo1_1 = new TryStartMiningStep(arg100);
                     FSharpFunc<FSharpUnit, FSharpFunc<Config, StateMachine<FSharpUnit, UnitAi.Context, Action>>> clo1_2 =
                         new InUseWaitFactory(pos, radius, field);
-                    return combine<Config, UnitAi.Context, Action, FSharpUnit>(clo1_1, new DelayedInUseWait(clo1_2));
+                    return combine<Config, UnitAi.Context, Action, FSharpUnit>(clo1_1, combine<Config, UnitAi.Context, Action, FSharpUnit>(waitOnce<Config, UnitAi.Context, Action>(), new DelayedInUseWait(clo1_2)));
                 }
             }
         }

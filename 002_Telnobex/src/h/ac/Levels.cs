@@ -5,7 +5,6 @@ using Telnobex.Behavior;
 using Telnobex.Presentation;
 using static Telnobex.Behavior.StateMachine;
 using Telnobex.Common;
-using static Telnobex.Contents;
 using LevelFactory = Microsoft.FSharp.Core.FSharpFunc<
   Telnobex.Presentation.DomainTypes.IResourceManager,
   Microsoft.FSharp.Core.FSharpFunc<Telnobex.Common.DomainTypes.IRandom, Telnobex.World>

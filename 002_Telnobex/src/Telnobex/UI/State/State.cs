@@ -154,7 +154,7 @@ namespace Telnobex.UI.State {
             Func<Color, Color> fade = t => t * (float)alpha;
             (Color priorityColour, double angle) = Info.Payload.severity switch {
                 { IsInformation: true } => (Color.AntiqueWhite, Pi),
-                { IsWarning: true } => (Color.Yellow, Pi),
+                { IsCritical: true } => (Color.Yellow, Pi),
                 _ => (Color.Red, Pi)
             };
             Color firstColour = fade (priorityColour);
