@@ -13,6 +13,7 @@ using VecI = Telnobex.Common.DomainTypes.VecI;
 namespace Telnobex.Tests
 {
     /// <summary>The program as Main starts it, one frame at a time (a window: run under xvfb-run).</summary>
+    [Collection("MonoGame")]
     public class GameTests
     {
         static Program.MonoGame Start(params string[] args)

@@ -422,6 +422,14 @@ namespace Telnobex
         this.uiFilter = uiFilter;
         this.mothership = mothership;
       }
+
+      public override FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> Invoke(FSharpUnit unitVar)
+      {
+        // Workers the mothership builds go to the second mineral field spawned below.
+        ((DomainTypes.IUnit)mothership).Command(new Telnobex.Unit.Context(0d, random, false), Tuple.Create(Telnobex.Common.DomainTypes.AbilityScheduling.Immediate, Telnobex.Common.DomainTypes.Ability.WorkerRallyPoint, ((DomainTypes.IUnit)indicator).Pos + Telnobex.Geometry.DomainTypes.vec(-25.0, 350.0)));
+        FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> spawnFields = Telnobex.Behavior.StateMachine.Detail.forLoop<int, Telnobex.World, FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>(Operators.OperatorIntrinsics.RangeInt32(0, 1, 3), new SpawnDelayStep(this.world, this.indicator));
+        return Telnobex.Behavior.StateMachine.Detail.combine<Telnobex.World, Telnobex.ScriptState, Telnobex.GlobalEffect, FSharpUnit>(spawnFields, new DelayedStart(new MineralFieldsLabelStep(this.complete, this.world, this.indicator, this.uiFilter)));
+      }
     }
   }
 }

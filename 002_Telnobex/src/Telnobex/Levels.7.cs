@@ -24,6 +24,11 @@ namespace Telnobex
     {
         internal sealed partial class FilterStateHolder : FSharpFunc<UIFilter, FSharpFunc<World, UnitMachine>>
         {
+            public IRandom random;
+            public FSharpFunc<UIFilter, FSharpFunc<World, FilterMachine>> complete;
+            public World _arg3;
+            public Indicator indicator;
+
             internal FilterStateHolder(IRandom random, FSharpFunc<UIFilter, FSharpFunc<World, FilterMachine>> complete, World _arg3, Indicator indicator)
             {
                 this.random = random;
@@ -39,7 +44,73 @@ namespace Telnobex
                 // The sequence stays here until no enemies are left; only then does the completion
                 // step run with the current filter.
                 FSharpFunc<World, UnitMachine> wait = SM.waitUntil<ScriptState, World, GlobalEffect>(new NoEnemiesPredicate(_arg3));
-                return new BindWrapperStep(next, wait);
+                return new UnitStateBinder(next, wait);
+            }
+        }
+
+        internal sealed class NoEnemiesPredicate : FSharpFunc<ScriptState, bool>
+        {
+            public World world;
+
+            internal NoEnemiesPredicate(World world)
+            {
+                this.world = world;
+            }
+
+            public override bool Invoke(ScriptState state)
+            {
+                return !ListModule.Exists<IUnit>(new App.Spawning.ScriptClosures.UnitTeamPredicate(new App.Spawning.ScriptClosures.TeamEqualityPredicate(DomainTypes.Team.Enemy)), world.Units);
+            }
+        }
+
+        internal sealed class CompleteFilterStep : FSharpFunc<FUnit, FSharpFunc<World, UnitMachine>>
+        {
+            public IRandom random;
+            public FSharpFunc<UIFilter, FSharpFunc<World, FilterMachine>> complete;
+            public World world;
+            public Indicator indicator;
+            public UIFilter filter;
+
+            internal CompleteFilterStep(IRandom random, FSharpFunc<UIFilter, FSharpFunc<World, FilterMachine>> complete, World world, Indicator indicator, UIFilter filter)
+            {
+                this.random = random;
+                this.complete = complete;
+                this.world = world;
+                this.indicator = indicator;
+                this.filter = filter;
+            }
+
+            public override FSharpFunc<World, UnitMachine> Invoke(FUnit unitVar)
+            {
+                // The enemies are gone: the objective is marked done and the mothership comes next.
+                FSharpFunc<UIFilter, FSharpFunc<World, UnitMachine>> next = new MothershipArrivalStep(random, complete, world, indicator);
+                return new FilterStateBinder(next, complete.Invoke(filter));
+            }
+        }
+
+        internal sealed class MothershipArrivalStep : FSharpFunc<UIFilter, FSharpFunc<World, UnitMachine>>
+        {
+            public IRandom random;
+            public FSharpFunc<UIFilter, FSharpFunc<World, FilterMachine>> complete;
+            public World world;
+            public Indicator indicator;
+
+            internal MothershipArrivalStep(IRandom random, FSharpFunc<UIFilter, FSharpFunc<World, FilterMachine>> complete, World world, Indicator indicator)
+            {
+                this.random = random;
+                this.complete = complete;
+                this.world = world;
+                this.indicator = indicator;
+            }
+
+            public override FSharpFunc<World, UnitMachine> Invoke(UIFilter filter)
+            {
+                // The mothership lands 100 below the marker, above the workers and fields that
+                // follow, and the camera glides to it before the setup goes on.
+                Telnobex.Unit.Mothership mothership = new Telnobex.Unit.Mothership(world, ((IUnit)indicator).Pos + GeometryTypes.vec(0d, 100d));
+                world.Add(mothership);
+                FSharpFunc<FUnit, FSharpFunc<World, UnitMachine>> next = new MothershipSetup(random, complete, world, indicator, filter, mothership);
+                return new BindLabelStep(next, CreateShellBurst<World, ScriptState>(mothership.Pos));
             }
         }
 

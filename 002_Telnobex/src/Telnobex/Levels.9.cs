@@ -307,6 +307,9 @@ namespace Telnobex {
       internal ObjectiveFilter(string objective) {
         this.objective = objective;
       }
+
+      public override DomainTypes.UIFilter Invoke(DomainTypes.UIFilter filter) =>
+        new DomainTypes.UIFilter(filter.move, filter.camera, filter.abilityProcessor, ListModule.Append(filter.objectives, ListModule.Singleton(new System.Tuple<bool, string>(false, objective))));
     }
 
     internal sealed class EffectStep<TConfig, TState> : FSharpFunc<TConfig, StateMachine<Microsoft.FSharp.Core.Unit, TState, GlobalEffect>> where TState : IWithDt {

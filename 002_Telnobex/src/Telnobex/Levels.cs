@@ -43,6 +43,14 @@ namespace Telnobex {
       FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<TConfig, Behavior.DomainTypes.StateMachine<Microsoft.FSharp.Core.Unit, TState, GlobalEffect>>> step=new LerpCameraStep<TConfig, TState>(pos);
       return new DeferredStep<TConfig, TState>(step);
     }
+    /// <summary>
+    /// An enemy tank set into siege mode where it stands.
+    /// </summary>
+    internal static DomainTypes.IUnit bbn(World world, Unit.Context ctx, Geometry.DomainTypes.Vec pos) {
+      var tank=new Unit.Tank.Shell(world, pos, DomainTypes.Team.Enemy);
+      tank.Command(ctx, new Tuple<Common.DomainTypes.AbilityScheduling, Common.DomainTypes.Ability, Geometry.DomainTypes.Vec>(Common.DomainTypes.AbilityScheduling.Immediate, Common.DomainTypes.Ability.Ability1, pos));
+      return tank;
+    }
     internal static FSharpFunc<DomainTypes.UIFilter, FSharpFunc<TConfig, Behavior.DomainTypes.StateMachine<DomainTypes.UIFilter, TState, GlobalEffect>>> CreateObjectiveFilter<TConfig, TState>(string objective) {
       var filter=WrapUiFilter<DomainTypes.UIFilter, TConfig, TState>(new ObjectiveFilter(objective));
       return filter;

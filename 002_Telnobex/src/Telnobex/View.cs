@@ -94,7 +94,7 @@ namespace Telnobex
       resourceManager = new global::Telnobex.Presentation.ResourceManager(graphicsDevice);
       random = new global::Telnobex.Common.Random(new System.Random());
       time = new global::App.Spawning.GameSetup.SystemClock();
-      renderer = new global::Telnobex.Presentation.Renderer(graphicsDevice, resourceManager);
+      renderer = new global::Telnobex.Presentation.Renderer(graphicsDevice);
       ui = new UIStack(resourceManager);
       inputProcessor = new global::Telnobex.UI.InputProcessor();
       statCounter = new global::Telnobex.Telemetry.DomainTypes.StatCounter(resourceManager.Font("Glass Gauge"), time.Now, 0, 0d);

@@ -14,6 +14,7 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Game = Telnobex.Game;
+using Internal = Telnobex.Internal;
 
 namespace App.Spawning
 {

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using Xunit;
+using Ability = Telnobex.Common.DomainTypes.Ability;
+using AbilityScheduling = Telnobex.Common.DomainTypes.AbilityScheduling;
+using Command = System.Tuple<Telnobex.Common.DomainTypes.AbilityScheduling, Telnobex.Common.DomainTypes.Ability, Telnobex.Geometry.DomainTypes.Vec>;
+using IRandom = Telnobex.Common.DomainTypes.IRandom;
+using IResourceManager = Telnobex.Presentation.DomainTypes.IResourceManager;
+using IUnit = Telnobex.DomainTypes.IUnit;
+using Team = Telnobex.DomainTypes.Team;
+using Vec = Telnobex.Geometry.DomainTypes.Vec;
+
+namespace Telnobex.Tests
+{
+    [Collection("MonoGame")]
+    public class LevelTests : IClassFixture<GraphicsFixture>
+    {
+        const double Dt = 1.0 / 30.0;
+        readonly IResourceManager resources;
+        readonly IRandom random = new Common.Random(new System.Random(11));
+
+        public LevelTests(GraphicsFixture graphics) => resources = new Presentation.ResourceManager(graphics.GraphicsDevice);
+
+        /// <summary>Builds the level as the game loads it: the factory by name, then resources and random.</summary>
+        World Load(string level) =>
+            FSharpFunc<IResourceManager, IRandom>.InvokeFast(Levels.worldFactories[level], resources, random);
+
+        /// <summary>One frame as the game runs it, with the player's commands of this frame.</summary>
+        FSharpList<GlobalEffect> Step(World world, params Command[] commands) =>
+            world.Update(Dt, random, ListModule.OfArray(commands));
+
+        /// <summary>Steps until done holds on the frame's effects; false when the time runs out.</summary>
+        bool StepUntil(World world, double seconds, Func<FSharpList<GlobalEffect>, bool> done, Func<Command[]> commands = null)
+        {
+            for (double t = 0; t < seconds; t += Dt)
+            {
+                if (done(Step(world, commands?.Invoke() ?? new Command[0])))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static IEnumerable<IUnit> Of<T>(World world, Team team) => world.Units.Where(u => u is T && u.Team.Equals(team));
+
+        static void Select(World world, IEnumerable<IUnit> units)
+        {
+            var player = world.HumanPlayer;
+            player.self = player.self with { bal = Unit.Selection.set(ListModule.OfSeq(units), player.self.bal) };
+        }
+
+        static FSharpList<Tuple<bool, string>> Objectives(FSharpList<GlobalEffect> effects) =>
+            effects.OfType<GlobalEffect.SetUIFilter>().Select(e => e.item.objectives).LastOrDefault();
+
+        static Command Order(Ability ability, Vec pos) => new Command(AbilityScheduling.Immediate, ability, pos);
+
+        [Fact]
+        public void Test_corner_holds_three_friendly_marines_and_a_dummy()
+        {
+            var world = Load("test-corner");
+            Step(world);
+
+            Assert.Equal(3, Of<Unit.Marine.Shell>(world, Team.Friendly).Count());
+            Assert.Single(world.Units.OfType<Unit.Dummy>());
+            Assert.Equal(4, world.Units.Length);
+        }
+
+        [Fact]
+        public void Square_cave_holds_the_base_and_its_enemy_spawner_sends_units()
+        {
+            var world = Load("square-cave");
+            Step(world);
+            Assert.Single(world.Units.OfType<Unit.Mothership>());
+            Assert.Equal(4, world.Units.OfType<Unit.Worker>().Count());
+            Assert.Equal(5, world.Units.OfType<Unit.MineralField>().Count());
+            var spawner = Assert.Single(world.Units.OfType<Unit.Spawner>());
+
+            var near = (Func<int>)(() => Of<Unit.Marine.Shell>(world, Team.Enemy).Count(u => Geometry.Vec.distance(u.Pos, spawner.Pos) < 200));
+            int before = near();
+            Assert.True(StepUntil(world, 25, _ => near() > before));
+        }
+
+        [Theory]
+        [InlineData("line-of-fire")]
+        [InlineData("line-of-wraith")]
+        public void A_line_level_ends_with_one_side_gone(string level)
+        {
+            var world = Load(level);
+            Step(world);
+            Assert.Equal(31, world.Units.Count(u => u.Team.Equals(Team.Friendly)));
+            Assert.Equal(31, world.Units.Count(u => u.Team.Equals(Team.Enemy)));
+
+            Assert.True(StepUntil(world, 120, _ =>
+                !world.Units.Any(u => u.Team.Equals(Team.Friendly)) || !world.Units.Any(u => u.Team.Equals(Team.Enemy))));
+        }
+
+        [Fact]
+        public void A_world_whose_friendly_units_are_all_gone_sends_Defeat()
+        {
+            var world = Load("test-corner");
+            Step(world);
+            foreach (var marine in Of<Unit.Marine.Shell>(world, Team.Friendly))
+            {
+                marine.Damage(1000);
+            }
+
+            Assert.True(StepUntil(world, 1, effects => effects.Contains(GlobalEffect.Defeat)));
+        }
+
+        [Fact]
+        public void The_tutorial_marks_its_objectives_done_as_the_player_plays_and_ends_in_victory()
+        {
+            var world = Load("tutorial");
+            FSharpList<Tuple<bool, string>> objectives = null;
+            bool Track(FSharpList<GlobalEffect> effects)
+            {
+                objectives = Objectives(effects) ?? objectives;
+                return false;
+            }
+            StepUntil(world, 1, Track);
+            var marine = Assert.Single(Of<Unit.Marine.Shell>(world, Team.Friendly));
+            Assert.Equal(Tuple.Create(false, "Select the Marine"), Assert.Single(objectives));
+
+            Select(world, new[] { marine });
+            Assert.True(StepUntil(world, 1, effects => Track(effects) || objectives.Head.Item1));
+            Assert.Equal(Tuple.Create(false, "Move the marine to the marker"), objectives.Last());
+
+            var marker = marine.Pos + Geometry.DomainTypes.vec(150, 75);
+            Step(world, Order(Ability.Move, marker));
+            Assert.True(StepUntil(world, 10, effects => Track(effects) || objectives.Last().Item1));
+
+            // Plays the rest as a player would, by the last objective shown, until the level is won.
+            string won = null;
+            Command[] Play()
+            {
+                var goal = objectives.Last();
+                var marines = Of<Unit.Marine.Shell>(world, Team.Friendly).ToList();
+                var enemy = world.Units.FirstOrDefault(u => u.Team.Equals(Team.Enemy));
+                var workers = world.Units.OfType<Unit.Worker>().ToList();
+                var field = world.Units.OfType<Unit.MineralField>().FirstOrDefault();
+                var mothership = world.Units.OfType<Unit.Mothership>().FirstOrDefault();
+                if (goal.Item2 == "Select all marines" || goal.Item2 == "Destroy all enemies")
+                {
+                    Select(world, marines);
+                    return goal.Item2 == "Select all marines" || enemy == null ? new Command[0] : new[] { Order(Ability.AttackMove, enemy.Pos) };
+                }
+                if (workers.Count > 0 && field != null && workers.Any(w => !((DomainTypes.IUnit)w).Tags.Contains(DomainTypes.Tag.InUse)))
+                {
+                    Select(world, workers);
+                    return new[] { Order(Ability.Move, field.Pos) };
+                }
+                if (goal.Item2.StartsWith("Build extra") && mothership != null)
+                {
+                    Select(world, new[] { mothership });
+                    return new[] { Order(Ability.Ability1, mothership.Pos) };
+                }
+                return new Command[0];
+            }
+            Assert.True(StepUntil(world, 600, effects =>
+            {
+                Track(effects);
+                won = effects.OfType<GlobalEffect.Victory>().Select(v => v.item).FirstOrDefault();
+                return won != null;
+            }, Play));
+            Assert.Equal("square-cave", won);
+            Assert.All(objectives, objective => Assert.True(objective.Item1));
+        }
+    }
+}
