@@ -94,6 +94,8 @@ namespace Telnobex.Tests
             Assert.Equal(31, world.Units.Count(u => u.Team.Equals(Team.Friendly)));
             Assert.Equal(31, world.Units.Count(u => u.Team.Equals(Team.Enemy)));
 
+            Select(world, world.Units.Where(u => u.Team.Equals(Team.Friendly)));
+            Step(world, Order(Ability.AttackMove, Geometry.DomainTypes.vec(1600, 800)));
             Assert.True(StepUntil(world, 120, _ =>
                 !world.Units.Any(u => u.Team.Equals(Team.Friendly)) || !world.Units.Any(u => u.Team.Equals(Team.Enemy))));
         }
@@ -133,32 +135,41 @@ namespace Telnobex.Tests
             Step(world, Order(Ability.Move, marker));
             Assert.True(StepUntil(world, 10, effects => Track(effects) || objectives.Last().Item1));
 
-            // Plays the rest as a player would, by the last objective shown, until the level is won.
-            string won = null;
+            // Plays the rest as a player would: each new objective gets its orders once, and
+            // the mothership is told to build a marine every second while marines are asked for.
+            string won = null, done = null;
+            double clock = 0;
             Command[] Play()
             {
-                var goal = objectives.Last();
-                var marines = Of<Unit.Marine.Shell>(world, Team.Friendly).ToList();
-                var enemy = world.Units.FirstOrDefault(u => u.Team.Equals(Team.Enemy));
-                var workers = world.Units.OfType<Unit.Worker>().ToList();
-                var field = world.Units.OfType<Unit.MineralField>().FirstOrDefault();
+                var goal = objectives.Last().Item2;
+                clock += Dt;
                 var mothership = world.Units.OfType<Unit.Mothership>().FirstOrDefault();
-                if (goal.Item2 == "Select all marines" || goal.Item2 == "Destroy all enemies")
+                if (goal.StartsWith("Build extra") && clock > 1)
                 {
-                    Select(world, marines);
-                    return goal.Item2 == "Select all marines" || enemy == null ? new Command[0] : new[] { Order(Ability.AttackMove, enemy.Pos) };
-                }
-                if (workers.Count > 0 && field != null && workers.Any(w => !((DomainTypes.IUnit)w).Tags.Contains(DomainTypes.Tag.InUse)))
-                {
-                    Select(world, workers);
-                    return new[] { Order(Ability.Move, field.Pos) };
-                }
-                if (goal.Item2.StartsWith("Build extra") && mothership != null)
-                {
+                    clock = 0;
                     Select(world, new[] { mothership });
                     return new[] { Order(Ability.Ability1, mothership.Pos) };
                 }
-                return new Command[0];
+                if (goal == done)
+                {
+                    return new Command[0];
+                }
+                done = goal;
+                var enemy = world.Units.FirstOrDefault(u => u.Team.Equals(Team.Enemy));
+                var field = world.Units.OfType<Unit.MineralField>().FirstOrDefault();
+                switch (goal)
+                {
+                    case "Select all marines":
+                        Select(world, Of<Unit.Marine.Shell>(world, Team.Friendly));
+                        return new Command[0];
+                    case "Destroy all enemies":
+                        return new[] { Order(Ability.AttackMove, enemy.Pos) };
+                    case "Mine 150 minerals":
+                        Select(world, world.Units.OfType<Unit.Worker>());
+                        return new[] { Order(Ability.Move, field.Pos) };
+                    default:
+                        return new Command[0];
+                }
             }
             Assert.True(StepUntil(world, 600, effects =>
             {

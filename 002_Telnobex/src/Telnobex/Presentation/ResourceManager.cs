@@ -1,7 +1,9 @@
 // The game ships no art, so this resource manager makes every asset a blank placeholder at run
 // time with the program's GraphicsDevice, cached by name: a small white texture, a font whose
 // glyphs are blank cells over such a texture, a sprite sheet over a white texture, and a model
-// that is one flat square of ground covering a whole 400 by 400 chunk.
+// that is one flat square of ground covering a whole 400 by 400 chunk. The HUD's frame art
+// ("UI/UI-Background", "-Shadow", "-Overlay") is laid over the whole screen, so its placeholder
+// is clear: a white one would hide the world.
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.FSharp.Core;
@@ -24,9 +26,11 @@ namespace Telnobex.Presentation {
             this.graphicsDevice = graphicsDevice;
         }
 
-        internal Texture2D white(int width, int height) {
+        internal Texture2D white(int width, int height) => filled(width, height, XnaColor.White);
+
+        internal Texture2D filled(int width, int height, XnaColor colour) {
             var texture = new Texture2D(graphicsDevice, width, height);
-            texture.SetData(Enumerable.Repeat(XnaColor.White, width * height).ToArray());
+            texture.SetData(Enumerable.Repeat(colour, width * height).ToArray());
             return texture;
         }
 
@@ -38,7 +42,8 @@ namespace Telnobex.Presentation {
             return asset;
         }
 
-        Texture2D IResourceManager.Texture(string name) => cached(textures, name, () => white(16, 16));
+        Texture2D IResourceManager.Texture(string name) => cached(textures, name, () =>
+            filled(16, 16, name.StartsWith("UI/UI-") ? XnaColor.Transparent : XnaColor.White));
 
         /// <summary>Every printable ASCII character is a 6x10 cell (space is empty), 8 apart, 14 to a line; others show as '?'.</summary>
         SpriteFont IResourceManager.Font(string name) => cached(fonts, name, () => {
