@@ -94,10 +94,20 @@ namespace Telnobex.Tests
             Assert.Equal(31, world.Units.Count(u => u.Team.Equals(Team.Friendly)));
             Assert.Equal(31, world.Units.Count(u => u.Team.Equals(Team.Enemy)));
 
-            Select(world, world.Units.Where(u => u.Team.Equals(Team.Friendly)));
-            Step(world, Order(Ability.AttackMove, Geometry.DomainTypes.vec(1600, 800)));
-            Assert.True(StepUntil(world, 120, _ =>
-                !world.Units.Any(u => u.Team.Equals(Team.Friendly)) || !world.Units.Any(u => u.Team.Equals(Team.Enemy))));
+            // The player's side attack-moves on the enemy column, again every few seconds.
+            double clock = 0;
+            Command[] Attack()
+            {
+                if ((clock -= Dt) > 0)
+                {
+                    return new Command[0];
+                }
+                clock = 5;
+                Select(world, world.Units.Where(u => u.Team.Equals(Team.Friendly)));
+                return new[] { Order(Ability.AttackMove, world.Units.First(u => u.Team.Equals(Team.Enemy)).Pos) };
+            }
+            Assert.True(StepUntil(world, 300, _ =>
+                !world.Units.Any(u => u.Team.Equals(Team.Friendly)) || !world.Units.Any(u => u.Team.Equals(Team.Enemy)), Attack));
         }
 
         [Fact]
@@ -156,7 +166,8 @@ namespace Telnobex.Tests
                 }
                 done = goal;
                 var enemy = world.Units.FirstOrDefault(u => u.Team.Equals(Team.Enemy));
-                var field = world.Units.OfType<Unit.MineralField>().FirstOrDefault();
+                // The field farthest right: the "Mineral Fields" label covers the left ones.
+                var field = world.Units.OfType<Unit.MineralField>().OrderBy(f => f.Pos.x).LastOrDefault();
                 switch (goal)
                 {
                     case "Select all marines":
