@@ -207,7 +207,7 @@ namespace Telnobex
           globalReducer(GlobalEffect.NewLerpCamera(lerp.item));
           break;
       default:
-          if (response.Tag == 9)
+          if (response.Equals(global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.CycleAbilityGroups))
           {
             player.Cycle();
           }
