@@ -161,7 +161,12 @@ namespace Telnobex
           globalReducer(action.item);
           break;
       case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.UseAbility use:
-          if (use.item.Item1 is global::Telnobex.UI.DomainTypes.AbilityUse.Scheduled scheduled)
+          // While aiming, the aim panel's Abort (Cancel) ends the aim and orders nothing.
+          if (use.item.Item2.Tag == global::Telnobex.Common.DomainTypes.Ability.Tags.Cancel && ui.root.Aiming != null)
+          {
+            ui.root.Aiming = null;
+          }
+          else if (use.item.Item1 is global::Telnobex.UI.DomainTypes.AbilityUse.Scheduled scheduled)
           {
             commands.Add(System.Tuple.Create(scheduled.item1, use.item.Item2, global::Telnobex.Presentation.Camera.screenToWorld(scheduled.item2, resolution_, camera)));
           }

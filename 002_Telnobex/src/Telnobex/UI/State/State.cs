@@ -479,6 +479,9 @@ namespace Telnobex.UI.State {
                 case Event.DoublePress button:
                     if (button.item1.IsLeft) {
                         VecI v = button.item3;
+                        // The press that made the double-click starts no box, so its release
+                        // does not replace the selection made here.
+                        selectStart = null;
                         // Shift turns the double-click into an append rather than a replacement.
                         // Both corners are the click point, so the selection targets the unit
                         // under the cursor.
