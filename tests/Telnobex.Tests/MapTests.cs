@@ -64,6 +64,19 @@ namespace Telnobex.Tests
         }
 
         [Fact]
+        public void A_goal_past_a_walled_right_and_bottom_edge_leads_to_the_nearest_open_ground()
+        {
+            var tiles = Extensions.Array2D.initV(new VecI(30, 30), FSharpFunc<VecI, bool>.FromConverter(cell => cell.X < 28 && cell.Y < 28));
+            var map = WorldMap.Detail.create(tiles, Geometry.QuadTree.empty<System.Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>>(),
+                FSharpList<FSharpList<Vec>>.Empty, V(50, 50), FSharpList<Vec>.Empty, random, true);
+
+            var path = WorldMap.findPath(V(50, 50), V(700, 700), map).Value;
+
+            Assert.True(Traversable(path.Last(), map));
+            Assert.True(Geometry.Vec.distance(path.Last(), V(27 * 20, 27 * 20)) < 30);
+        }
+
+        [Fact]
         public void UpdateFog_reveals_what_friendly_units_see_and_nothing_that_enemy_units_see()
         {
             var map = WorldMap.emptyFromSize(new VecI(100, 100), random, true);

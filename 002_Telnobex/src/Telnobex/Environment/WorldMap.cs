@@ -86,7 +86,8 @@ namespace Telnobex.Environment
         public static Vec findNearestTraversable(double radius, Vec pos, WorldMapData @this)
         {
             var mapSize = size.Invoke(@this);
-            var clamped = Telnobex.Geometry.Vec.clampToSize(mapSize).Invoke(pos);
+            // Clamped to the last tile, not past it: a point on the far edge maps to no tile.
+            var clamped = Telnobex.Geometry.Vec.clampToSize(mapSize - Telnobex.Geometry.Vec.xy(1d)).Invoke(pos);
             var mapPos = Detail.worldToMap(clamped);
             // The search extends far enough to cover the map's width plus height, counted in
             // tiles.
@@ -130,8 +131,8 @@ namespace Telnobex.Environment
         public static partial class Detail
         {
             /// <summary>
-            /// These offsets are scaled by the search distance: the cell itself, right, down and
-            /// down-right.
+            /// These offsets are scaled by the search distance: the cell itself and the eight
+            /// directions around it, so walls on the right or bottom border don't end the search.
             /// </summary>
             public static FSharpList<VecI> cardinal { get; } =
                 ListModule.OfArray(new[]
@@ -139,7 +140,12 @@ namespace Telnobex.Environment
                     new VecI(0, 0),
                     new VecI(1, 0),
                     new VecI(0, 1),
-                    new VecI(1, 1)
+                    new VecI(1, 1),
+                    new VecI(-1, 0),
+                    new VecI(0, -1),
+                    new VecI(-1, -1),
+                    new VecI(1, -1),
+                    new VecI(-1, 1)
                 });
 
             public static Vec absoluteToWorld(Vec pos)
