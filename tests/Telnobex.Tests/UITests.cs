@@ -13,15 +13,6 @@ namespace Telnobex.Tests
 {
     public class UITests
     {
-        // The nodes only draw with their assets; these tests feed them input and read the answers.
-        sealed class NoAssets : Presentation.DomainTypes.IResourceManager
-        {
-            public Texture2D Texture(string name) => null;
-            public SpriteFont Font(string name) => null;
-            public Model Model(string name) => null;
-            public Presentation.DomainTypes.SpriteSheet SpriteSheet(string name) => null;
-        }
-
         static readonly NoAssets Assets = new NoAssets();
         static readonly VecI Resolution = new VecI(800, 600);
 

@@ -15,30 +15,13 @@ namespace Telnobex.Tests
 {
     public class UnitCombatTests
     {
-        /// <summary>Blank assets: the units only keep them, nothing is drawn here.</summary>
-        sealed class BlankResources : Telnobex.Presentation.DomainTypes.IResourceManager
-        {
-            public Texture2D Texture(string name) => null;
-            public SpriteFont Font(string name) => null;
-            public Model Model(string name) => null;
-            public Telnobex.Presentation.DomainTypes.SpriteSheet SpriteSheet(string name) =>
-                new Telnobex.Presentation.DomainTypes.SpriteSheet(null, new Telnobex.Common.DomainTypes.VecI(1, 1), new Telnobex.Common.DomainTypes.VecI(1, 1));
-        }
-
-        sealed class SeededRandom : Telnobex.Common.DomainTypes.IRandom
-        {
-            readonly System.Random random = new System.Random(7);
-            public double Float() => random.NextDouble();
-            public int Int(int lo, int hi) => random.Next(lo, hi);
-        }
-
         const double Dt = 0.05;
-        readonly SeededRandom random = new SeededRandom();
+        readonly Telnobex.Common.DomainTypes.IRandom random = new Telnobex.Common.Random(new System.Random(7));
 
         World NewWorld(params Func<World, IUnit>[] units)
         {
             var map = Telnobex.Environment.WorldMap.emptyFromSize(new Telnobex.Common.DomainTypes.VecI(60, 60), random, false);
-            var world = new World(new BlankResources(), map);
+            var world = new World(new NoAssets(), map);
             foreach (var unit in units)
             {
                 world.Add(unit(world));

@@ -16,29 +16,13 @@ namespace Telnobex.Tests
     /// <summary>Units added to a World as the levels add them, stepped by World.Update as the game steps it.</summary>
     public class WorldTests
     {
-        sealed class BlankResources : Telnobex.Presentation.DomainTypes.IResourceManager
-        {
-            public Texture2D Texture(string name) => null;
-            public SpriteFont Font(string name) => null;
-            public Model Model(string name) => null;
-            public Telnobex.Presentation.DomainTypes.SpriteSheet SpriteSheet(string name) =>
-                new Telnobex.Presentation.DomainTypes.SpriteSheet(null, new VecI(1, 1), new VecI(1, 1));
-        }
-
-        sealed class SeededRandom : Telnobex.Common.DomainTypes.IRandom
-        {
-            readonly System.Random random = new System.Random(11);
-            public double Float() => random.NextDouble();
-            public int Int(int lo, int hi) => random.Next(lo, hi);
-        }
-
         const double Dt = 0.05;
-        readonly SeededRandom random = new SeededRandom();
+        readonly Telnobex.Common.DomainTypes.IRandom random = new Telnobex.Common.Random(new System.Random(11));
         readonly World world;
 
         public WorldTests()
         {
-            world = new World(new BlankResources(), Telnobex.Environment.WorldMap.emptyFromSize(new VecI(60, 60), random, false));
+            world = new World(new NoAssets(), Telnobex.Environment.WorldMap.emptyFromSize(new VecI(60, 60), random, false));
         }
 
         static Vec V(double x, double y) => Telnobex.Geometry.DomainTypes.vec(x, y);
