@@ -17,9 +17,6 @@ public static class Common
     public static FSharpOption<T> btp<T>(FSharpList<T> options, T value) =>
         ListModule.Contains(value, options) ? FSharpOption<T>.Some(value) : null;
 
-    /// <summary>Raises the value to lowerBound when it is below it.</summary>
-    public static double ClampUp(this double value, int lowerBound) => Math.Max(value, lowerBound);
-
     [CompilationMapping(SourceConstructFlags.Module)]
     public static class Pair
     {

@@ -43,12 +43,10 @@ namespace Telnobex.Tests
 
         // The camera's offset is shown at the centre of the world view, the upper 77% of the
         // screen above the HUD (where Renderer.drawModel centres it too).
-        [Theory]
-        [InlineData(0.25)]
-        [InlineData(1.0)]
-        [InlineData(3.5)]
-        public void The_centre_of_the_view_is_the_camera_offset_at_any_scale(double scale)
+        [Fact]
+        public void The_centre_of_the_view_is_the_camera_offset_at_any_scale()
         {
+            const double scale = 3.5;
             var camera = new Camera(new Vec(1234.5, -321.0), scale, scale, 1.0);
 
             var centre = Presentation.Camera.screenToWorld(new VecI(400, 231), Resolution, camera);

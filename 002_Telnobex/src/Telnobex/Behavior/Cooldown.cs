@@ -11,23 +11,23 @@ namespace Telnobex.Behavior
     [Serializable]
     public sealed class CooldownCore : IEquatable<CooldownCore>, IStructuralEquatable, IComparable<CooldownCore>, IComparable, IStructuralComparable
     {
-        internal double ayy;
-        internal double ayz;
+        internal double DurationSeconds;
+        internal double RemainingSeconds;
 
         public double Duration
         {
-            get { return ayy; }
+            get { return DurationSeconds; }
         }
 
         public double Remaining
         {
-            get { return ayz; }
+            get { return RemainingSeconds; }
         }
 
         public CooldownCore(double duration, double remaining)
         {
-            ayy = duration;
-            ayz = remaining;
+            DurationSeconds = duration;
+            RemainingSeconds = remaining;
         }
 
         public override string ToString()
@@ -67,21 +67,21 @@ namespace Telnobex.Behavior
                 return 1;
             }
 
-            int result = CompareValues(comp, ayy, other.ayy);
+            int result = CompareValues(comp, DurationSeconds, other.DurationSeconds);
             if (result != 0)
             {
                 return result;
             }
 
-            return CompareValues(comp, ayz, other.ayz);
+            return CompareValues(comp, RemainingSeconds, other.RemainingSeconds);
         }
 
         public int GetHashCode(IEqualityComparer comp)
         {
             int hash = 0;
             // Remaining is mixed in before Duration, so swapping the two values changes the hash.
-            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, ayz) + ((hash << 6) + (hash >> 2)));
-            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, ayy) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, RemainingSeconds) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, DurationSeconds) + ((hash << 6) + (hash >> 2)));
             return hash;
         }
 
@@ -95,15 +95,15 @@ namespace Telnobex.Behavior
             // Uses ==, so a NaN field never matches here. Equals(CooldownCore) uses double.Equals
             // instead and treats NaN as equal to NaN.
             return obj is CooldownCore other
-                && ayy == other.ayy
-                && ayz == other.ayz;
+                && DurationSeconds == other.DurationSeconds
+                && RemainingSeconds == other.RemainingSeconds;
         }
 
         public bool Equals(CooldownCore obj)
         {
             return obj != null
-                && ayy.Equals(obj.ayy)
-                && ayz.Equals(obj.ayz);
+                && DurationSeconds.Equals(obj.DurationSeconds)
+                && RemainingSeconds.Equals(obj.RemainingSeconds);
         }
 
         public override bool Equals(object obj)
@@ -125,8 +125,8 @@ namespace Telnobex.Behavior
         {
             CooldownCore current = cooldown;
             cooldown = new CooldownCore(
-                current.ayy,
-                global::Common.clamp<double>(0d, current.ayy).Invoke(newRemaining));
+                current.DurationSeconds,
+                global::Common.clamp<double>(0d, current.DurationSeconds).Invoke(newRemaining));
         }
 
         /// <summary>
@@ -148,14 +148,14 @@ namespace Telnobex.Behavior
         /// </summary>
         public static CooldownCore create(double duration) => new CooldownCore(duration, 0.0);
 
-        public static CooldownCore update(double dt, CooldownCore c) => new CooldownCore(c.ayy, Math.Max(0.0, c.ayz - dt));
+        public static CooldownCore update(double dt, CooldownCore c) => new CooldownCore(c.DurationSeconds, Math.Max(0.0, c.RemainingSeconds - dt));
 
         /// <summary>
         /// When nothing remains, runs the producer and sets the remaining time to the full duration.
         /// </summary>
         public static Tuple<CooldownCore, FSharpOption<T>> trigger<T>(FSharpFunc<Microsoft.FSharp.Core.Unit, T> producer, CooldownCore c) =>
-            c.ayz <= 0.0
-                ? Tuple.Create(new CooldownCore(c.ayy, c.ayy), FSharpOption<T>.Some(producer.Invoke(null)))
+            c.RemainingSeconds <= 0.0
+                ? Tuple.Create(new CooldownCore(c.DurationSeconds, c.DurationSeconds), FSharpOption<T>.Some(producer.Invoke(null)))
                 : Tuple.Create<CooldownCore, FSharpOption<T>>(c, null);
     }
 }

@@ -177,7 +177,7 @@ namespace Telnobex.Environment
 
             public static void renderShadows(Renderer renderer, Vec viewportStart, Vec viewportEnd, WorldMapData @this)
             {
-                // The shadow grid is shadowMapMultiplier times finer than the tile grid, so the
+                // The shadow grid is four times coarser than the tile grid (shadowMapMultiplier is 1/4), so the
                 // viewport is scaled before it is converted to cells.
                 var mapPos1 = worldToMap(viewportStart * shadowMapMultiplier);
                 var mapPos2 = worldToMap(viewportEnd * shadowMapMultiplier);

@@ -246,9 +246,9 @@ namespace Telnobex.Unit
                         {
                             Cooldown cooldown = ((TankMode.Sieging)mode).item3;
                             // Sieging shows deploy progress rising from 0 to 1 as the cooldown's
-                            // remaining share (ayz over ayy) drains; for example 0.25 of 1.0 left
-                            // gives progress 0.75. A zero ayy would divide by zero here.
-                            progress = 1.0 - cooldown.ayz / cooldown.ayy;
+                            // remaining share (Remaining over Duration) drains; for example 0.25 of 1.0 left
+                            // gives progress 0.75. A zero Duration would divide by zero here.
+                            progress = 1.0 - cooldown.Remaining / cooldown.Duration;
                             break;
                         }
                     case 3:
@@ -258,7 +258,7 @@ namespace Telnobex.Unit
                             // cooldown, so the legs fold back from 1 toward 0 as it drains;
                             // Mode.unsiege starts it full, so the first frame still draws fully
                             // deployed.
-                            progress = cooldown.ayz / cooldown.ayy;
+                            progress = cooldown.Remaining / cooldown.Duration;
                             break;
                         }
                     // Every tag other than 0, 1 and 3, which means Sieged in practice, draws fully
@@ -1189,7 +1189,7 @@ namespace Telnobex.Unit
             public static TankMode siege(FlyingBody body)
             {
                 Cooldown fresh = Telnobex.Behavior.CooldownCoreModule.create(1.0);
-                return TankMode.NewSieging(Telnobex.Behavior.FlyingBody.stop(body), body.rotation, new Cooldown(fresh.ayy, fresh.ayy));
+                return TankMode.NewSieging(Telnobex.Behavior.FlyingBody.stop(body), body.rotation, new Cooldown(fresh.Duration, fresh.Duration));
             }
 
             public static TankMode unsiege(TankMode _arg1)
@@ -1199,10 +1199,10 @@ namespace Telnobex.Unit
                     TankMode.Sieged sieged = (TankMode.Sieged)_arg1;
                     TankSiegeMode site = sieged.item;
                     // The unsiege cooldown is built fresh with a 1.0 duration and its remaining
-                    // time clamped into the range 0 to ayy, so the transition always starts from
+                    // time clamped into the range 0 to Duration, so the transition always starts from
                     // its full length.
                     Cooldown fresh = Telnobex.Behavior.CooldownCoreModule.create(1.0);
-                    return TankMode.NewUnsieging(site, new Cooldown(fresh.ayy, global::Common.clamp<double>(0.0, fresh.ayy).Invoke(1.0)));
+                    return TankMode.NewUnsieging(site, new Cooldown(fresh.Duration, global::Common.clamp<double>(0.0, fresh.Duration).Invoke(1.0)));
                 }
                 // Any mode other than Sieged comes back unchanged, so an unsiege order given
                 // mid-transition has no effect.
