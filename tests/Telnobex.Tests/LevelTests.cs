@@ -79,9 +79,12 @@ namespace Telnobex.Tests
             Assert.Equal(5, world.Units.OfType<Unit.MineralField>().Count());
             var spawner = Assert.Single(world.Units.OfType<Unit.Spawner>());
 
-            var near = (Func<int>)(() => Of<Unit.Marine.Shell>(world, Team.Enemy).Count(u => Geometry.Vec.distance(u.Pos, spawner.Pos) < 200));
-            int before = near();
-            Assert.True(StepUntil(world, 25, _ => near() > before));
+            var before = Of<Unit.Marine.Shell>(world, Team.Enemy).ToList();
+            var fresh = (Func<List<IUnit>>)(() => Of<Unit.Marine.Shell>(world, Team.Enemy).Except(before).Where(u => Geometry.Vec.distance(u.Pos, spawner.Pos) < 200).ToList());
+            Assert.True(StepUntil(world, 25, _ => fresh().Any()));
+            // Each marine of a wave stands on its own side of the spawner.
+            var spots = fresh().Select(u => (Math.Round(u.Pos.X), Math.Round(u.Pos.Y))).ToList();
+            Assert.Equal(spots.Count, spots.Distinct().Count());
         }
 
         [Theory]

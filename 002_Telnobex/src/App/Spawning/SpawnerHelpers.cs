@@ -48,7 +48,7 @@ internal static class SpawnerHelpers {
           var offset3 = Telnobex.Geometry.DomainTypes.vec(0.0, 50.0);
           var marine3 = Telnobex.DomainTypes.Spawn.NewMarine(pos3 + offset3, Telnobex.DomainTypes.Team.Enemy);
           var pos4 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
-          var offset4 = Telnobex.Geometry.DomainTypes.vec(50.0, 0.0);
+          var offset4 = Telnobex.Geometry.DomainTypes.vec(0.0, -50.0);
           spawnList = FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine1, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine2, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine3, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(Telnobex.DomainTypes.Spawn.NewMarine(pos4 + offset4, Telnobex.DomainTypes.Team.Enemy), FSharpList<Telnobex.DomainTypes.Spawn>.Empty))));
         }
       else
@@ -63,7 +63,7 @@ internal static class SpawnerHelpers {
           var offset3 = Telnobex.Geometry.DomainTypes.vec(0.0, 50.0);
           var marine3 = Telnobex.DomainTypes.Spawn.NewMarine(pos3 + offset3, Telnobex.DomainTypes.Team.Enemy);
           var pos4 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
-          var offset4 = Telnobex.Geometry.DomainTypes.vec(50.0, 0.0);
+          var offset4 = Telnobex.Geometry.DomainTypes.vec(0.0, -50.0);
           var marine4 = Telnobex.DomainTypes.Spawn.NewMarine(pos4 + offset4, Telnobex.DomainTypes.Team.Enemy);
           // The last four offsets are diagonal, placing marines at the corners around the spawner.
           var pos5 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
