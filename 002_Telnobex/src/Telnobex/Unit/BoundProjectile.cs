@@ -58,7 +58,7 @@ namespace Telnobex.Unit
                     new ProjectileClosures.AdvanceCoreClosure(ctx.Dt), core);
 
             // An advance that yields no core deals the damage to the target.
-            if (advanced == null)
+            if (advanced == null && core != null)
             {
                 ctx.Yield(DomainTypes.Effect.NewDamage(target, damage));
             }
