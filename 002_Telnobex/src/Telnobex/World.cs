@@ -226,7 +226,7 @@ namespace Telnobex
                 
             }
             global::Telnobex.Presentation.DomainTypes.Camera cam = humanPlayer.self.bam;
-            renderer.setResolution(renderer.getResolution());
+            renderer.setResolution(resolution);
             renderer.camera = cam;
             // Turns the whole screen, from (0,0) to the resolution, into a world rectangle so that
             // only the visible part of the map is drawn.
