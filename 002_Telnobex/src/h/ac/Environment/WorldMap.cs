@@ -9,10 +9,10 @@ namespace h.ac.Environment {
 
     internal static class WorldMap {
         /// <summary>
-        /// The 18 offsets of the 5x5 square around a cell, excluding the centre and the four cells
+        /// The 20 offsets of the 5x5 square around a cell, excluding the centre and the four cells
         /// at distance one on a diagonal.
         /// </summary>
-        internal static readonly FSharpList<VecI> RingOffsets = FSharpList<VecI>.Cons ( new VecI ( -2, -2 ), FSharpList<VecI>.Cons ( new VecI ( -2, -1 ), FSharpList<VecI>.Cons ( new VecI ( -2, 0 ), FSharpList<VecI>.Cons ( new VecI ( -2, 1 ), FSharpList<VecI>.Cons ( new VecI ( -2, 2 ), FSharpList<VecI>.Cons ( new VecI ( -1, -2 ), FSharpList<VecI>.Cons ( new VecI ( -1, 0 ), FSharpList<VecI>.Cons ( new VecI ( -1, 2 ), FSharpList<VecI>.Cons ( new VecI ( 0, -2 ), FSharpList<VecI>.Cons ( new VecI ( 0, 2 ), FSharpList<VecI>.Cons ( new VecI ( 1, -2 ), FSharpList<VecI>.Cons ( new VecI ( 1, 0 ), FSharpList<VecI>.Cons ( new VecI ( 1, 2 ), FSharpList<VecI>.Cons ( new VecI ( 2, -2 ), FSharpList<VecI>.Cons ( new VecI ( 2, -1 ), FSharpList<VecI>.Cons ( new VecI ( 2, 0 ), FSharpList<VecI>.Cons ( new VecI ( 2, 1 ), FSharpList<VecI>.Cons ( new VecI ( 2, 2 ), FSharpList<VecI>.Empty))))))))))))))))));
+        internal static readonly FSharpList<VecI> RingOffsets = FSharpList<VecI>.Cons ( new VecI ( -2, -2 ), FSharpList<VecI>.Cons ( new VecI ( -2, -1 ), FSharpList<VecI>.Cons ( new VecI ( -2, 0 ), FSharpList<VecI>.Cons ( new VecI ( -2, 1 ), FSharpList<VecI>.Cons ( new VecI ( -2, 2 ), FSharpList<VecI>.Cons ( new VecI ( -1, -2 ), FSharpList<VecI>.Cons ( new VecI ( -1, 0 ), FSharpList<VecI>.Cons ( new VecI ( -1, 2 ), FSharpList<VecI>.Cons ( new VecI ( 0, -2 ), FSharpList<VecI>.Cons ( new VecI ( 0, -1 ), FSharpList<VecI>.Cons ( new VecI ( 0, 1 ), FSharpList<VecI>.Cons ( new VecI ( 0, 2 ), FSharpList<VecI>.Cons ( new VecI ( 1, -2 ), FSharpList<VecI>.Cons ( new VecI ( 1, 0 ), FSharpList<VecI>.Cons ( new VecI ( 1, 2 ), FSharpList<VecI>.Cons ( new VecI ( 2, -2 ), FSharpList<VecI>.Cons ( new VecI ( 2, -1 ), FSharpList<VecI>.Cons ( new VecI ( 2, 0 ), FSharpList<VecI>.Cons ( new VecI ( 2, 1 ), FSharpList<VecI>.Cons ( new VecI ( 2, 2 ), FSharpList<VecI>.Empty))))))))))))))))))));
         /// <summary>
         /// One quarter, held as 0.25; written as 1.0/4.0 so the ratio stays visible.
         /// </summary>
