@@ -14,7 +14,7 @@ public static class Common
     public const double Tau = 2.0 * Math.PI;
 
     /// <summary>The value when it is one of the options ("one of these" match), else None.</summary>
-    public static FSharpOption<T> btp<T>(FSharpList<T> options, T value) =>
+    public static FSharpOption<T> oneOf<T>(FSharpList<T> options, T value) =>
         ListModule.Contains(value, options) ? FSharpOption<T>.Some(value) : null;
 
     [CompilationMapping(SourceConstructFlags.Module)]

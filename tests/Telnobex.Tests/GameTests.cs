@@ -89,8 +89,8 @@ namespace Telnobex.Tests
             Assert.True(game.graphicsManager.IsFullScreen);
             Press();
             Assert.False(game.graphicsManager.IsFullScreen);
-            Assert.Equal(windowSize.buh, game.graphicsManager.PreferredBackBufferWidth);
-            Assert.Equal(windowSize.bui, game.graphicsManager.PreferredBackBufferHeight);
+            Assert.Equal(windowSize.x, game.graphicsManager.PreferredBackBufferWidth);
+            Assert.Equal(windowSize.y, game.graphicsManager.PreferredBackBufferHeight);
         }
 
         [Fact]

@@ -50,7 +50,7 @@ namespace Telnobex.Tests
         static void Select(World world, IEnumerable<IUnit> units)
         {
             var player = world.HumanPlayer;
-            player.self = player.self with { bal = Unit.Selection.set(ListModule.OfSeq(units), player.self.bal) };
+            player.self = player.self with { selection = Unit.Selection.set(ListModule.OfSeq(units), player.self.selection) };
         }
 
         static FSharpList<Tuple<bool, string>> Objectives(FSharpList<GlobalEffect> effects) =>

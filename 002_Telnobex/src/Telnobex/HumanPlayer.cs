@@ -31,7 +31,7 @@ namespace Telnobex
         {
             // Only the camera changes; the selection, groups, minerals and mouse state are copied
             // from the current core.
-            set => self = new HumanPlayerCore(self.bal, value, self.groupList, self.bao, self.mouseDown);
+            set => self = new HumanPlayerCore(self.selection, value, self.groupList, self.minerals, self.mouseDown);
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Telnobex
             // it was.
             FSharpList<IUnit> selection = findAlike(world, resolution, area0, area1);
 
-            self = new HumanPlayerCore(Unit.Selection.set(selection, self.bal), self.bam, self.groupList, self.bao, self.mouseDown);
+            self = new HumanPlayerCore(Unit.Selection.set(selection, self.selection), self.camera, self.groupList, self.minerals, self.mouseDown);
         }
 
         /// <summary>
@@ -66,16 +66,16 @@ namespace Telnobex
             var area1 = rect.Item2;
 
             FSharpList<IUnit> selection = findAlike(world, resolution, area0, area1);
-            var xser = self.bal;
-            var yser = self.bal.unitList;
+            var xser = self.selection;
+            var yser = self.selection.unitList;
 
             // Except keeps only the found units not already selected, and these go after the
             // current ones. Already selected units keep their order and are never duplicated.
             self = new HumanPlayerCore(
                 Unit.Selection.set(Operators.op_Append(yser, ListModule.Except(yser, selection)), xser),
-                self.bam,
+                self.camera,
                 self.groupList,
-                self.bao,
+                self.minerals,
                 self.mouseDown);
         }
 
@@ -90,7 +90,7 @@ namespace Telnobex
         {
             FSharpList<IUnit> selection = findByRect(world, resolution, area.Item1, area.Item2);
 
-            self = new HumanPlayerCore(Unit.Selection.set(selection, self.bal), self.bam, self.groupList, self.bao, self.mouseDown);
+            self = new HumanPlayerCore(Unit.Selection.set(selection, self.selection), self.camera, self.groupList, self.minerals, self.mouseDown);
         }
 
         /// <summary>
@@ -103,26 +103,26 @@ namespace Telnobex
         public void SelectAppend(IWorld world, VecI resolution, Tuple<VecI, VecI> area)
         {
             FSharpList<IUnit> selection = findByRect(world, resolution, area.Item1, area.Item2);
-            var units = self.bal.unitList;
+            var units = self.selection.unitList;
             // Same merge as the alike append: new units go after the current ones, without
             // duplicates.
             self = new HumanPlayerCore(
-                Unit.Selection.set(Operators.op_Append(units, ListModule.Except(units, selection)), self.bal),
-                self.bam,
+                Unit.Selection.set(Operators.op_Append(units, ListModule.Except(units, selection)), self.selection),
+                self.camera,
                 self.groupList,
-                self.bao,
+                self.minerals,
                 self.mouseDown);
         }
 
         /// <summary>
         /// Cycle selection
         /// </summary>
-        public void Cycle() => self = new HumanPlayerCore(Unit.Selection.cycle(self.bal), self.bam, self.groupList, self.bao, self.mouseDown);
+        public void Cycle() => self = new HumanPlayerCore(Unit.Selection.cycle(self.selection), self.camera, self.groupList, self.minerals, self.mouseDown);
 
         /// <summary>
         /// <see cref="Minerals"/> property
         /// </summary>
-        public int Minerals { set => self = new HumanPlayerCore(self.bal, self.bam, self.groupList, value, self.mouseDown); }
+        public int Minerals { set => self = new HumanPlayerCore(self.selection, self.camera, self.groupList, value, self.mouseDown); }
 
         /// <summary>
         /// Only the midpoint of the dragged rectangle is used to pick a unit. Similar units are
@@ -132,26 +132,26 @@ namespace Telnobex
         {
             // The world area covered by the full screen, from the top-left pixel to the resolution
             // corner.
-            var areaVec = new Tuple<Vec, Vec>(screenToWorld(new VecI(0, 0), resolution, self.bam), screenToWorld(resolution, resolution, self.bam));
+            var areaVec = new Tuple<Vec, Vec>(screenToWorld(new VecI(0, 0), resolution, self.camera), screenToWorld(resolution, resolution, self.camera));
 
             // This is the midpoint of the rectangle. For example, tl (10,20) and br (30,40) give
             // (-20,-20)/2 + (30,40) = (20,30).
-            var screenMid = screenToWorld((tl - br) / 2 + br, resolution, self.bam);
+            var screenMid = screenToWorld((tl - br) / 2 + br, resolution, self.camera);
             FSharpList<IUnit> filtered = SeqModule.ToList(SeqModule.Filter(Unit.Unit.isSelectable, world.FindInRect(areaVec)));
 
             // A null option means no unit was picked; the current selection is then returned
             // unchanged.
-            if (Detail.trySelectOneUnit(screenMid, self.bal.unitList, filtered) is { } oneUnit)
+            if (Detail.trySelectOneUnit(screenMid, self.selection.unitList, filtered) is { } oneUnit)
                 return UnitQuery.QueryUnits(world, areaVec, oneUnit.Value.AbilityGroup);
 
-            return self.bal.unitList;
+            return self.selection.unitList;
         }
 
         internal FSharpList<IUnit> findByRect(IWorld world, VecI resolution, VecI area0, VecI area1)
         {
             // The screen corners are converted with the current camera, so the result depends on
             // where the camera is when the call is made.
-            var areaVec = new Tuple<Vec, Vec>(screenToWorld(area0, resolution, self.bam), screenToWorld(area1, resolution, self.bam));
+            var areaVec = new Tuple<Vec, Vec>(screenToWorld(area0, resolution, self.camera), screenToWorld(area1, resolution, self.camera));
 
             FSharpList<IUnit> filtered = SeqModule.ToList(SeqModule.Filter(Unit.Unit.isSelectable, world.FindInRect(areaVec)));
 
@@ -166,10 +166,10 @@ namespace Telnobex
             // corner.
             if (result.TailOrNull == null)
             {
-                if (Detail.trySelectOneUnit(screenZero, self.bal.unitList, filtered) is { } oneUnit)
+                if (Detail.trySelectOneUnit(screenZero, self.selection.unitList, filtered) is { } oneUnit)
                     return FSharpList<IUnit>.Cons(oneUnit.Value, FSharpList<IUnit>.Empty);
 
-                return self.bal.unitList;
+                return self.selection.unitList;
             }
 
             return result;

@@ -7,22 +7,22 @@ namespace Telnobex {
 
 	[Serializable]
 	public sealed record HumanPlayerCore {
-		internal Selection bal;
-		internal Telnobex.Presentation.DomainTypes.Camera bam;
+		internal Selection selection;
+		internal Telnobex.Presentation.DomainTypes.Camera camera;
 		/// <summary>
 		/// Each inner list is one unit group.
 		/// </summary>
 		internal FSharpList<FSharpList<IUnit>> groupList;
-		internal int bao;
+		internal int minerals;
 		internal bool mouseDown;
 
-		public Selection Selection => bal;
+		public Selection Selection => selection;
 
-		public Telnobex.Presentation.DomainTypes.Camera Camera => bam;
+		public Telnobex.Presentation.DomainTypes.Camera Camera => camera;
 
 		public FSharpList<FSharpList<IUnit>> Groups => groupList;
 
-		public int Minerals => bao;
+		public int Minerals => minerals;
 
 		public bool MouseIsDown => mouseDown;
 
@@ -30,10 +30,10 @@ namespace Telnobex {
 		/// Fields are set only here, so a changed player state needs a new instance.
 		/// </summary>
 		public HumanPlayerCore(Selection selection, Telnobex.Presentation.DomainTypes.Camera camera, FSharpList<FSharpList<IUnit>> groups, int minerals, bool mouseIsDown) {
-			this.bal = selection;
-			this.bam = camera;
+			this.selection = selection;
+			this.camera = camera;
 			this.groupList = groups;
-			this.bao = minerals;
+			this.minerals = minerals;
 			this.mouseDown = mouseIsDown;
 		}
 	}

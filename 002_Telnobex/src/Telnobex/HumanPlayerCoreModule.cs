@@ -30,10 +30,10 @@ namespace Telnobex
             {
                 case GroupEvent.Select select:
                 {
-                    var selection = @this.bal;
+                    var selection = @this.selection;
                     // Recalls group select.Item into the current selection; the groups themselves
                     // stay unchanged.
-                    return new HumanPlayerCore(Unit.Selection.set(@this.groupList[select.Item], selection), @this.bam, @this.groupList, @this.bao, @this.mouseDown);
+                    return new HumanPlayerCore(Unit.Selection.set(@this.groupList[select.Item], selection), @this.camera, @this.groupList, @this.minerals, @this.mouseDown);
                 }
                 case GroupEvent.ExclusiveCreate exclusiveCreate:
                 {
@@ -43,11 +43,11 @@ namespace Telnobex
                     var mapping = FuncConvert.FromFunc<int, UnitList, UnitList>((index, group) =>
                     {
                         if (index == i)
-                            return @this.bal.unitList;
+                            return @this.selection.unitList;
                         // ListModule.Except returns the elements of its second list that are
                         // absent from the first, so this yields units of the selection that are
                         // not already in group.
-                        return ListModule.Except(@this.bal.unitList, group);
+                        return ListModule.Except(@this.selection.unitList, group);
                     });
 
                     return mapGroups(FuncConvert.FromFunc<GroupList, GroupList>(groups => ListModule.MapIndexed(mapping, groups)), @this);
@@ -58,8 +58,8 @@ namespace Telnobex
                     var mapping = FuncConvert.FromFunc<int, UnitList, UnitList>((index, group) =>
                     {
                         if (index == i)
-                            return ListModule.Append(group, ListModule.Except(group, @this.bal.unitList));
-                        return ListModule.Except(@this.bal.unitList, group);
+                            return ListModule.Append(group, ListModule.Except(group, @this.selection.unitList));
+                        return ListModule.Except(@this.selection.unitList, group);
                     });
 
                     return mapGroups(FuncConvert.FromFunc<GroupList, GroupList>(groups => ListModule.MapIndexed(mapping, groups)), @this);
@@ -67,7 +67,7 @@ namespace Telnobex
                 case GroupEvent.Create create:
                 {
                     var i = create.Item;
-                    var elements = @this.bal.unitList;
+                    var elements = @this.selection.unitList;
                     // Replaces group i with the current selection and leaves the other groups
                     // untouched, so one unit may belong to several groups.
                     return mapGroups(FuncConvert.FromFunc<GroupList, GroupList>(groups => Extensions.List.set(i, elements, groups)), @this);
@@ -75,7 +75,7 @@ namespace Telnobex
                 case GroupEvent.Append append:
                 {
                     var i = append.Item;
-                    var elements = @this.bal.unitList;
+                    var elements = @this.selection.unitList;
                     // Keeps the list and appends its units that are not in the selection; a unit
                     // already in both lists is not added twice.
                     var fn = FuncConvert.FromFunc<UnitList, UnitList>(list => ListModule.Append(list, ListModule.Except(list, elements)));
@@ -90,7 +90,7 @@ namespace Telnobex
         /// Replaces the groups with the result of f; every other field is kept.
         public static HumanPlayerCore mapGroups(FSharpFunc<GroupList, GroupList> f, HumanPlayerCore @this)
         {
-            return new HumanPlayerCore(@this.bal, @this.bam, f.Invoke(@this.groupList), @this.bao, @this.mouseDown);
+            return new HumanPlayerCore(@this.selection, @this.camera, f.Invoke(@this.groupList), @this.minerals, @this.mouseDown);
         }
     }
 }

@@ -1,5 +1,5 @@
 namespace Telnobex.IL {
     public static class VecExtensions {
-        public static Microsoft.Xna.Framework.Vector2 toXNA(this Geometry.DomainTypes.Vec @this) => new Microsoft.Xna.Framework.Vector2((float)@this.bsy, (float)@this.bsz);
+        public static Microsoft.Xna.Framework.Vector2 toXNA(this Geometry.DomainTypes.Vec @this) => new Microsoft.Xna.Framework.Vector2((float)@this.x, (float)@this.y);
     }
 }

@@ -76,9 +76,9 @@ namespace Telnobex {
         }
         // The level form needs exactly two tokens, e.g. "load forest".
         if (source2.TailOrNull != null && source2.TailOrNull.TailOrNull == null) {
-          // The first token is passed to Common.btp together with the words "level" and "load".
+          // The first token is passed to Common.oneOf together with the words "level" and "load".
           // The branch continues only when it returns a value.
-          global::Microsoft.FSharp.Core.FSharpOption<string> matchValue = global::Common.btp<string>(global::Microsoft.FSharp.Collections.FSharpList<string>.Cons("level", global::Microsoft.FSharp.Collections.FSharpList<string>.Cons("load", global::Microsoft.FSharp.Collections.FSharpList<string>.Empty)), source.HeadOrDefault);
+          global::Microsoft.FSharp.Core.FSharpOption<string> matchValue = global::Common.oneOf<string>(global::Microsoft.FSharp.Collections.FSharpList<string>.Cons("level", global::Microsoft.FSharp.Collections.FSharpList<string>.Cons("load", global::Microsoft.FSharp.Collections.FSharpList<string>.Empty)), source.HeadOrDefault);
           if (matchValue != null) {
             string levelName = source2.HeadOrDefault;
             // The level name must be an exact key of Levels.worldFactories. That map is the only
@@ -95,7 +95,7 @@ namespace Telnobex {
           }
         }
       }
-      // Also reached when a two-word level/load line fails the Common.btp check.
+      // Also reached when a two-word level/load line fails the Common.oneOf check.
       return ParseGlobalCommand(inputString, null);
     }
     

@@ -188,7 +188,7 @@ namespace Telnobex
           Vec s = Environment.WorldMap.size.Invoke(world.Map);
           // Float is scaled by the map size on each axis, so every candidate falls inside the map
           // bounds.
-          pos = GeometryTypes.vec(random.Float() * s.bsy, random.Float() * s.bsz);
+          pos = GeometryTypes.vec(random.Float() * s.x, random.Float() * s.y);
           DomainTypes.WorldMap copy = world.Map;
           // traversable is curried, taking the position and then the map, so Invoke is chained
           // twice.

@@ -378,7 +378,7 @@ namespace Telnobex
         var player = world.HumanPlayer;
         // The comparison is strict, so the wait holds at exactly 150 and passes at 151. The script
         // state argument is ignored; only the world's human player is read.
-        return player.self.bao > 150;
+        return player.self.minerals > 150;
       }
     }
 

@@ -217,9 +217,9 @@ this.world = world;
 public override bool Invoke(ScriptState state)
 {
 HumanPlayer player = world.HumanPlayer;
-// Passes only while exactly five entries are in player.self.bal.unitList; a sixth entry keeps the wait
+// Passes only while exactly five entries are in player.self.selection.unitList; a sixth entry keeps the wait
 // from ending just as surely as a fourth does.
-return player.self.bal.unitList.Length == 5;
+return player.self.selection.unitList.Length == 5;
 }
 
 }

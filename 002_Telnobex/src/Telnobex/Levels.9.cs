@@ -36,7 +36,7 @@ namespace Telnobex {
       /// </summary>
       public override bool Invoke(ScriptState state) {
         HumanPlayer player = world.HumanPlayer;
-        FSharpList<DomainTypes.IUnit> selection = player.self.bal.unitList;
+        FSharpList<DomainTypes.IUnit> selection = player.self.selection.unitList;
         return ListContains<DomainTypes.IUnit>(minion, selection);
       }
     }
@@ -201,7 +201,7 @@ namespace Telnobex {
         World world = new World(resourceManager, worldMap2, new DelayWorldStep(script));
 
         HumanPlayer player = world.HumanPlayer;
-        Telnobex.Presentation.DomainTypes.Camera camera = world.HumanPlayer.self.bam;
+        Telnobex.Presentation.DomainTypes.Camera camera = world.HumanPlayer.self.camera;
         Telnobex.Geometry.DomainTypes.Vec offset = Telnobex.Geometry.DomainTypes.vec(0, 100);
         // The camera centres 100 units past the marine on y, at (400, 500). Only the position
         // changes, and the three scale fields are copied from the current camera so zoom is kept.

@@ -46,7 +46,7 @@ namespace Telnobex {
     /// <summary>
     /// An enemy tank set into siege mode where it stands.
     /// </summary>
-    internal static DomainTypes.IUnit bbn(World world, Unit.Context ctx, Geometry.DomainTypes.Vec pos) {
+    internal static DomainTypes.IUnit siegedEnemyTank(World world, Unit.Context ctx, Geometry.DomainTypes.Vec pos) {
       var tank=new Unit.Tank.Shell(world, pos, DomainTypes.Team.Enemy);
       tank.Command(ctx, new Tuple<Common.DomainTypes.AbilityScheduling, Common.DomainTypes.Ability, Geometry.DomainTypes.Vec>(Common.DomainTypes.AbilityScheduling.Immediate, Common.DomainTypes.Ability.Ability1, pos));
       return tank;
@@ -270,7 +270,7 @@ namespace Telnobex {
       public Geometry.DomainTypes.Vec pos;
       /// <summary>
       /// Tests one cell of a grid around pos. Index (column,row) is shifted by 5, so (5,5) becomes
-      /// VecI(0,0) and lies on pos itself. Whatever bsu returns is scaled by 20 before it is added
+      /// VecI(0,0) and lies on pos itself. Whatever toVec returns is scaled by 20 before it is added
       /// to pos. The result comes only from WorldMap.traversable at that point, and the world's
       /// units are not consulted.
       /// </summary>
@@ -281,7 +281,7 @@ namespace Telnobex {
         Geometry.DomainTypes.Vec offset;
         {
           Geometry.DomainTypes.Vec cell;
-          cell = Geometry.DomainTypes.bsu(
+          cell = Geometry.DomainTypes.toVec(
             new Common.DomainTypes.VecI(column - 5, row - 5));
           offset = cell * 20.0;
         }
@@ -334,7 +334,7 @@ namespace Telnobex {
       /// <summary>
       /// Each call moves the sequence one step and returns 1 when a unit was placed in current, or
       /// 0 when the sequence is finished. A fresh enumerator starts at step 0, which falls to the
-      /// default branch. The full order is three bbn units at offsets (40,60), (60,-20) and
+      /// default branch. The full order is three siegedEnemyTank units at offsets (40,60), (60,-20) and
       /// (-80,0), then five enemy shells, eight units in all. No step ever goes back, so each
       /// enumeration yields every unit exactly once.
       /// </summary>
@@ -342,11 +342,11 @@ namespace Telnobex {
         switch (this.StepIndex) {
           case 1:
             this.StepIndex=2;
-            this.current=Levels.bbn(this.world, this.ctx, this.pos+Geometry.DomainTypes.vec(60.0, -20.0));
+            this.current=Levels.siegedEnemyTank(this.world, this.ctx, this.pos+Geometry.DomainTypes.vec(60.0, -20.0));
             return 1;
           case 2:
             this.StepIndex=3;
-            this.current=Levels.bbn(this.world, this.ctx, this.pos+Geometry.DomainTypes.vec(-80.0, 0.0));
+            this.current=Levels.siegedEnemyTank(this.world, this.ctx, this.pos+Geometry.DomainTypes.vec(-80.0, 0.0));
             return 1;
           case 3:
             this.StepIndex=4;
@@ -383,7 +383,7 @@ namespace Telnobex {
           // (200,200) that is (240,260).
           default:
             this.StepIndex=1;
-            this.current=Levels.bbn(this.world, this.ctx, this.pos+Geometry.DomainTypes.vec(40.0, 60.0));
+            this.current=Levels.siegedEnemyTank(this.world, this.ctx, this.pos+Geometry.DomainTypes.vec(40.0, 60.0));
             return 1;
         }
       }

@@ -210,7 +210,7 @@ namespace Telnobex
                 {
                     // The commands depend on the current minerals, so what can be afforded is
                     // decided afresh each time this list is built.
-                    var commands = getCommands.Invoke(humanPlayer.self.bao).Invoke(world_.Selection);
+                    var commands = getCommands.Invoke(humanPlayer.self.minerals).Invoke(world_.Selection);
                     // Choose keeps only the commands that abilityProcessor maps to Some, so the
                     // filter can both hide commands and reshape them.
                     foreach (var command in SeqModule.Choose(uiFilter.abilityProcessor, commands))
@@ -254,7 +254,7 @@ namespace Telnobex
                     yield return NewNotification(new NotificationInfo(new UI.DomainTypes.Pos(new VecI(0, 390 - 20 * (entry.Item1 + 1)), new VecI(220, 20)), entry.Item2.Item2, entry.Item2.Item1, entry.Item2.Item3));
                 }
 
-                yield return NewText(new TextInfo(new UI.DomainTypes.Pos(new VecI(10, 390), new VecI(400, 30)), 1f, $"Minerals: {humanPlayer.self.bao}", false));
+                yield return NewText(new TextInfo(new UI.DomainTypes.Pos(new VecI(10, 390), new VecI(400, 30)), 1f, $"Minerals: {humanPlayer.self.minerals}", false));
 
                 yield return NewKeyHook(new KeyHookInfo<GlobalEffect>(Keys.F10, FuncConvert.FromFunc<FUnit, GlobalEffect>((_) => GlobalEffect.TogglePause)));
                 yield return NewKeyHook(new KeyHookInfo<GlobalEffect>(Keys.F12, FuncConvert.FromFunc<FUnit, GlobalEffect>((_) => GlobalEffect.FlipShowUnitDebugInfo)));

@@ -154,7 +154,7 @@ namespace Telnobex
     internal void respond (global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect> response, global::Telnobex.Common.DomainTypes.VecI resolution_, double dt, List<System.Tuple<global::Telnobex.Common.DomainTypes.AbilityScheduling, global::Telnobex.Common.DomainTypes.Ability, global::Telnobex.Geometry.DomainTypes.Vec>> commands)
     {
       var player = world.HumanPlayer;
-      var camera = player.self.bam;
+      var camera = player.self.camera;
       switch (response)
       {
       case global::Telnobex.UI.DomainTypes.UIResponse<GlobalEffect>.Action action:
@@ -268,8 +268,8 @@ namespace Telnobex
     /// </summary>
     internal void setResolution (global::Telnobex.Common.DomainTypes.VecI resolution)
     {
-      graphicsManager.PreferredBackBufferWidth = resolution.buh;
-      graphicsManager.PreferredBackBufferHeight = resolution.bui;
+      graphicsManager.PreferredBackBufferWidth = resolution.x;
+      graphicsManager.PreferredBackBufferHeight = resolution.y;
       graphicsManager.ApplyChanges();
     }
     /// <summary>
@@ -308,7 +308,7 @@ namespace Telnobex
           
             // Starts a 0.5 tween from the camera's current offset to the target; the tween value
             // is kept in cameraPos.
-            game.cameraPos = FSharpOption<global::Telnobex.Presentation.DomainTypes.TweenedVec>.Some(global::Telnobex.Presentation.TweenedVec.init(0.5, world.HumanPlayer.self.bam.viewOffset, pos));
+            game.cameraPos = FSharpOption<global::Telnobex.Presentation.DomainTypes.TweenedVec>.Some(global::Telnobex.Presentation.TweenedVec.init(0.5, world.HumanPlayer.self.camera.viewOffset, pos));
           }
           break;
       case GlobalEffect.Tags.PushUIState:
@@ -397,7 +397,7 @@ namespace Telnobex
             var cameraOwner = world.HumanPlayer;
             // The relative point is scaled component by component by the map size; the three scale
             // values are carried over unchanged.
-            player.Camera = new global::Telnobex.Presentation.DomainTypes.Camera(global::Telnobex.Geometry.Vec.cMul(p, global::Telnobex.Environment.WorldMap.size.Invoke(world.Map)), cameraOwner.self.bam.viewScale, cameraOwner.self.bam.viewTargetScale, cameraOwner.self.bam.viewOldScale);
+            player.Camera = new global::Telnobex.Presentation.DomainTypes.Camera(global::Telnobex.Geometry.Vec.cMul(p, global::Telnobex.Environment.WorldMap.size.Invoke(world.Map)), cameraOwner.self.camera.viewScale, cameraOwner.self.camera.viewTargetScale, cameraOwner.self.camera.viewOldScale);
           }
           break;
       case GlobalEffect.Tags.TogglePause:
@@ -417,11 +417,11 @@ namespace Telnobex
             global::Telnobex.Common.DomainTypes.Settings settings = world.Settings;
             // Settings are replaced as a whole; only the third field is inverted.
             world_.Settings = new global::Telnobex.Common.DomainTypes.Settings(
-              settings.bua, 
-              settings.bub, 
-              !world.Settings.buc, 
-              settings.bud, 
-              settings.bue);
+              settings.renderPointer, 
+              settings.hideFog, 
+              !world.Settings.showGrid, 
+              settings.debugMode, 
+              settings.showConsole);
           }
           break;
       case GlobalEffect.Tags.FlipShowUnitDebugInfo:
@@ -430,11 +430,11 @@ namespace Telnobex
             global::Telnobex.Common.DomainTypes.Settings settings = world.Settings;
             // Only the fourth field is inverted; the others are copied.
             world_.Settings = new global::Telnobex.Common.DomainTypes.Settings(
-              settings.bua, 
-              settings.bub, 
-              settings.buc, 
-              !world.Settings.bud, 
-              settings.bue);
+              settings.renderPointer, 
+              settings.hideFog, 
+              settings.showGrid, 
+              !world.Settings.debugMode, 
+              settings.showConsole);
           }
           break;
       case GlobalEffect.Tags.FlipShowConsole:
@@ -442,13 +442,13 @@ namespace Telnobex
             global::Telnobex.World world_ = world;
             global::Telnobex.Common.DomainTypes.Settings settings = world.Settings;
             world_.Settings = new global::Telnobex.Common.DomainTypes.Settings(
-              settings.bua, 
-              settings.bub, 
-              settings.buc, 
-              settings.bud, 
-              !world.Settings.bue);
+              settings.renderPointer, 
+              settings.hideFog, 
+              settings.showGrid, 
+              settings.debugMode, 
+              !world.Settings.showConsole);
             // The console follows the new value of the fifth field.
-            console.Visible = world.Settings.bue;
+            console.Visible = world.Settings.showConsole;
           }
           break;
       case GlobalEffect.Tags.ToggleFog:
@@ -457,11 +457,11 @@ namespace Telnobex
             global::Telnobex.Common.DomainTypes.Settings settings = world.Settings;
             // Only the second field, which hides the fog, is inverted.
             world_.Settings = new global::Telnobex.Common.DomainTypes.Settings(
-              settings.bua, 
-              !world.Settings.bub, 
-              settings.buc, 
-              settings.bud, 
-              settings.bue);
+              settings.renderPointer, 
+              !world.Settings.hideFog, 
+              settings.showGrid, 
+              settings.debugMode, 
+              settings.showConsole);
           }
           break;
       case GlobalEffect.Tags.ToggleFullscreen:

@@ -165,7 +165,7 @@ namespace Telnobex
             // The squad center is computed lazily, so it is only worked out if the resolver asks
             // for it, and then only once for all units.
             global::System.Lazy<global::Telnobex.Geometry.DomainTypes.Vec> pathToPos = global::Microsoft.FSharp.Control.LazyExtensions.Create<global::Telnobex.Geometry.DomainTypes.Vec>(new global::App.Spawning.ScriptClosures.SquadCenterGetter(this));
-            return global::Microsoft.FSharp.Collections.SeqModule.Map<DomainTypes.IUnit, global::System.Tuple<DomainTypes.IUnit, global::System.Tuple<global::Telnobex.Common.DomainTypes.AbilityScheduling, global::Telnobex.Common.DomainTypes.Ability, global::Telnobex.Geometry.DomainTypes.Vec>>>(new global::App.Spawning.ScriptClosures.AbilityTargetResolver(this, command, pathToPos), ((global::System.Collections.Generic.IEnumerable<DomainTypes.IUnit>)(humanPlayer.self.bal.unitList)));
+            return global::Microsoft.FSharp.Collections.SeqModule.Map<DomainTypes.IUnit, global::System.Tuple<DomainTypes.IUnit, global::System.Tuple<global::Telnobex.Common.DomainTypes.AbilityScheduling, global::Telnobex.Common.DomainTypes.Ability, global::Telnobex.Geometry.DomainTypes.Vec>>>(new global::App.Spawning.ScriptClosures.AbilityTargetResolver(this, command, pathToPos), ((global::System.Collections.Generic.IEnumerable<DomainTypes.IUnit>)(humanPlayer.self.selection.unitList)));
         }
         /// <summary>
         /// Moves the world one tick forward without drawing.
@@ -197,7 +197,7 @@ namespace Telnobex
             {
                global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit();
             }
-            global::Telnobex.Unit.Context ctx = new global::Telnobex.Unit.Context(dt, random, settings.bue);
+            global::Telnobex.Unit.Context ctx = new global::Telnobex.Unit.Context(dt, random, settings.showConsole);
             foreach (var action in actions)
             {
                 foreach (var order in global::Microsoft.FSharp.Collections.SeqModule.ToList(Formation(action)))
@@ -225,12 +225,12 @@ namespace Telnobex
             {
                 
             }
-            global::Telnobex.Presentation.DomainTypes.Camera cam = humanPlayer.self.bam;
+            global::Telnobex.Presentation.DomainTypes.Camera cam = humanPlayer.self.camera;
             renderer.setResolution(resolution);
             renderer.camera = cam;
             // Turns the whole screen, from (0,0) to the resolution, into a world rectangle so that
             // only the visible part of the map is drawn.
-            global::System.Tuple<global::Telnobex.Geometry.DomainTypes.Vec, global::Telnobex.Geometry.DomainTypes.Vec> visibleRect = global::Telnobex.Presentation.Camera.screenToWorldRect(new global::Telnobex.Common.DomainTypes.VecI(0, 0), resolution, resolution, humanPlayer.self.bam);
+            global::System.Tuple<global::Telnobex.Geometry.DomainTypes.Vec, global::Telnobex.Geometry.DomainTypes.Vec> visibleRect = global::Telnobex.Presentation.Camera.screenToWorldRect(new global::Telnobex.Common.DomainTypes.VecI(0, 0), resolution, resolution, humanPlayer.self.camera);
             DomainTypes.WorldMap worldMap = map;
             global::Telnobex.Environment.WorldMap.render(renderer, visibleRect.Item1, visibleRect.Item2, settings, worldMap);
             global::Microsoft.FSharp.Collections.FSharpList<DomainTypes.IUnit> x = units;
@@ -246,7 +246,7 @@ namespace Telnobex
                    DomainTypes.IUnit shownUnit = unit;
                    global::Telnobex.Presentation.Renderer unitRenderer = renderer;
                    global::Telnobex.Common.DomainTypes.Settings unitSettings = settings;
-                   DomainTypes.Selection selection = humanPlayer.self.bal;
+                   DomainTypes.Selection selection = humanPlayer.self.selection;
                    shownUnit.Render(unitRenderer, unitSettings, selection);
                    global::Telnobex.Presentation.Renderer renderer_ = renderer;
                    global::Telnobex.Common.DomainTypes.VecI drawElementArg000 = global::Telnobex.Environment.WorldMap.Detail.worldToMap(unit.Pos);
@@ -255,7 +255,7 @@ namespace Telnobex
                    int tmp = ((int)((double)unit.Radius / 16d));
                    global::Telnobex.Common.DomainTypes.VecI drawElementArg000_ = new global::Telnobex.Common.DomainTypes.VecI(tmp, tmp);
                    float drawElementArg001 = 0.75f;
-                   DomainTypes.Selection minimapSelection = humanPlayer.self.bal;
+                   DomainTypes.Selection minimapSelection = humanPlayer.self.selection;
                    renderer_.DrawMinimap(drawElementArg000, drawElementArg000_, drawElementArg001, global::Telnobex.Unit.Unit.color(minimapSelection, unit));
                 }
                 x = _unitsTail;
@@ -279,7 +279,7 @@ namespace Telnobex
                 
             }
             units = global::Microsoft.FSharp.Core.Operators.op_Append<DomainTypes.IUnit>(units, global::Microsoft.FSharp.Collections.FSharpList<DomainTypes.IUnit>.Cons(unit, global::Microsoft.FSharp.Collections.FSharpList<DomainTypes.IUnit>.Empty));
-            ((global::QuadTrees.Common.QuadTreeCommon<global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>, global::QuadTrees.QTreeRect.QuadTreeRectNode<global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>, global::System.Drawing.RectangleF>, global::System.Drawing.RectangleF>)(quadTreeCache.bta)).Add(new global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>(unit, global::Telnobex.Geometry.Circle.boundingRectangleF(unit.Pos, unit.Radius)));
+            ((global::QuadTrees.Common.QuadTreeCommon<global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>, global::QuadTrees.QTreeRect.QuadTreeRectNode<global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>, global::System.Drawing.RectangleF>, global::System.Drawing.RectangleF>)(quadTreeCache.quadTreeRect)).Add(new global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>(unit, global::Telnobex.Geometry.Circle.boundingRectangleF(unit.Pos, unit.Radius)));
         }
         #region DomainTypes.IWorld Members
         [global::Microsoft.FSharp.Core.CompilationArgumentCounts(new[] {1, 1})]
@@ -367,7 +367,7 @@ namespace Telnobex
                 // Reads through the self-reference, so it fails if that reference has not been set
                 // yet.
                 global::Telnobex.HumanPlayer player = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<global::Telnobex.World>(@this.contents).HumanPlayer;
-                return player.self.bal;
+                return player.self.selection;
             }
         }
         DomainTypes.CommonTextures DomainTypes.IWorld.CommonTextures

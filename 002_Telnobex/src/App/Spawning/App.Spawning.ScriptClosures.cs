@@ -207,20 +207,20 @@ namespace App.Spawning
                         // Minerals are deducted only when both checks pass; a rejected order costs
                         // nothing. For example, with 100 minerals a cost of 150 is refused and a
                         // cost of 50 leaves 50.
-                        if (cost > @this.humanPlayer.self.bao)
+                        if (cost > @this.humanPlayer.self.minerals)
                         {
                             StateIndex = 2;
                             current = GlobalEffect.NewNotify(new Notification(((IUnit)producer).Pos, "Not enough minerals.", Severity.Warning, false));
                             return 1;
                         }
-                        @this.humanPlayer.Minerals = @this.humanPlayer.self.bao - cost;
+                        @this.humanPlayer.Minerals = @this.humanPlayer.self.minerals - cost;
                         producer.Build(task);
                         ClearProduction();
                         return Finish();
 
                     case Effect.CancelProduction cancel:
                         // The amount returned by Cancel is added back to the player's minerals.
-                        @this.humanPlayer.Minerals = @this.humanPlayer.self.bao + cancel.item.Cancel();
+                        @this.humanPlayer.Minerals = @this.humanPlayer.self.minerals + cancel.item.Cancel();
                         return Finish();
 
                     case Effect.Notify notify:
@@ -244,7 +244,7 @@ namespace App.Spawning
                         // Effect case added without a branch here would throw
                         // InvalidCastException.
                         Effect.YieldMinerals yieldMinerals = (Effect.YieldMinerals)effect;
-                        @this.humanPlayer.Minerals = @this.humanPlayer.self.bao + yieldMinerals.item;
+                        @this.humanPlayer.Minerals = @this.humanPlayer.self.minerals + yieldMinerals.item;
                         return Finish();
                 }
             }
@@ -436,7 +436,7 @@ namespace App.Spawning
                 // Averages the positions of the player's units through smartAvg with parameter
                 // 100. GetValue throws if the result is None, so this must only be forced while
                 // the list is non-empty.
-                return OptionModule.GetValue<Vec>(Telnobex.Detail.smartAvg(100d, ListModule.Map<IUnit, Vec>(new UnitPositionSelector(), World.humanPlayer.self.bal.unitList)));
+                return OptionModule.GetValue<Vec>(Telnobex.Detail.smartAvg(100d, ListModule.Map<IUnit, Vec>(new UnitPositionSelector(), World.humanPlayer.self.selection.unitList)));
             }
         }
 

@@ -34,7 +34,7 @@ namespace App.Spawning
       HumanPlayer humanPlayer = game.world.HumanPlayer;
       Camera camera;
       HumanPlayer humanPlayer2 = game.world.HumanPlayer;
-      camera = humanPlayer2.self.bam;
+      camera = humanPlayer2.self.camera;
       humanPlayer.Camera = new Camera(pos,camera.viewScale,camera.viewTargetScale,camera.viewOldScale);
     }
 

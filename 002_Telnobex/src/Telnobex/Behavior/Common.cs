@@ -53,7 +53,7 @@ namespace Telnobex.Behavior
             {
                 Vec along = Telnobex.Geometry.Vec.normalize(segment.Item2 - segment.Item1);
                 Vec offset = corrected - segment.Item1;
-                Vec closest = segment.Item1 + along * (offset.bsy * along.bsy + offset.bsz * along.bsz);
+                Vec closest = segment.Item1 + along * (offset.x * along.x + offset.y * along.y);
                 Vec away = Telnobex.Geometry.Vec.normalize(corrected - closest);
                 if (away.Equals(Vec.Zero)) away = Telnobex.Geometry.Vec.normalize(pos - closest);
                 corrected = closest + away * radius;
@@ -183,13 +183,13 @@ namespace Telnobex.Behavior
                 // Pushes away from the other unit, since the direction to it is subtracted.
                 Vec direction = Telnobex.Geometry.Vec.normalize(other.Pos - this.@this.Pos);
                 double distance = Telnobex.Geometry.Vec.distance(this.@this.Pos, other.Pos);
-                // At zero distance the direction is undefined, so a value from info.bug is used as
+                // At zero distance the direction is undefined, so a value from info.random is used as
                 // the strength. Otherwise strength is 50000 / distance²; at distance 10 that is
                 // 500, scaled by the frame time.
                 double strength = distance == 0.0
-                    ? info.bug.Float() * 1.0
+                    ? info.random.Float() * 1.0
                     : 10000.0 / distance / distance * 5.0;
-                return velocity - direction * strength * info.buf;
+                return velocity - direction * strength * info.dt;
             }
         }
     }

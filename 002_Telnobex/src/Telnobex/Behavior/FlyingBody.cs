@@ -35,7 +35,7 @@ namespace Telnobex.Behavior
         public static DomainTypes.FlyingBody update(UpdateInfo info, IWorld world, DomainTypes.FlyingBody @this)
         {
             // The frame's time step; every rate below is scaled by it.
-            double deltaTime = info.buf;
+            double deltaTime = info.dt;
             var destPos = @this.dest as DomainTypes.Detail.Dest.Pos;
             // Units with the flying flag never path-find and keep a null path; ground-mode units
             // ask the map for a route only while heading to a position.

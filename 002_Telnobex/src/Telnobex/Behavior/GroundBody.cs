@@ -86,7 +86,7 @@ namespace Telnobex.Behavior
             /// </summary>
             public static DomainTypes.GroundBody update(bool repulse, UpdateInfo info, DU.IWorld world, DomainTypes.GroundBody @this)
             {
-                double dt = info.buf;
+                double dt = info.dt;
                 Vec push = repulse
                     ? Telnobex.Geometry.Vec.truncate(@this.speed, Common.desinkVelocity(info, world, @this.desinkVelocity, @this.thisUnit))
                     : Vec.Zero;

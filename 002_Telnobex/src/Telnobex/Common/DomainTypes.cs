@@ -13,75 +13,71 @@ namespace Telnobex.Common
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class VecI : IEquatable<VecI>, IStructuralEquatable, IComparable<VecI>, IComparable, IStructuralComparable
         {
-            public readonly int buh;
-            public readonly int bui;
+            public readonly int x;
+            public readonly int y;
 
             public VecI(int x, int y)
             {
-                buh = x;
-                bui = y;
+                this.x = x;
+                this.y = y;
             }
 
-            public int x => buh;
-            public int y => bui;
-            public int X => buh;
-            public int Y => bui;
-            public int i => buh;
-            public int j => bui;
+            public int X => x;
+            public int Y => y;
+            public int i => x;
+            public int j => y;
 
-            public static VecI operator +(VecI a, VecI b) => new VecI(a.buh + b.buh, a.bui + b.bui);
-            public static VecI operator -(VecI a, VecI b) => new VecI(a.buh - b.buh, a.bui - b.bui);
-            public static VecI operator *(VecI a, int k) => new VecI(a.buh * k, a.bui * k);
-            public static VecI operator *(int k, VecI a) => new VecI(a.buh * k, a.bui * k);
-            public static VecI operator /(VecI a, int k) => new VecI(a.buh / k, a.bui / k);
+            public static VecI operator +(VecI a, VecI b) => new VecI(a.x + b.x, a.y + b.y);
+            public static VecI operator -(VecI a, VecI b) => new VecI(a.x - b.x, a.y - b.y);
+            public static VecI operator *(VecI a, int k) => new VecI(a.x * k, a.y * k);
+            public static VecI operator *(int k, VecI a) => new VecI(a.x * k, a.y * k);
+            public static VecI operator /(VecI a, int k) => new VecI(a.x / k, a.y / k);
 
-            public bool Equals(VecI obj) => obj != null && buh == obj.buh && bui == obj.bui;
+            public bool Equals(VecI obj) => obj != null && x == obj.x && y == obj.y;
             public override bool Equals(object obj) => Equals(obj as VecI);
             public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as VecI);
-            public override int GetHashCode() => -1640531527 + (buh + ((bui << 6) + (bui >> 2)));
+            public override int GetHashCode() => -1640531527 + (x + ((y << 6) + (y >> 2)));
             public int GetHashCode(IEqualityComparer comp) => GetHashCode();
 
             public int CompareTo(VecI obj)
             {
                 if (obj == null) return 1;
-                int c = buh.CompareTo(obj.buh);
-                return c != 0 ? c : bui.CompareTo(obj.bui);
+                int c = x.CompareTo(obj.x);
+                return c != 0 ? c : y.CompareTo(obj.y);
             }
 
             public int CompareTo(object obj) => CompareTo((VecI)obj);
             public int CompareTo(object obj, IComparer comp) => CompareTo((VecI)obj);
-            public override string ToString() => $"{{ X = {buh}; Y = {bui} }}";
+            public override string ToString() => $"{{ X = {x}; Y = {y} }}";
         }
 
         /// <summary>
-        /// View flags: bua draws the mouse pointer, bub hides fog, buc draws the grid, bud the
-        /// debug overlays, bue shows the console.
+        /// View flags: renderPointer draws the mouse pointer, hideFog hides fog, showGrid draws the
+        /// grid, debugMode the debug overlays, showConsole shows the console.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class Settings
         {
-            public readonly bool bua;
-            public readonly bool bub;
-            public readonly bool buc;
-            public readonly bool bud;
-            public readonly bool bue;
+            public readonly bool renderPointer;
+            public readonly bool hideFog;
+            public readonly bool showGrid;
+            public readonly bool debugMode;
+            public readonly bool showConsole;
 
-            public Settings(bool bua, bool bub, bool buc, bool bud, bool bue)
+            public Settings(bool renderPointer, bool hideFog, bool showGrid, bool debugMode, bool showConsole)
             {
-                this.bua = bua;
-                this.bub = bub;
-                this.buc = buc;
-                this.bud = bud;
-                this.bue = bue;
+                this.renderPointer = renderPointer;
+                this.hideFog = hideFog;
+                this.showGrid = showGrid;
+                this.debugMode = debugMode;
+                this.showConsole = showConsole;
             }
 
-            public bool renderPointer => bua;
-            public bool DebugDraw => bud;
-            public bool showAuxilliaryVisuals => bud;
-            public bool debugMode => bud;
-            public bool debug => bud;
-            public bool TailshowMoveTarget => bud;
+            public bool DebugDraw => debugMode;
+            public bool showAuxilliaryVisuals => debugMode;
+            public bool debug => debugMode;
+            public bool TailshowMoveTarget => debugMode;
         }
 
         public interface IRandom
@@ -97,13 +93,13 @@ namespace Telnobex.Common
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class UpdateInfo
         {
-            public readonly double buf;
-            public readonly IRandom bug;
+            public readonly double dt;
+            public readonly IRandom random;
 
             public UpdateInfo(double dt, IRandom random)
             {
-                buf = dt;
-                bug = random;
+                this.dt = dt;
+                this.random = random;
             }
         }
 

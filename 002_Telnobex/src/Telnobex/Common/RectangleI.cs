@@ -8,7 +8,7 @@ namespace Telnobex.Common
         public static int area(DomainTypes.VecI rect_0, DomainTypes.VecI rect_1)
         {
             // Uses only rect_1 as the size, width times height; rect_0 does not affect the result.
-            return rect_1.buh * rect_1.bui;
+            return rect_1.x * rect_1.y;
         }
 
         /// <summary>
@@ -17,8 +17,8 @@ namespace Telnobex.Common
         /// </summary>
         public static System.Tuple<DomainTypes.VecI, DomainTypes.VecI> enlarge(DomainTypes.VecI corner1, DomainTypes.VecI corner2)
         {
-            var pos = new DomainTypes.VecI(System.Math.Min(corner1.buh, corner2.buh), System.Math.Min(corner1.bui, corner2.bui));
-            var end = new DomainTypes.VecI(System.Math.Max(corner1.buh, corner2.buh), System.Math.Max(corner1.bui, corner2.bui));
+            var pos = new DomainTypes.VecI(System.Math.Min(corner1.x, corner2.x), System.Math.Min(corner1.y, corner2.y));
+            var end = new DomainTypes.VecI(System.Math.Max(corner1.x, corner2.x), System.Math.Max(corner1.y, corner2.y));
             return System.Tuple.Create(pos, end - pos + new DomainTypes.VecI(1, 1));
         }
     }

@@ -20,7 +20,7 @@ namespace Telnobex.Common
         })]
         public static DomainTypes.VecI map(FSharpFunc<int, int> arg00, DomainTypes.VecI arg10)
         {
-            return new DomainTypes.VecI(arg00.Invoke(arg10.buh), arg00.Invoke(arg10.bui));
+            return new DomainTypes.VecI(arg00.Invoke(arg10.x), arg00.Invoke(arg10.y));
         }
 
         [CompilationArgumentCounts(new int[]
@@ -31,28 +31,28 @@ namespace Telnobex.Common
         })]
         public static bool inRect(DomainTypes.VecI min, DomainTypes.VecI max, DomainTypes.VecI value)
         {
-            return (value.buh >= min.buh && value.buh <= max.buh) && (value.bui >= min.bui && value.bui <= max.bui);
+            return (value.x >= min.x && value.x <= max.x) && (value.y >= min.y && value.y <= max.y);
         }
 
         public static int getX(DomainTypes.VecI @this)
         {
-            return @this.buh;
+            return @this.x;
         }
 
         public static int getY(DomainTypes.VecI @this)
         {
-            return @this.bui;
+            return @this.y;
         }
 
         public static Tuple<int, int> toPair(DomainTypes.VecI @this)
         {
-            return new Tuple<int, int>(@this.buh, @this.bui);
+            return new Tuple<int, int>(@this.x, @this.y);
         }
 
         public static bool isDiagonal(DomainTypes.VecI @this)
         {
             // True only when both parts are non-zero: (1, -1) is diagonal, (0, 2) is not.
-            return !(@this.buh == 0 || @this.bui == 0);
+            return !(@this.x == 0 || @this.y == 0);
         }
 
         [CompilationArgumentCounts(new int[]
@@ -64,9 +64,9 @@ namespace Telnobex.Common
         {
             DomainTypes.VecI dist = other - @this;
             float f;
-            int num = dist.buh;
+            int num = dist.x;
             int num2 = num * num;
-            num = dist.bui;
+            num = dist.y;
             f = (float) (num2 + num * num);
             return (float) Math.Sqrt(f);
         }

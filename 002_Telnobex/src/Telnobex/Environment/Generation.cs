@@ -316,7 +316,7 @@ namespace Telnobex.Environment {
             // Every cell in the inclusive bounding rectangle without a chunk gets the square
             // chunk. For bounds (-1,0) to (1,2) that is 3 x 3 = 9 cells, less those already
             // occupied.
-            return SeqModule.Fold(new Generation.AddDefaultChunk(chunkSet), map, SeqModule.Filter(new Generation.IsUnoccupied(map), Microsoft.FSharp.Collections.SeqModule.Map(new Generation.TupleToVec(), Microsoft.FSharp.Collections.SeqModule.AllPairs<int, int>(CreateSequence(Microsoft.FSharp.Core.Operators.OperatorIntrinsics.RangeInt32(min.buh, 1, max.buh)), CreateSequence(Microsoft.FSharp.Core.Operators.OperatorIntrinsics.RangeInt32(min.bui, 1, max.bui))))));
+            return SeqModule.Fold(new Generation.AddDefaultChunk(chunkSet), map, SeqModule.Filter(new Generation.IsUnoccupied(map), Microsoft.FSharp.Collections.SeqModule.Map(new Generation.TupleToVec(), Microsoft.FSharp.Collections.SeqModule.AllPairs<int, int>(CreateSequence(Microsoft.FSharp.Core.Operators.OperatorIntrinsics.RangeInt32(min.x, 1, max.x)), CreateSequence(Microsoft.FSharp.Core.Operators.OperatorIntrinsics.RangeInt32(min.y, 1, max.y))))));
         }
     }
 }

@@ -25,8 +25,8 @@ namespace Telnobex.Environment
     public static partial class WorldMap
     {
         /// <summary>
-        /// Draws what lies in the view: ground models, doodads, fog and shroud (unless Settings.bub
-        /// hides them), the tile grid when Settings.buc shows it, and the minimap.
+        /// Draws what lies in the view: ground models, doodads, fog and shroud (unless Settings.hideFog
+        /// hides them), the tile grid when Settings.showGrid shows it, and the minimap.
         /// </summary>
         public static void render(Renderer renderer, Vec viewportStart, Vec viewportEnd, Settings settings, WorldMapData @this)
         {
@@ -42,11 +42,11 @@ namespace Telnobex.Environment
             {
                 renderer.Draw(new Sprite(SpriteTarget.NewWorld((doodad.Item1, Telnobex.Geometry.Vec.xy(2d * 20d))), doodad.Item2, Color.ash, 0.2f, doodad.Item3));
             }
-            if (!settings.bub)
+            if (!settings.hideFog)
             {
                 Detail.renderShadows(renderer, viewportStart, viewportEnd, @this);
             }
-            if (settings.buc)
+            if (settings.showGrid)
             {
                 var first = Detail.worldToMap(viewportStart);
                 var last = Detail.worldToMap(viewportEnd) + new VecI(1, 1);

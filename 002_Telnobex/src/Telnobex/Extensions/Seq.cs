@@ -20,7 +20,7 @@ namespace Telnobex.Extensions
             SeqModule.IsEmpty(source) ? null : FSharpOption<IEnumerable<T>>.Some(source);
 
         /// <summary>The head and the rest, or None for an empty sequence.</summary>
-        public static FSharpOption<Tuple<T, IEnumerable<T>>> bte<T>(IEnumerable<T> source) =>
+        public static FSharpOption<Tuple<T, IEnumerable<T>>> tryHeadTail<T>(IEnumerable<T> source) =>
             SeqModule.IsEmpty(source) ? null : FSharpOption<Tuple<T, IEnumerable<T>>>.Some(Tuple.Create(SeqModule.Head(source), SeqModule.Tail(source)));
 
         /// <summary>

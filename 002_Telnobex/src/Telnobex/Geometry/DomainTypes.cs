@@ -15,64 +15,60 @@ namespace Telnobex.Geometry
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class Vec : IEquatable<Vec>, IStructuralEquatable, IComparable<Vec>, IComparable, IStructuralComparable
         {
-            public readonly double bsy;
-            public readonly double bsz;
+            public readonly double x;
+            public readonly double y;
 
             public Vec(double x, double y)
             {
-                bsy = x;
-                bsz = y;
+                this.x = x;
+                this.y = y;
             }
 
-            public double x => bsy;
-            public double y => bsz;
-            public double X => bsy;
-            public double Y => bsz;
+            public double X => x;
+            public double Y => y;
 
             public static Vec Zero { get; } = new Vec(0d, 0d);
 
-            public static Vec map(FSharpFunc<double, double> f, Vec v) => new Vec(f.Invoke(v.bsy), f.Invoke(v.bsz));
+            public static Vec map(FSharpFunc<double, double> f, Vec v) => new Vec(f.Invoke(v.x), f.Invoke(v.y));
 
-            public static Vec operator +(Vec a, Vec b) => new Vec(a.bsy + b.bsy, a.bsz + b.bsz);
-            public static Vec operator -(Vec a, Vec b) => new Vec(a.bsy - b.bsy, a.bsz - b.bsz);
-            public static Vec operator -(Vec a) => new Vec(-a.bsy, -a.bsz);
-            public static Vec operator *(Vec a, double k) => new Vec(a.bsy * k, a.bsz * k);
-            public static Vec operator *(double k, Vec a) => new Vec(a.bsy * k, a.bsz * k);
+            public static Vec operator +(Vec a, Vec b) => new Vec(a.x + b.x, a.y + b.y);
+            public static Vec operator -(Vec a, Vec b) => new Vec(a.x - b.x, a.y - b.y);
+            public static Vec operator -(Vec a) => new Vec(-a.x, -a.y);
+            public static Vec operator *(Vec a, double k) => new Vec(a.x * k, a.y * k);
+            public static Vec operator *(double k, Vec a) => new Vec(a.x * k, a.y * k);
 
             /// <summary>Division by zero gives None.</summary>
             public static FSharpOption<Vec> operator /(Vec a, double k) =>
-                k == 0d ? null : FSharpOption<Vec>.Some(new Vec(a.bsy / k, a.bsz / k));
+                k == 0d ? null : FSharpOption<Vec>.Some(new Vec(a.x / k, a.y / k));
 
-            public bool Equals(Vec obj) => obj != null && bsy.Equals(obj.bsy) && bsz.Equals(obj.bsz);
+            public bool Equals(Vec obj) => obj != null && x.Equals(obj.x) && y.Equals(obj.y);
             public override bool Equals(object obj) => Equals(obj as Vec);
-            public bool Equals(object obj, IEqualityComparer comp) => obj is Vec v && bsy == v.bsy && bsz == v.bsz;
+            public bool Equals(object obj, IEqualityComparer comp) => obj is Vec v && x == v.x && y == v.y;
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public int GetHashCode(IEqualityComparer comp)
             {
-                int num = bsz.GetHashCode();
-                return -1640531527 + (bsy.GetHashCode() + ((num << 6) + (num >> 2)));
+                int num = y.GetHashCode();
+                return -1640531527 + (x.GetHashCode() + ((num << 6) + (num >> 2)));
             }
 
             public int CompareTo(Vec obj)
             {
                 if (obj == null) return 1;
-                int c = bsy.CompareTo(obj.bsy);
-                return c != 0 ? c : bsz.CompareTo(obj.bsz);
+                int c = x.CompareTo(obj.x);
+                return c != 0 ? c : y.CompareTo(obj.y);
             }
 
             public int CompareTo(object obj) => CompareTo((Vec)obj);
             public int CompareTo(object obj, IComparer comp) => CompareTo((Vec)obj);
-            public override string ToString() => $"{{ X = {bsy}; Y = {bsz} }}";
+            public override string ToString() => $"{{ X = {x}; Y = {y} }}";
         }
 
         public static Vec vec(double x, double y) => new Vec(x, y);
 
-        public static Vec toVec(VecI v) => new Vec(v.buh, v.bui);
+        public static Vec toVec(VecI v) => new Vec(v.x, v.y);
 
         public static Vec toFloat(VecI v) => toVec(v);
-
-        public static Vec bsu(VecI v) => toVec(v);
 
         /// <summary>An item stored in a quadtree together with its bounding rectangle.</summary>
         [Serializable]
@@ -97,17 +93,17 @@ namespace Telnobex.Geometry
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class QuadTree<T> : IEquatable<QuadTree<T>>, IStructuralEquatable
         {
-            internal readonly QuadTreeRect<QuadTreeContainer<T>> bta;
+            internal readonly QuadTreeRect<QuadTreeContainer<T>> quadTreeRect;
 
-            public QuadTree(QuadTreeRect<QuadTreeContainer<T>> bta)
+            public QuadTree(QuadTreeRect<QuadTreeContainer<T>> quadTreeRect)
             {
-                this.bta = bta;
+                this.quadTreeRect = quadTreeRect;
             }
 
-            public bool Equals(QuadTree<T> obj) => obj != null && ReferenceEquals(bta, obj.bta);
+            public bool Equals(QuadTree<T> obj) => obj != null && ReferenceEquals(quadTreeRect, obj.quadTreeRect);
             public override bool Equals(object obj) => Equals(obj as QuadTree<T>);
             public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as QuadTree<T>);
-            public override int GetHashCode() => bta == null ? 0 : bta.GetHashCode();
+            public override int GetHashCode() => quadTreeRect == null ? 0 : quadTreeRect.GetHashCode();
             public int GetHashCode(IEqualityComparer comp) => GetHashCode();
         }
     }

@@ -27,15 +27,15 @@ namespace Telnobex.Geometry
         /// <summary>The items whose rectangles touch the rectangle between the two corners.</summary>
         public static IEnumerable<T> find<T>(V corner1, V corner2, QuadTree<T> tree)
         {
-            double x = Math.Min(corner1.bsy, corner2.bsy), y = Math.Min(corner1.bsz, corner2.bsz);
-            var area = new RectangleF((float)x, (float)y, (float)(Math.Max(corner1.bsy, corner2.bsy) - x), (float)(Math.Max(corner1.bsz, corner2.bsz) - y));
-            return tree.bta.GetObjects(area).Select(c => c.Item);
+            double x = Math.Min(corner1.x, corner2.x), y = Math.Min(corner1.y, corner2.y);
+            var area = new RectangleF((float)x, (float)y, (float)(Math.Max(corner1.x, corner2.x) - x), (float)(Math.Max(corner1.y, corner2.y) - y));
+            return tree.quadTreeRect.GetObjects(area).Select(c => c.Item);
         }
 
         /// <summary>The items whose rectangles touch the circle.</summary>
         public static IEnumerable<T> findInCircle<T>(V center, double radius, QuadTree<T> tree) =>
-            tree.bta.GetObjects(Circle.boundingRectangleF(center, radius))
-                .Where(c => Vec.distance(center, new V(Math.Clamp(center.bsy, c.Rect.Left, c.Rect.Right), Math.Clamp(center.bsz, c.Rect.Top, c.Rect.Bottom))) <= radius)
+            tree.quadTreeRect.GetObjects(Circle.boundingRectangleF(center, radius))
+                .Where(c => Vec.distance(center, new V(Math.Clamp(center.x, c.Rect.Left, c.Rect.Right), Math.Clamp(center.y, c.Rect.Top, c.Rect.Bottom))) <= radius)
                 .Select(c => c.Item);
     }
 }

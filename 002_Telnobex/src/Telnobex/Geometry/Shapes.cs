@@ -12,7 +12,7 @@ namespace Telnobex.Geometry
     public static class Circle
     {
         public static RectangleF boundingRectangleF(V center, double radius) =>
-            new RectangleF((float)(center.bsy - radius), (float)(center.bsz - radius), (float)(2d * radius), (float)(2d * radius));
+            new RectangleF((float)(center.x - radius), (float)(center.y - radius), (float)(2d * radius), (float)(2d * radius));
 
         /// <summary>
         /// True when the circle overlaps the segment at a point strictly between its ends, that is
@@ -21,8 +21,8 @@ namespace Telnobex.Geometry
         public static bool collidesWithMiddleOfSegment(V a, V b, V center, double radius)
         {
             V ab = b - a, ac = center - a;
-            double len2 = ab.bsy * ab.bsy + ab.bsz * ab.bsz;
-            double t = len2 == 0d ? -1d : (ac.bsy * ab.bsy + ac.bsz * ab.bsz) / len2;
+            double len2 = ab.x * ab.x + ab.y * ab.y;
+            double t = len2 == 0d ? -1d : (ac.x * ab.x + ac.y * ab.y) / len2;
             return t > 0d && t < 1d && Vec.distance(a + ab * t, center) < radius;
         }
     }
@@ -37,14 +37,14 @@ namespace Telnobex.Geometry
         /// <summary>Every grid cell (of size 1) the segment passes through, in order from its start.</summary>
         public static IEnumerable<VecI> toPixels(V from, V to)
         {
-            int x = (int)Math.Floor(from.bsy), y = (int)Math.Floor(from.bsz);
-            int endX = (int)Math.Floor(to.bsy), endY = (int)Math.Floor(to.bsz);
-            double dx = to.bsy - from.bsy, dy = to.bsz - from.bsz;
+            int x = (int)Math.Floor(from.x), y = (int)Math.Floor(from.y);
+            int endX = (int)Math.Floor(to.x), endY = (int)Math.Floor(to.y);
+            double dx = to.x - from.x, dy = to.y - from.y;
             int stepX = Math.Sign(dx), stepY = Math.Sign(dy);
             double tDeltaX = dx == 0d ? double.PositiveInfinity : Math.Abs(1d / dx);
             double tDeltaY = dy == 0d ? double.PositiveInfinity : Math.Abs(1d / dy);
-            double tMaxX = dx == 0d ? double.PositiveInfinity : (stepX > 0 ? x + 1 - from.bsy : from.bsy - x) * tDeltaX;
-            double tMaxY = dy == 0d ? double.PositiveInfinity : (stepY > 0 ? y + 1 - from.bsz : from.bsz - y) * tDeltaY;
+            double tMaxX = dx == 0d ? double.PositiveInfinity : (stepX > 0 ? x + 1 - from.x : from.x - x) * tDeltaX;
+            double tMaxY = dy == 0d ? double.PositiveInfinity : (stepY > 0 ? y + 1 - from.y : from.y - y) * tDeltaY;
             yield return new VecI(x, y);
             for (int n = Math.Abs(endX - x) + Math.Abs(endY - y); n > 0; n--)
             {

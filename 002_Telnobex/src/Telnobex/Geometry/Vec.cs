@@ -10,7 +10,7 @@ namespace Telnobex.Geometry
     {
         public static DomainTypes.Vec xy(double d) => new DomainTypes.Vec(d, d);
 
-        public static double length(DomainTypes.Vec v) => Math.Sqrt(v.bsy * v.bsy + v.bsz * v.bsz);
+        public static double length(DomainTypes.Vec v) => Math.Sqrt(v.x * v.x + v.y * v.y);
 
         public static double distance(DomainTypes.Vec a, DomainTypes.Vec b) => length(a - b);
 
@@ -25,26 +25,26 @@ namespace Telnobex.Geometry
         public static DomainTypes.Vec rotate(double angle, DomainTypes.Vec v)
         {
             double c = Math.Cos(angle), s = Math.Sin(angle);
-            return new DomainTypes.Vec(v.bsy * c - v.bsz * s, v.bsy * s + v.bsz * c);
+            return new DomainTypes.Vec(v.x * c - v.y * s, v.x * s + v.y * c);
         }
 
-        public static double atan(DomainTypes.Vec v) => Math.Atan2(v.bsz, v.bsy);
+        public static double atan(DomainTypes.Vec v) => Math.Atan2(v.y, v.x);
 
-        public static DomainTypes.Vec cMul(DomainTypes.Vec a, DomainTypes.Vec b) => new DomainTypes.Vec(a.bsy * b.bsy, a.bsz * b.bsz);
+        public static DomainTypes.Vec cMul(DomainTypes.Vec a, DomainTypes.Vec b) => new DomainTypes.Vec(a.x * b.x, a.y * b.y);
 
         /// <summary>Keeps a position inside the rectangle from the origin to size.</summary>
         public static FSharpFunc<DomainTypes.Vec, DomainTypes.Vec> clampToSize(DomainTypes.Vec size)
         {
-            FSharpFunc<double, double> cx = global::Common.clamp(0d, size.bsy), cy = global::Common.clamp(0d, size.bsz);
-            return FSharpFunc<DomainTypes.Vec, DomainTypes.Vec>.FromConverter(v => new DomainTypes.Vec(cx.Invoke(v.bsy), cy.Invoke(v.bsz)));
+            FSharpFunc<double, double> cx = global::Common.clamp(0d, size.x), cy = global::Common.clamp(0d, size.y);
+            return FSharpFunc<DomainTypes.Vec, DomainTypes.Vec>.FromConverter(v => new DomainTypes.Vec(cx.Invoke(v.x), cy.Invoke(v.y)));
         }
 
         /// <summary>Truncates toward zero, like VecI.fromVector2.</summary>
-        public static VecI discrete(DomainTypes.Vec v) => new VecI((int)v.bsy, (int)v.bsz);
+        public static VecI discrete(DomainTypes.Vec v) => new VecI((int)v.x, (int)v.y);
 
         public static DomainTypes.Vec fromVector2(Vector2 v) => new DomainTypes.Vec(v.X, v.Y);
 
-        static double cross(DomainTypes.Vec o, DomainTypes.Vec a, DomainTypes.Vec b) => (a.bsy - o.bsy) * (b.bsz - o.bsz) - (a.bsz - o.bsz) * (b.bsy - o.bsy);
+        static double cross(DomainTypes.Vec o, DomainTypes.Vec a, DomainTypes.Vec b) => (a.x - o.x) * (b.y - o.y) - (a.y - o.y) * (b.x - o.x);
 
         /// <summary>True inside or on the edge of the triangle, whatever its winding.</summary>
         public static bool inTriangle(DomainTypes.Vec p, DomainTypes.Vec a, DomainTypes.Vec b, DomainTypes.Vec c)

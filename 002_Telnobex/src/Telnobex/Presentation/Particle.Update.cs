@@ -9,7 +9,7 @@ namespace Telnobex.Presentation {
       /// <summary>Moves by its velocity and spins at its angular velocity while its time runs out.</summary>
       [CompilationArgumentCounts(new int[] {1, 1})]
       public static DomainTypes.Particle.Simple update(UpdateInfo ctx, DomainTypes.Particle.Simple @this) {
-        double dt = ctx.buf;
+        double dt = ctx.dt;
         return new DomainTypes.Particle.Simple(@this.simplePos + @this.simpleVelocity * dt, @this.simpleColor, @this.simpleLayer, @this.simpleVelocity, @this.simpleImage,
           @this.simpleSize, @this.simpleLifespan, @this.simpleRemaining - dt, @this.simpleRotation + @this.simpleAngularVelocity * dt, @this.simpleAngularVelocity);
       }
@@ -20,7 +20,7 @@ namespace Telnobex.Presentation {
 
       [CompilationArgumentCounts(new int[] {1, 1})]
       public static DomainTypes.Particle.Death update(UpdateInfo ctx, DomainTypes.Particle.Death @this) =>
-        new DomainTypes.Particle.Death(@this.deathPos, @this.deathSize, @this.deathColor, @this.deathLifespan, @this.deathRemaining - ctx.buf,
+        new DomainTypes.Particle.Death(@this.deathPos, @this.deathSize, @this.deathColor, @this.deathLifespan, @this.deathRemaining - ctx.dt,
           @this.deathFlavor, @this.deathExplosion, @this.deathShield);
 
       /// <summary>A half-second death effect of a random flavor (0 to 4, see render).</summary>
@@ -34,7 +34,7 @@ namespace Telnobex.Presentation {
     public static partial class MoveIndicator {
       [CompilationArgumentCounts(new int[] {1, 1})]
       public static DomainTypes.Particle.MoveIndicator update(UpdateInfo ctx, DomainTypes.Particle.MoveIndicator @this) =>
-        new DomainTypes.Particle.MoveIndicator(@this.indicatorPos, @this.indicatorRemaining - ctx.buf, @this.indicatorArrow, @this.indicatorColor);
+        new DomainTypes.Particle.MoveIndicator(@this.indicatorPos, @this.indicatorRemaining - ctx.dt, @this.indicatorArrow, @this.indicatorColor);
     }
   }
 }

@@ -16,14 +16,14 @@ namespace Telnobex.UI
         [CompilationArgumentCounts(new int[] { 1, 1 })]
         public static VecI toDisplayPosF(VecI res, Vec pos)
         {
-            double scale = res.bui / 600.0;
-            return new VecI((int)(pos.x * scale + (res.buh - 800.0 * scale) / 2.0), (int)(pos.y * scale));
+            double scale = res.y / 600.0;
+            return new VecI((int)(pos.x * scale + (res.x - 800.0 * scale) / 2.0), (int)(pos.y * scale));
         }
 
         [CompilationArgumentCounts(new int[] { 1, 1 })]
         public static VecI toDisplaySizeF(VecI res, Vec size)
         {
-            double scale = res.bui / 600.0;
+            double scale = res.y / 600.0;
             return new VecI((int)(size.x * scale), (int)(size.y * scale));
         }
 
@@ -47,10 +47,10 @@ namespace Telnobex.UI
         [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
         public static FSharpOption<VecI> posToScreen(VecI res, DomainTypes.Pos pos, VecI point)
         {
-            double scale = res.bui / 600.0;
-            double x = (point.buh - (res.buh - 800.0 * scale) / 2.0) / scale - pos.position.buh;
-            double y = point.bui / scale - pos.position.bui;
-            if (x >= 0.0 && y >= 0.0 && x < pos.size.buh && y < pos.size.bui)
+            double scale = res.y / 600.0;
+            double x = (point.x - (res.x - 800.0 * scale) / 2.0) / scale - pos.position.x;
+            double y = point.y / scale - pos.position.y;
+            if (x >= 0.0 && y >= 0.0 && x < pos.size.x && y < pos.size.y)
                 return FSharpOption<VecI>.Some(new VecI((int)x, (int)y));
             return null;
         }

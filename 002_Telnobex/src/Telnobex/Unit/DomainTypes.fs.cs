@@ -69,7 +69,7 @@ namespace Telnobex.Unit
         /// 3) before the shared commands; each cast costs 50 energy, so they are offered while a
         /// kami of the group has that much.
         /// </summary>
-        internal static FSharpList<DomainTypes.AbilityInfo> bdl(IResourceManager rm, FSharpList<DomainTypes.AbilityInfo> common, IEnumerable<DomainTypes.IUnit> primary)
+        internal static FSharpList<DomainTypes.AbilityInfo> kamiAbilities(IResourceManager rm, FSharpList<DomainTypes.AbilityInfo> common, IEnumerable<DomainTypes.IUnit> primary)
         {
             var status = Microsoft.FSharp.Collections.SeqModule.Exists(FSharpFunc<DomainTypes.IUnit, bool>.FromConverter(unit => unit.UIInfo.energy != null && unit.UIInfo.energy.Value.Cur >= 50d), primary)
                 ? AbilityStatus.NewAvailable(Color.Cyan) : AbilityStatus.NewUnavailable("Not enough energy");
@@ -169,7 +169,7 @@ namespace Telnobex.Unit
             {
                 // Only the primary part of the selection decides which panel is shown.
                 var x = Selection.primary(selection);
-                var first = Telnobex.Extensions.Seq.bte<DomainTypes.IUnit>(x);
+                var first = Telnobex.Extensions.Seq.tryHeadTail<DomainTypes.IUnit>(x);
                 // An empty primary selection ends in the empty list at the bottom.
                 if (first != null)
                 {
@@ -217,9 +217,9 @@ namespace Telnobex.Unit
 
                         case 5:
                             {
-                                // This group's panel is produced by bdl, given the shared command
+                                // This group's panel is produced by kamiAbilities, given the shared command
                                 // list and the primary units.
-                                return bdl(rm, marine, x);
+                                return kamiAbilities(rm, marine, x);
                             }
 
 

@@ -353,12 +353,12 @@ namespace Telnobex.Unit
                 }
                 mode = core.modeState;
                 // The flying body overlay only exists while unsieged, and it is drawn only when
-                // the bue setting is on.
+                // the showConsole setting is on.
                 if (mode.Tag == 0)
                 {
                     TankMode.Unsieged unsieged = (TankMode.Unsieged)mode;
                     FlyingBody flyingBody = unsieged.item1;
-                    if (settings.bue)
+                    if (settings.showConsole)
                     {
                         Telnobex.Behavior.FlyingBody.render(renderer, flyingBody);
                     }

@@ -180,20 +180,20 @@ public class Button<a> : INode<a>
       double num = 1.0 - this.pressure * 0.1;
       double num2 = (this.fade + 1.0) * num;
       double num3 = (1.0 + this.strength * 0.05) * num2;
-      VecI scaledSize = Vec.discrete(Telnobex.Geometry.DomainTypes.bsu(size) * num3);
+      VecI scaledSize = Vec.discrete(Telnobex.Geometry.DomainTypes.toVec(size) * num3);
       Color backgroundColor = this.Definition.color;
       string title = this.Definition.label.ToUpper();
       // The outline is inset by half the lost size on each side. When the scale exceeds 1 the
       // inset is negative and the outline grows outward.
-      int width = (int) (size.buh * 0.5 * (1.0 - num3));
-      int num4 = (int) (size.bui * 0.5 * (1.0 - num3));
-      renderer.screenPaths.Add(new ScreenPath(Color.AntiqueWhite.MultiplyIntensity(Math.Max(0.0, 1 - Math.Abs(this.fade))), FSharpList<VecI>.Cons(topLeft + new VecI(width, num4), FSharpList<VecI>.Cons(topLeft + new VecI(size.buh - width, num4), FSharpList<VecI>.Cons(topLeft + size - new VecI(width, num4), FSharpList<VecI>.Cons(topLeft + new VecI(width, size.bui - num4), FSharpList<VecI>.Cons(topLeft + new VecI(width, num4), FSharpList<VecI>.Empty))))), 0.95f));
+      int width = (int) (size.x * 0.5 * (1.0 - num3));
+      int num4 = (int) (size.y * 0.5 * (1.0 - num3));
+      renderer.screenPaths.Add(new ScreenPath(Color.AntiqueWhite.MultiplyIntensity(Math.Max(0.0, 1 - Math.Abs(this.fade))), FSharpList<VecI>.Cons(topLeft + new VecI(width, num4), FSharpList<VecI>.Cons(topLeft + new VecI(size.x - width, num4), FSharpList<VecI>.Cons(topLeft + size - new VecI(width, num4), FSharpList<VecI>.Cons(topLeft + new VecI(width, size.y - num4), FSharpList<VecI>.Cons(topLeft + new VecI(width, num4), FSharpList<VecI>.Empty))))), 0.95f));
       renderer.sprites.Add(new Sprite(SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft + (size / 2), scaledSize - new VecI(2, 2))), 0.0, backgroundColor.MultiplyIntensity((1 - this.strength) * 0.3 + 0.7).MultiplyIntensity(Math.Max(0.0, 1.0 - Math.Abs(this.fade))), 0.95f - 0.0001f, SpriteImage.WhiteSquare));
       // Text scale is 1 at a width of 1600 pixels and follows the same scale as the background.
-      float floatingScaling = resolution.buh / 800f / 2f * (float) num3;
+      float floatingScaling = resolution.x / 800f / 2f * (float) num3;
       Vector2 vector = this.font.MeasureString(title) * floatingScaling;
-      int x = (size.buh - (int) vector.X) / 2;
-      int y = (size.bui - (int) vector.Y) / 2;
+      int x = (size.x - (int) vector.X) / 2;
+      int y = (size.y - (int) vector.Y) / 2;
       renderer.texts.Add(new Text_(title, SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft + new VecI(x, y), size)), this.font, Color.AntiqueWhite.MultiplyIntensity(Math.Max(0.0, 1 - Math.Abs(this.fade))), 0.95f, floatingScaling));
     }
 

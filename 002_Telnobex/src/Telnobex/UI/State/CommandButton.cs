@@ -151,10 +151,10 @@ public class CommandButton<a> : INode<a>
       // 0.4s.
       VecI shake = Element.toDisplaySize(resolution, new VecI((int) Math.Round(this.wrongPower * this.wrongPower * Math.Sin(this.prog * global::Common.Pi * 16.0) * 5.0), 0));
       renderer.sprites.Add(new Sprite(SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft + (size / 2) + shake, size / 2)), 0.0, tint, 0.95f - 0.0002f, SpriteImage.NewTexture(this.Definition.icon)));
-      float num2 = resolution.buh / 800f / 9f;
+      float num2 = resolution.x / 800f / 9f;
       VecI labelOffset = Element.toDisplaySize(resolution, new VecI(0, 3));
-      int num3 = (int) (resolution.buh / 800f * 2f);
-      int num4 = (int) (resolution.buh / 800f * -2f);
+      int num3 = (int) (resolution.x / 800f * 2f);
+      int num4 = (int) (resolution.x / 800f * -2f);
       renderer.texts.Add(new Text_(this.Definition.label, SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft + labelOffset + new VecI(num3, num4) + shake, size)), this.font, tint, 0.95f, num2));
       // A black copy one pixel down and right, drawn just beneath the label, acts as a drop
       // shadow.
@@ -165,7 +165,7 @@ public class CommandButton<a> : INode<a>
       {
         // The highlight halo starts at 101× the button size when focus is 0 and shrinks to the
         // button's size as focus reaches 1. After that it pulses with a half-sine each second.
-        renderer.sprites.Add(new Sprite(SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft + (size / 2) + shake, Vec.discrete(Telnobex.Geometry.DomainTypes.bsu(size) * (1.0 + 100.0 * ((1.0 - this.focus) * (1.0 - this.focus)))))), 0.0, this.focus == 1.0 ? Color.Gold.MultiplyIntensity(Math.Sin(this.highlightLfo * global::Common.Pi)) : Color.Gold, 0.95f + 0.0001f, SpriteImage.NewTexture(this.background)));
+        renderer.sprites.Add(new Sprite(SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft + (size / 2) + shake, Vec.discrete(Telnobex.Geometry.DomainTypes.toVec(size) * (1.0 + 100.0 * ((1.0 - this.focus) * (1.0 - this.focus)))))), 0.0, this.focus == 1.0 ? Color.Gold.MultiplyIntensity(Math.Sin(this.highlightLfo * global::Common.Pi)) : Color.Gold, 0.95f + 0.0001f, SpriteImage.NewTexture(this.background)));
       }
       renderer.sprites.Add(new Sprite(SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft + (size / 2) + shake, size)), 0.0, tint.MultiplyIntensity(Math.Max(this.power, this.wrongPower)), 0.95f - 0.0002f, SpriteImage.NewTexture(this.background)));
       // Nothing more is drawn once the hover fade is over.
@@ -177,8 +177,8 @@ public class CommandButton<a> : INode<a>
       // fade-out.
       if (this.isHovering)
       {
-        renderer.sprites.Add(new Sprite(SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft - vecI1 / 2 + new VecI(size.buh, 0), vecI1)), 0.0, Color.Black.MultiplyIntensity(this.hover), 0.99999f, SpriteImage.WhiteSquare));
-        renderer.texts.Add(new Text_(str, SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft - vecI1 + new VecI(size.buh, 0), vecI1)), this.font, Color.AntiqueWhite.MultiplyIntensity(this.hover), 1f, num2));
+        renderer.sprites.Add(new Sprite(SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft - vecI1 / 2 + new VecI(size.x, 0), vecI1)), 0.0, Color.Black.MultiplyIntensity(this.hover), 0.99999f, SpriteImage.WhiteSquare));
+        renderer.texts.Add(new Text_(str, SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft - vecI1 + new VecI(size.x, 0), vecI1)), this.font, Color.AntiqueWhite.MultiplyIntensity(this.hover), 1f, num2));
       }
       renderer.sprites.Add(new Sprite(SpriteTarget.NewScreen(new ValueTuple<VecI, VecI>(topLeft + (size / 2) + shake, size)), 0.0, tint.MultiplyIntensity(this.hover), 0.95f - 0.0002f, SpriteImage.NewTexture(this.background)));
     }
