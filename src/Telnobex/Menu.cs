@@ -18,42 +18,42 @@ namespace Telnobex
     {
         public static FSharpFunc<FSharpList<Tuple<string, GlobalEffect>>, FSharpList<Element<GlobalEffect>>> buttonList
         {
-            get { return global::h.ac.Menu.ButtonListFactory; }
+            get { return global::StartupCode.Menu.ButtonListFactory; }
         }
 
         public static string version
         {
-            get { return global::h.ac.Menu.BuildVersion; }
+            get { return global::StartupCode.Menu.BuildVersion; }
         }
 
         public static FSharpList<Element<GlobalEffect>> controls
         {
-            get { return global::h.ac.Menu.UnitSelectionElements; }
+            get { return global::StartupCode.Menu.UnitSelectionElements; }
         }
 
         public static FSharpList<Element<GlobalEffect>> controlsPage1
         {
-            get { return global::h.ac.Menu.GeneralHelpElements; }
+            get { return global::StartupCode.Menu.GeneralHelpElements; }
         }
 
         public static FSharpList<Element<GlobalEffect>> credits
         {
-            get { return global::h.ac.Menu.AboutElements; }
+            get { return global::StartupCode.Menu.AboutElements; }
         }
 
         public static FSharpList<Element<GlobalEffect>> options
         {
-            get { return global::h.ac.Menu.MainMenuElements; }
+            get { return global::StartupCode.Menu.MainMenuElements; }
         }
 
         internal static FSharpFunc<FUnit, GlobalEffect> BackAction
         {
-            get { return global::h.ac.Menu.ResetEffectFunc; }
+            get { return global::StartupCode.Menu.ResetEffectFunc; }
         }
 
         public static FSharpList<Element<GlobalEffect>> defeat
         {
-            get { return global::h.ac.Menu.DefeatElements; }
+            get { return global::StartupCode.Menu.DefeatElements; }
         }
 
         public static Color color(DomainTypes.UnitUIInfo info)

@@ -8,7 +8,7 @@ using Telnobex.Behavior;
 using DU = Telnobex.DomainTypes;
 using Telnobex.Environment;
 
-namespace h.ac.Behavior
+namespace StartupCode.Behavior
 {
     static class GroundBody
     {

@@ -6,10 +6,10 @@ namespace Telnobex.Environment
     using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Core;
     using Cell = System.Tuple<int, int>;
-    using Statics = h.ac.Environment.Pathfind;
+    using Statics = StartupCode.Environment.Pathfind;
 
     /// <summary>
-    /// A* over grid cells with the eight neighbours of h.ac.Environment.Pathfind: straight steps
+    /// A* over grid cells with the eight neighbours of StartupCode.Environment.Pathfind: straight steps
     /// cost 10, diagonal ones 14.
     /// </summary>
     [CompilationMapping(SourceConstructFlags.Module)]

@@ -251,7 +251,7 @@ public static class DomainTypes {
 
         public static Config config {
             get {
-                return h.ac.Unit.Component.DomainTypes.RangedAiConfig;
+                return StartupCode.Unit.Component.DomainTypes.RangedAiConfig;
             }
         }
 

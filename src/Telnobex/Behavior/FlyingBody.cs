@@ -24,7 +24,7 @@ namespace Telnobex.Behavior
         {
             get
             {
-                return h.ac.Behavior.FlyingBody.HalfExtent;
+                return StartupCode.Behavior.FlyingBody.HalfExtent;
             }
         }
 
@@ -135,7 +135,7 @@ namespace Telnobex.Behavior
         {
             get
             {
-                return h.ac.Behavior.FlyingBody.PositionAccessors;
+                return StartupCode.Behavior.FlyingBody.PositionAccessors;
             }
         }
 

@@ -1,4 +1,4 @@
-namespace h.ac.Unit.Component
+namespace StartupCode.Unit.Component
 {
     /// <summary>
     /// Static fields initialize once per process; all units share them.

@@ -9,7 +9,7 @@ namespace Telnobex {
       string, 
       FSharpFunc<Presentation.DomainTypes.IResourceManager, FSharpFunc<Common.DomainTypes.IRandom, World>>
     > worldFactories { get {
-      return h.ac.Levels.LevelsByName;
+      return StartupCode.Levels.LevelsByName;
     } }
     /// <summary>
     /// Walks the F# list until it reaches the empty node, whose TailOrNull is null. An empty list

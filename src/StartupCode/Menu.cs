@@ -14,7 +14,7 @@ using static Telnobex.Menu;
 using VecI = Telnobex.Common.DomainTypes.VecI;
 using Presentation = Telnobex.Presentation;
 
-namespace h.ac
+namespace StartupCode
 {
     static class Menu
     {

@@ -9,7 +9,7 @@ using LevelFactory = Microsoft.FSharp.Core.FSharpFunc<
   Telnobex.Presentation.DomainTypes.IResourceManager,
   Microsoft.FSharp.Core.FSharpFunc<Telnobex.Common.DomainTypes.IRandom, Telnobex.World>
   >;
-namespace h.ac {
+namespace StartupCode {
   /// <summary>
   /// Registry of level names to factories taking a resource manager and then a random source.
   /// </summary>

@@ -10,7 +10,7 @@ using static Telnobex.Behavior.DomainTypes;
 using static Telnobex.DomainTypes;
 using Telnobex.Environment;
 
-namespace h.ac.Behavior
+namespace StartupCode.Behavior
 {
     static class FlyingBody
     {

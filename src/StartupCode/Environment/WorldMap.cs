@@ -1,4 +1,4 @@
-namespace h.ac.Environment {
+namespace StartupCode.Environment {
     using System;
     using System.Collections.Generic;
     using Telnobex.Common.DomainTypes;

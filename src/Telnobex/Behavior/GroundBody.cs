@@ -27,7 +27,7 @@ namespace Telnobex.Behavior
         {
             get
             {
-                return h.ac.Behavior.GroundBody.HalfExtent;
+                return StartupCode.Behavior.GroundBody.HalfExtent;
             }
         }
 
@@ -49,7 +49,7 @@ namespace Telnobex.Behavior
         {
             get
             {
-                return h.ac.Behavior.GroundBody.PositionAccessors;
+                return StartupCode.Behavior.GroundBody.PositionAccessors;
             }
         }
 

@@ -7,7 +7,7 @@ using Telnobex.Extensions;
 using Telnobex.Behavior;
 using DU = Telnobex.DomainTypes;
 
-namespace h.ac.Behavior
+namespace StartupCode.Behavior
 {
     /// <summary>
     /// Holds the shared state machine builder instance for behavior code in this namespace.

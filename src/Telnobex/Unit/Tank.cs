@@ -32,7 +32,7 @@ namespace Telnobex.Unit
         {
             get
             {
-                return h.ac.Unit.Tank.buffsLens;
+                return StartupCode.Unit.Tank.buffsLens;
             }
         }
 
@@ -629,7 +629,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.modeLens;
+                    return StartupCode.Unit.Tank.modeLens;
                 }
             }
 
@@ -645,7 +645,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.queueLens;
+                    return StartupCode.Unit.Tank.queueLens;
                 }
             }
 
@@ -654,7 +654,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.performAbility;
+                    return StartupCode.Unit.Tank.performAbility;
                 }
             }
 
@@ -771,7 +771,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.posLens;
+                    return StartupCode.Unit.Tank.posLens;
                 }
             }
 
@@ -1214,7 +1214,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.modePosLens;
+                    return StartupCode.Unit.Tank.modePosLens;
                 }
             }
 
@@ -1444,7 +1444,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.defaultConfig;
+                    return StartupCode.Unit.Tank.defaultConfig;
                 }
             }
 
@@ -1453,7 +1453,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.attackMove;
+                    return StartupCode.Unit.Tank.attackMove;
                 }
             }
 
@@ -1462,7 +1462,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.seekPassively;
+                    return StartupCode.Unit.Tank.seekPassively;
                 }
             }
 
@@ -1471,7 +1471,7 @@ namespace Telnobex.Unit
             {
                 get
                 {
-                    return h.ac.Unit.Tank.config;
+                    return StartupCode.Unit.Tank.config;
                 }
             }
 

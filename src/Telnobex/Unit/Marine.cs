@@ -13,14 +13,14 @@ namespace Telnobex.Unit
     {
         /// <summary>
         /// A lens over Core's body: a getter paired with a curried setter that returns a new Core.
-        /// Its value is built once in the static constructor of h.ac.Unit.Marine.
+        /// Its value is built once in the static constructor of StartupCode.Unit.Marine.
         /// </summary>
         [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.Value)]
         public static Tuple<global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Unit.Marine.Core, global::Telnobex.Behavior.DomainTypes.FlyingBody>, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Behavior.DomainTypes.FlyingBody, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Unit.Marine.Core, global::Telnobex.Unit.Marine.Core>>> body
         {
             get
             {
-                return global::h.ac.Unit.Marine.bodyLens;
+                return global::StartupCode.Unit.Marine.bodyLens;
             }
         }
 
@@ -834,7 +834,7 @@ namespace Telnobex.Unit
         }
     }
 }
-namespace h.ac.Unit
+namespace StartupCode.Unit
 {
     internal static class Marine
     {
@@ -848,7 +848,7 @@ namespace h.ac.Unit
         {
             // The body lens is built once, when the type is first used, and shared by every
             // marine.
-            global::h.ac.Unit.Marine.bodyLens = new Tuple<global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Unit.Marine.Core, global::Telnobex.Behavior.DomainTypes.FlyingBody>, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Behavior.DomainTypes.FlyingBody, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Unit.Marine.Core, global::Telnobex.Unit.Marine.Core>>>(new global::Telnobex.Unit.Marine.BodyGetter(), new global::Telnobex.Unit.Marine.BodySetter());
+            global::StartupCode.Unit.Marine.bodyLens = new Tuple<global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Unit.Marine.Core, global::Telnobex.Behavior.DomainTypes.FlyingBody>, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Behavior.DomainTypes.FlyingBody, global::Microsoft.FSharp.Core.FSharpFunc<global::Telnobex.Unit.Marine.Core, global::Telnobex.Unit.Marine.Core>>>(new global::Telnobex.Unit.Marine.BodyGetter(), new global::Telnobex.Unit.Marine.BodySetter());
         }
     }
 }

@@ -1,4 +1,4 @@
-namespace h.ac.Unit
+namespace StartupCode.Unit
 {
     using System;
 

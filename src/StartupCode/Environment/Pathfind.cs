@@ -4,7 +4,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Tuple = System.Tuple;
 
-namespace h.ac.Environment
+namespace StartupCode.Environment
 {
   /// <summary>
   /// Grid helpers for path search, built once in the static constructor below.
