@@ -384,9 +384,9 @@ namespace Telnobex
         }
 
         [Serializable]
-        internal sealed class EmptyStep2 : ScriptContinuation
+        internal sealed class WaitBeforeVictoryStep : ScriptContinuation
         {
-            internal EmptyStep2()
+            internal WaitBeforeVictoryStep()
             {
             }
 

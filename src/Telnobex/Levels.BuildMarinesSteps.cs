@@ -78,7 +78,7 @@ namespace Telnobex
         GlobalEffect set = GlobalEffect.NewSetUIFilter(result);
         var push = new PushEffectStep(set);
         FSharpFunc<FSharpUnit, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> done =
-          new EmptyStep2();
+          new WaitBeforeVictoryStep();
         // The SetUIFilter effect is pushed first. The empty step is wrapped in DelayedScript so it
         // is created only once the push has run.
         return Behavior.StateMachine.Detail.combine<World, ScriptState, GlobalEffect, FSharpUnit>(push, new DelayedScript(done));
@@ -86,12 +86,12 @@ namespace Telnobex
     }
 
     [Serializable]
-    internal sealed class DelayedStep2
+    internal sealed class DelayedSetMarineFilter
       : FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>
     {
       public FSharpFunc<FSharpUnit, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func;
 
-      internal DelayedStep2(
+      internal DelayedSetMarineFilter(
         FSharpFunc<FSharpUnit, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> func)
       {
         this.func = func;
@@ -136,9 +136,9 @@ namespace Telnobex
         var step = new FilterCombinedStep(condition, delayed);
         FSharpFunc<FSharpUnit, FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>>> complete =
           new SetMarineFilter(filter);
-        // Completion is wrapped in DelayedStep2, so SetMarineFilter reads the ref cell when it
+        // Completion is wrapped in DelayedSetMarineFilter, so SetMarineFilter reads the ref cell when it
         // runs, not when this machine is built.
-        return Behavior.StateMachine.Detail.combine<World, ScriptState, GlobalEffect, FSharpUnit>(step, new DelayedStep2(complete));
+        return Behavior.StateMachine.Detail.combine<World, ScriptState, GlobalEffect, FSharpUnit>(step, new DelayedSetMarineFilter(complete));
       }
     }
 

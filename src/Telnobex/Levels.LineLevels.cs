@@ -319,9 +319,9 @@ namespace Telnobex
             }
         }
 
-        internal sealed class EmptyStateMachine2 : ScriptStep
+        internal sealed class ShellSpawnDoneStateMachine : ScriptStep
         {
-            internal EmptyStateMachine2()
+            internal ShellSpawnDoneStateMachine()
             {
             }
 
@@ -356,7 +356,7 @@ namespace Telnobex
                 Vec offset = Telnobex.Geometry.DomainTypes.vec(100d, (index - 1.5) * 50d);
                 Telnobex.Unit.Marine.Shell shell = new Telnobex.Unit.Marine.Shell(world, origin + offset, DomainTypes.Team.Friendly);
                 world.Add(shell);
-                return new EmptyStateMachine2();
+                return new ShellSpawnDoneStateMachine();
             }
         }
 

@@ -138,14 +138,14 @@ namespace Telnobex
     /// This bind runs the one-second wait and then SelectWorkersStep.
     /// </summary>
     [Serializable]
-    internal sealed class BindUnitStep2 : FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>
+    internal sealed class BindSelectWorkersStep : FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>
     {
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       public FSharpFunc<FSharpUnit, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func;
 
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       public FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this;
-      internal BindUnitStep2(FSharpFunc<FSharpUnit, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this) { this.func = func; this.@this = @this; }
+      internal BindSelectWorkersStep(FSharpFunc<FSharpUnit, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect> Invoke(Telnobex.World config)
       {
@@ -189,7 +189,7 @@ namespace Telnobex
         // The player gets one second to read the "Workers" label before the mining instructions
         // appear.
         FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> wait = Telnobex.Behavior.StateMachine.waitFor<Telnobex.World, Telnobex.ScriptState, Telnobex.GlobalEffect>(1.0);
-        return new BindUnitStep2(func, wait);
+        return new BindSelectWorkersStep(func, wait);
       }
     }
 

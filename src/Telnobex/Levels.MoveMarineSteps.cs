@@ -12,10 +12,10 @@ using static Telnobex.DomainTypes;
 
 public static partial class Levels
 {
-  internal sealed partial class DelayedStep4 : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
+  internal sealed partial class DelayedIndicatorHintStep : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
   {
     [System.Diagnostics.DebuggerNonUserCode]
-    internal DelayedStep4(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func)
+    internal DelayedIndicatorHintStep(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func)
     {
       this.func = func;
     }
@@ -67,21 +67,21 @@ public static partial class Levels
       var repeat = StateMachine.Detail.forLoop<int, World, Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(Operators.OperatorIntrinsics.RangeInt32(0, 1, 3), new FriendlyVolleyStep(this.world, this.indicator));
       var complete = new IndicatorHintStep(this.random, this.pos, this.complete, this.world, this.indicator, this.filter);
       // combine runs the repeat loop first and then the second machine. The hint step goes through
-      // DelayedStep4 so that its state machine is only created when the loop ends, not at the
+      // DelayedIndicatorHintStep so that its state machine is only created when the loop ends, not at the
       // moment this step is invoked.
-      return StateMachine.Detail.combine<World, ScriptState, GlobalEffect, Microsoft.FSharp.Core.Unit>(repeat, new DelayedStep4(complete));
+      return StateMachine.Detail.combine<World, ScriptState, GlobalEffect, Microsoft.FSharp.Core.Unit>(repeat, new DelayedIndicatorHintStep(complete));
     }
   }
 
   [System.Serializable]
-  internal sealed class BindStep2 : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
+  internal sealed class BindShellBurstStep : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
   {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this;
-    internal BindStep2(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
+    internal BindShellBurstStep(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {
@@ -128,7 +128,7 @@ public static partial class Levels
       // when the step runs, rather than when the marker was created.
       FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> shellBurst = CreateShellBurst<World, ScriptState>(indicatorPos + offset);
       // The shell burst runs first. Only then does the marker expire and the volleys start.
-      return new BindStep2(next, shellBurst);
+      return new BindShellBurstStep(next, shellBurst);
     }
   }
 
@@ -149,14 +149,14 @@ public static partial class Levels
   }
 
   [System.Serializable]
-  internal sealed class BindFilterStep2 : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
+  internal sealed class BindClearFlagStep : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
   {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this;
-    internal BindFilterStep2(FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
+    internal BindClearFlagStep(FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {
@@ -196,19 +196,19 @@ public static partial class Levels
       // WrapUiFilter turns the pure filter update into a step that yields the new UIFilter.
       // FilterStep's continuation receives that result as its filter.
       FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> clearFlag = WrapUiFilter<UIFilter, World, ScriptState>(new ClearFilterFlagStep()).Invoke(filter);
-      return new BindFilterStep2(next, clearFlag);
+      return new BindClearFlagStep(next, clearFlag);
     }
   }
 
   [System.Serializable]
-  internal sealed class FilterBindStep2 : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
+  internal sealed class BindObjectiveCompletedStep : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
   {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this;
-    internal FilterBindStep2(FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
+    internal BindObjectiveCompletedStep(FSharpFunc<UIFilter, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {
@@ -257,7 +257,7 @@ public static partial class Levels
       // returned after the objective text was set. Its resulting filter then flows into
       // FilterStep.
       FSharpFunc<World, StateMachine<UIFilter, ScriptState, GlobalEffect>> completeStep = this.complete.Invoke(this.filter);
-      return new FilterBindStep2(next, completeStep);
+      return new BindObjectiveCompletedStep(next, completeStep);
     }
   }
 
@@ -287,14 +287,14 @@ public static partial class Levels
   }
 
   [System.Serializable]
-  internal sealed class BindUnitStep3 : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
+  internal sealed class BindMarkerReachedStep : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
   {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this;
-    internal BindUnitStep3(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
+    internal BindMarkerReachedStep(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
     public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config)
     {
@@ -357,7 +357,7 @@ public static partial class Levels
       var endGame = StateMachine.waitUntil<ScriptState, World, GlobalEffect>(new MinionNearIndicatorPredicate(this.minion, indicator));
       // The wait runs first. The completion chain is only entered after the marine has reached the
       // marker.
-      return new BindUnitStep3(puck, endGame);
+      return new BindMarkerReachedStep(puck, endGame);
     }
   }
 

@@ -29,7 +29,7 @@ namespace Telnobex {
     }
 
     /// <summary>
-    /// Yields a step that waits 0.5 seconds and then binds to EmptyStep3, ending the scripted
+    /// Yields a step that waits 0.5 seconds and then binds to LerpCameraDoneStep, ending the scripted
     /// sequence.
     /// </summary>
     internal sealed class WaitHalfSecondFactory<A, W>
@@ -38,7 +38,7 @@ namespace Telnobex {
 
       public override FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>> Invoke(FUnit unitVar) {
         FSharpFunc<FUnit, FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>>> rest =
-          new EmptyStep3<A, W>();
+          new LerpCameraDoneStep<A, W>();
         // The wait is built inside Invoke, so each sequence gets its own timer rather than one
         // shared across runs.
         var wait = waitFor<A, W, GlobalEffect>(0.5);
@@ -50,12 +50,12 @@ namespace Telnobex {
     /// Defers building the next step until a config arrives, so the half-second wait is only
     /// created after the camera effect is combined.
     /// </summary>
-    internal sealed class DelayedStep6<A, W>
+    internal sealed class DelayedHalfSecondWaitStep<A, W>
       : FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>>
       where W : Telnobex.Behavior.DomainTypes.IWithDt {
       public FSharpFunc<FUnit, FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>>> func;
 
-      internal DelayedStep6(FSharpFunc<FUnit, FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>>> func) {
+      internal DelayedHalfSecondWaitStep(FSharpFunc<FUnit, FSharpFunc<A, Telnobex.Behavior.DomainTypes.StateMachine<FUnit, W, GlobalEffect>>> func) {
         this.func = func;
       }
 
@@ -82,7 +82,7 @@ namespace Telnobex {
           new WaitHalfSecondFactory<A, W>();
         // Combining with a delayed continuation keeps the wait from being built before the lerp
         // effect is produced.
-        return combine<A, W, GlobalEffect, FUnit>(lerp, new DelayedStep6<A, W>(then));
+        return combine<A, W, GlobalEffect, FUnit>(lerp, new DelayedHalfSecondWaitStep<A, W>(then));
       }
     }
 

@@ -79,10 +79,10 @@ namespace Telnobex {
       }
     }
 
-    internal sealed class DelayedStep5 : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> {
+    internal sealed class DelayedSelectionWaitStep : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> {
       public FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
 
-      internal DelayedStep5(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func) {
+      internal DelayedSelectionWaitStep(FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func) {
         this.func = func;
       }
 
@@ -121,7 +121,7 @@ namespace Telnobex {
         FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> wait = new WaitForMinionSelectionStep(random, pos, complete, world, minion, filter);
         // The SetUIFilter effect goes out first. The wait for selection is only built through the
         // delay afterwards, so the prompt is visible before the script starts polling.
-        return StateMachine.Detail.combine<World, ScriptState, GlobalEffect, Microsoft.FSharp.Core.Unit>(emit, new DelayedStep5(wait));
+        return StateMachine.Detail.combine<World, ScriptState, GlobalEffect, Microsoft.FSharp.Core.Unit>(emit, new DelayedSelectionWaitStep(wait));
       }
     }
 
@@ -134,10 +134,10 @@ namespace Telnobex {
       }
     }
 
-    internal sealed partial class BindWorldStep2 : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> {
+    internal sealed partial class BindSpawnMarineStep : FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> {
       public FSharpFunc<World, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
       public FSharpFunc<World, StateMachine<World, ScriptState, GlobalEffect>> @this;
-      internal BindWorldStep2(FSharpFunc<World, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<World, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
+      internal BindSpawnMarineStep(FSharpFunc<World, FSharpFunc<World, StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func, FSharpFunc<World, StateMachine<World, ScriptState, GlobalEffect>> @this) { this.func = func; this.@this = @this; }
 
       public override StateMachine<Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect> Invoke(World config) {
         return StateMachine.Detail.bind<World, World, Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(func, this.@this, config);
@@ -160,7 +160,7 @@ namespace Telnobex {
         // This yields the world it is run with as its value, and it emits no effects. The spawn
         // step then receives that same world to add the marine into.
         FSharpFunc<World, StateMachine<World, ScriptState, GlobalEffect>> current = new ReturnWorldState();
-        return new BindWorldStep2(spawn, current);
+        return new BindSpawnMarineStep(spawn, current);
       }
     }
 
@@ -327,8 +327,8 @@ namespace Telnobex {
       }
     }
 
-    internal sealed class EmptyStep3<TConfig, TState> : OptimizedClosures.FSharpFunc<Microsoft.FSharp.Core.Unit, TConfig, StateMachine<Microsoft.FSharp.Core.Unit, TState, GlobalEffect>> where TState : IWithDt {
-      internal EmptyStep3() {
+    internal sealed class LerpCameraDoneStep<TConfig, TState> : OptimizedClosures.FSharpFunc<Microsoft.FSharp.Core.Unit, TConfig, StateMachine<Microsoft.FSharp.Core.Unit, TState, GlobalEffect>> where TState : IWithDt {
+      internal LerpCameraDoneStep() {
       }
 
       /// <summary>

@@ -396,7 +396,7 @@ return new global::Telnobex.Levels.SequenceFourthStep(next, first);
 }
 
 [global::System.Serializable]
-internal sealed partial class DelayedStep4 : FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
+internal sealed partial class DelayedIndicatorHintStep : FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>
 {
 [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 public FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> func;
