@@ -99,15 +99,6 @@ internal static class SpawnerHelpers {
     }
   }
 
-  [System.Serializable]internal sealed class IdentityUnitFunc2: FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> {
-    [System.Diagnostics.DebuggerNonUserCode]
-    internal IdentityUnitFunc2() {
-    }
-    public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit x) {
-      return x;
-    }
-  }
-
   /// <summary>
   /// Per-tick closure that advances the cooldown, turns the spawner and resets its hit flag.
   /// </summary>

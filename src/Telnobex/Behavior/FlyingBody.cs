@@ -185,7 +185,7 @@ namespace Telnobex.Behavior
             {
                 if (toTarget.Equals(Vec.Zero))
                     return new Tuple<double, double>(rotation, 0.0);
-                double diff = Math.IEEERemainder(Telnobex.Geometry.Vec.atan(toTarget) - rotation, 2.0 * Math.PI);
+                double diff = Math.IEEERemainder(Telnobex.Geometry.Vec.atan(toTarget) - rotation, global::Common.Tau);
                 double wanted = Math.Sign(diff) * Math.Sqrt(2.0 * angularAcceleration * Math.Abs(diff));
                 double maxChange = angularAcceleration * dt;
                 double velocity = angularSpeed + Math.Max(-maxChange, Math.Min(maxChange, wanted - angularSpeed));

@@ -56,7 +56,7 @@ namespace Telnobex.Unit
 
         public override FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Update(DomainTypes.IContext ctx)
         {
-            return new SpawnerHelpers.IdentityUnitFunc2();
+            return new SpawnerHelpers.IdentityUnitFunc();
         }
 
         public override void Render(Renderer renderer, Settings _settings, DomainTypes.Selection selection)

@@ -149,7 +149,7 @@ public class Kami : DomainTypes.IUnit
         {
             // Maps sine from -1..1 to a scale of 0.5..1.0; with the 0.7 factor below a segment's
             // side ranges from 0.35 to 0.7 of the radius.
-            double scale = 0.5 * (0.5 * System.Math.Sin(segment.Item3 * System.Math.PI * 2.0) + 0.5) + 0.5;
+            double scale = 0.5 * (0.5 * System.Math.Sin(segment.Item3 * global::Common.Tau) + 0.5) + 0.5;
             // The 45 degree turn stands each square on a corner, so it is drawn as a diamond along
             // the heading.
             renderer.sprites.Add(new Sprite(Target.NewWorld(new ValueTuple<Vec, Vec>(segment.Item1, Telnobex.Geometry.Vec.xy(this.Radius * scale * 0.7))), segment.Item2 + 45.0 / 180.0 * global::Common.Pi, color, 0.5f, Image.WhiteSquare));
@@ -365,7 +365,7 @@ public class Spawner : DomainTypes.IUnit
     {
         // Spawns marines whenever the cooldown triggers; the cooldown itself is advanced by the
         // function returned at the end, which the caller must run.
-        Microsoft.FSharp.Core.OptionModule.Iterate<Microsoft.FSharp.Core.Unit>(new App.Spawning.SpawnerHelpers.SpawnMarinesFunc(this, ctx), this.cooldown.Trigger<Microsoft.FSharp.Core.Unit>(new App.Spawning.SpawnerHelpers.IdentityUnitFunc2()));
+        Microsoft.FSharp.Core.OptionModule.Iterate<Microsoft.FSharp.Core.Unit>(new App.Spawning.SpawnerHelpers.SpawnMarinesFunc(this, ctx), this.cooldown.Trigger<Microsoft.FSharp.Core.Unit>(new App.Spawning.SpawnerHelpers.IdentityUnitFunc()));
         // wasHit is only set in Damage and is not cleared here, so once hit the spawner releases
         // one extra marine on every update from then on.
         if (this.wasHit)
