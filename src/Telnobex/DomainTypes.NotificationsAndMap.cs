@@ -17,7 +17,7 @@ namespace Telnobex
   public static partial class DomainTypes
   {
     public sealed partial class Severity : IEquatable<Severity>, IStructuralEquatable, IComparable<Severity>, IComparable, IStructuralComparable {
-      public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+      public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
       public bool Equals(Object obj, IEqualityComparer comp)
       {
@@ -114,7 +114,7 @@ namespace Telnobex
               return b;
             }
             c = LanguagePrimitives.GenericComparer;
-            int d = this.severity.CompareTo((object)obj.severity, c);
+            int d = this.severity.CompareTo(obj.severity, c);
             if (d < 0) {
               return d;
             }
@@ -165,7 +165,7 @@ namespace Telnobex
             if (b > 0) {
               return b;
             }
-            int c = this.severity.CompareTo((object)obj2.severity, comp);
+            int c = this.severity.CompareTo(obj2.severity, comp);
             if (c < 0) {
               return c;
             }
@@ -214,7 +214,7 @@ namespace Telnobex
         return 0;
       }
 
-      public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+      public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
       public bool Equals(object obj, IEqualityComparer comp)
       {
@@ -224,7 +224,7 @@ namespace Telnobex
             // exactly when CompareTo returns 0 for non-NaN positions.
             if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Telnobex.Geometry.DomainTypes.Vec>(comp, this.pos, a.pos)) {
               if (string.Equals(this.text, a.text)) {
-                if (this.severity.Equals(obj: (object)a.severity, comp)) {
+                if (this.severity.Equals(obj: a.severity, comp)) {
                   return this.countable == a.countable;
                 }
                 return false;
@@ -437,7 +437,7 @@ namespace Telnobex
       }
 
       public override int GetHashCode() => 
-        this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+        this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
       public bool Equals(object obj, System.Collections.IEqualityComparer comp)
       {
@@ -603,7 +603,7 @@ namespace Telnobex
         return 0;
       }
 
-      public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+      public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
       public bool Equals(object obj, IEqualityComparer comp)
       {
@@ -616,7 +616,7 @@ namespace Telnobex
               QuadTree<Tuple<Microsoft.Xna.Framework.Graphics.Model, Vec, double>> c = a.model;
               // b is dereferenced without a null check, so a map with a null model throws here
               // once tiles have matched.
-              if (b.Equals((object)c, comp)) {
+              if (b.Equals(c, comp)) {
                 if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ShadowTile[,]>(comp, this.shadows, a.shadows)) {
                   return DomainTypes.WorldMapEqualsWithComparer(this, a, comp, null);
                 }

@@ -62,7 +62,7 @@ namespace Telnobex
             /// <summary>
             /// The comparer is ignored, so this orders exactly like CompareTo(BuildQueueTask).
             /// </summary>
-            public int CompareTo(object obj, global::System.Collections.IComparer comp) => (this == null) ? ((((object)((BuildQueueTask)obj)) == null) ? (0) : (-1)) : ((((object)((BuildQueueTask)obj)) == null) ? (1) : ((_tag).CompareTo((((BuildQueueTask)obj))._tag)));
+            public int CompareTo(object obj, global::System.Collections.IComparer comp) => (this == null) ? (((BuildQueueTask)obj == null) ? (0) : (-1)) : (((BuildQueueTask)obj == null) ? (1) : ((_tag).CompareTo((((BuildQueueTask)obj))._tag)));
             /// <summary>
             /// The hash is the tag itself, for example 2 for Tank, and the comparer is not
             /// consulted.
@@ -73,7 +73,7 @@ namespace Telnobex
             /// Instances with the same tag are equal even when they are not the same shared
             /// instance.
             /// </summary>
-            public bool Equals(object obj, global::System.Collections.IEqualityComparer comp) => (this == null) ? ((object)obj == null) : (obj is BuildQueueTask other && (_tag).Equals(other._tag));
+            public bool Equals(object obj, global::System.Collections.IEqualityComparer comp) => (this == null) ? (obj == null) : (obj is BuildQueueTask other && (_tag).Equals(other._tag));
             public bool Equals(BuildQueueTask obj) => (this == null) ? (obj == null) : (obj != null && (_tag).Equals((obj)._tag));
             /// <summary>
             /// Returns false for null and for objects of any other type.
@@ -109,13 +109,13 @@ namespace Telnobex
             /// </summary>
             public int CompareTo(Team obj) => (this == null) ? ((obj == null) ? (0) : (-1)) : ((obj == null) ? (1) : ((_tag).CompareTo((obj)._tag)));
             public int CompareTo(object obj) => CompareTo((Team)obj);
-            public int CompareTo(object obj, global::System.Collections.IComparer comp) => (this == null) ? ((((object)((Team)obj)) == null) ? (0) : (-1)) : ((((object)((Team)obj)) == null) ? (1) : ((_tag).CompareTo((((Team)obj))._tag)));
+            public int CompareTo(object obj, global::System.Collections.IComparer comp) => (this == null) ? (((Team)obj == null) ? (0) : (-1)) : (((Team)obj == null) ? (1) : ((_tag).CompareTo((((Team)obj))._tag)));
             /// <summary>
             /// The hash equals the tag, so it is 0 to 2 for the shared teams.
             /// </summary>
             public int GetHashCode(global::System.Collections.IEqualityComparer comp) => (this == null) ? (0) : (_tag);
             public sealed override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-            public bool Equals(object obj, global::System.Collections.IEqualityComparer comp) => (this == null) ? ((object)obj == null) : (obj is Team other && (_tag).Equals(other._tag));
+            public bool Equals(object obj, global::System.Collections.IEqualityComparer comp) => (this == null) ? (obj == null) : (obj is Team other && (_tag).Equals(other._tag));
             public bool Equals(Team obj) => (this == null) ? (obj == null) : (obj != null && (_tag).Equals((obj)._tag));
             public sealed override bool Equals(object obj) => obj is Team other && Equals(other);
         }

@@ -445,7 +445,7 @@ namespace Telnobex
       int tooltipHash;
       if (tooltip != null)
       {
-          tooltipHash = ((object)tooltip).GetHashCode();
+          tooltipHash = tooltip.GetHashCode();
       }
       else
       {
@@ -457,7 +457,7 @@ namespace Telnobex
       int labelHash;
       if (label != null)
       {
-          labelHash = ((object)label).GetHashCode();
+          labelHash = label.GetHashCode();
       }
       else
       {
@@ -537,7 +537,7 @@ namespace Telnobex
       // A null name adds 0 to the hash, and two null names compare equal.
       if (name != null)
       {
-          nameHash = ((object)name).GetHashCode();
+          nameHash = name.GetHashCode();
       }
       else
       {

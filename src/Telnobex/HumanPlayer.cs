@@ -158,7 +158,7 @@ namespace Telnobex
             var screenZero = areaVec.Item1;
 
             var result = ListModule.Filter(
-                (FSharpFunc<IUnit, bool>)new UnitQuery.UnitPositionPredicate(new UnitQuery.RectContainsPredicate(areaVec.Item1, areaVec.Item2)),
+                new UnitQuery.UnitPositionPredicate(new UnitQuery.RectContainsPredicate(areaVec.Item1, areaVec.Item2)),
                 filtered);
 
             // An empty F# list has a null tail, so this branch runs when the rectangle contains no

@@ -107,7 +107,7 @@ namespace Telnobex
             {
                 // The mothership lands 100 below the marker, above the workers and fields that
                 // follow, and the camera glides to it before the setup goes on.
-                Telnobex.Unit.Mothership mothership = new Telnobex.Unit.Mothership(world, ((IUnit)indicator).Pos + GeometryTypes.vec(0d, 100d));
+                Telnobex.Unit.Mothership mothership = new Telnobex.Unit.Mothership(world, indicator.Pos + GeometryTypes.vec(0d, 100d));
                 world.Add(mothership);
                 FSharpFunc<FUnit, FSharpFunc<World, UnitMachine>> next = new MothershipSetup(random, complete, world, indicator, filter, mothership);
                 return new BindLabelStep(next, CreateShellBurst<World, ScriptState>(mothership.Pos));
@@ -331,7 +331,7 @@ namespace Telnobex
 
             public override FSharpFunc<World, UnitMachine> Invoke(FUnit unitVar)
             {
-                Vec position = ((IUnit)indicator).Pos;
+                Vec position = indicator.Pos;
                 Vec offset = GeometryTypes.vec(550d, 25d);
                 // The new marker sits at the starting indicator plus (550, 25); with the indicator
                 // at (100, 200) it lands at (650, 225).
@@ -381,7 +381,7 @@ namespace Telnobex
                 // Both the billboard and the second indicator are placed relative to the starting
                 // indicator's position, so moving that indicator moves the whole hint layout with
                 // it.
-                Vec position = ((IUnit)indicator).Pos;
+                Vec position = indicator.Pos;
                 Vec offset = GeometryTypes.vec(500d, 0d);
                 // The billboard is added before the one-second wait, so the hint is already on
                 // screen while the rest of the sequence is held back.

@@ -77,7 +77,7 @@ namespace Telnobex
 
             public override ScriptStep Invoke(FUnit unitVar)
             {
-                Telnobex.Geometry.DomainTypes.Vec indicatorPos = ((DomainTypes.IUnit)indicator).Pos;
+                Telnobex.Geometry.DomainTypes.Vec indicatorPos = indicator.Pos;
                 // Workers appear at a fixed offset from the indicator, and the per-worker offset
                 // is added on top. An indicator at (100, 100) gives a base of (85, 350). An offset
                 // of (20, 0) then places the worker at (105, 350).

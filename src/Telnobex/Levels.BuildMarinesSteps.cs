@@ -257,7 +257,7 @@ namespace Telnobex
 
       public override FSharpFunc<World, Behavior.DomainTypes.StateMachine<FSharpUnit, ScriptState, GlobalEffect>> Invoke(FSharpUnit unitVar)
       {
-        Geometry.DomainTypes.Vec pos = ((DomainTypes.IUnit)indicator).Pos;
+        Geometry.DomainTypes.Vec pos = indicator.Pos;
         // The billboard is placed at a fixed offset from the indicator. An indicator at (400, 300)
         // puts the text at (550, 360).
         Geometry.DomainTypes.Vec offset = Geometry.DomainTypes.vec(150d, 60d);

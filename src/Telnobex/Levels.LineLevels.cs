@@ -350,7 +350,7 @@ namespace Telnobex
                 // The indicator's position is read when the continuation runs, after the wait. If
                 // the indicator moved, units appear next to its current spot, not where it was
                 // when the step was built.
-                Vec origin = ((DomainTypes.IUnit)indicator).Pos;
+                Vec origin = indicator.Pos;
                 // The units are 100 to the right of the indicator. For indices 0 to 3, the y
                 // offsets are -75, -25, 25 and 75, which centres four units on the indicator.
                 Vec offset = Telnobex.Geometry.DomainTypes.vec(100d, (index - 1.5) * 50d);
@@ -422,7 +422,7 @@ namespace Telnobex
 
             public override ScriptStep Invoke(FSharpUnit unit)
             {
-                Vec origin = ((DomainTypes.IUnit)indicator).Pos;
+                Vec origin = indicator.Pos;
                 // Enemy units are placed 550 to the right of the indicator. They use the same
                 // vertical spread as the friendly ones, which are 100 to the right, so the two
                 // lines face each other 450 apart.
@@ -493,7 +493,7 @@ namespace Telnobex
 
             public override ScriptStep Invoke(FSharpUnit unit)
             {
-                Vec origin = ((DomainTypes.IUnit)indicator).Pos;
+                Vec origin = indicator.Pos;
                 // Mineral fields are spread horizontally and sit 350 below the indicator. For
                 // indices 0 to 3, the x offsets are -75, -25, 25 and 75.
                 Vec offset = Telnobex.Geometry.DomainTypes.vec((index - 1.5) * 50d, 350d);

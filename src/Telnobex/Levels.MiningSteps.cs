@@ -122,7 +122,7 @@ namespace Telnobex
         Telnobex.World f = this.world;
         // The instruction text is offset (150, 270) from the indicator, to the right of the two
         // labels. The newlines keep it to three short lines.
-        Telnobex.Unit.Billboard billboard = new Telnobex.Unit.Billboard(f, ((DomainTypes.IUnit)indicator).Pos + Telnobex.Geometry.DomainTypes.vec(150.0, 270.0), "Select workers and\nright click on a\nmineral field to mine.");
+        Telnobex.Unit.Billboard billboard = new Telnobex.Unit.Billboard(f, indicator.Pos + Telnobex.Geometry.DomainTypes.vec(150.0, 270.0), "Select workers and\nright click on a\nmineral field to mine.");
         // The billboard is added to the world before the next machine is returned, so it shows at
         // once when this step runs and not after the following wait.
         this.world.Add(billboard);
@@ -183,7 +183,7 @@ namespace Telnobex
         Telnobex.World f = this.world;
         // The label sits at indicator + (-50, 210), e.g. (50, 310) for an indicator at (100, 100),
         // which is near the spawned worker block.
-        Telnobex.Unit.Billboard billboard = new Telnobex.Unit.Billboard(f, ((DomainTypes.IUnit)indicator).Pos + Telnobex.Geometry.DomainTypes.vec(-50.0, 210.0), "Workers");
+        Telnobex.Unit.Billboard billboard = new Telnobex.Unit.Billboard(f, indicator.Pos + Telnobex.Geometry.DomainTypes.vec(-50.0, 210.0), "Workers");
         this.world.Add(billboard);
         FSharpFunc<FSharpUnit, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func = new SelectWorkersStep(this.complete, this.world, this.indicator, this.uiFilter);
         // The player gets one second to read the "Workers" label before the mining instructions
@@ -362,7 +362,7 @@ namespace Telnobex
         // The offset (-50, 320) places this label above the "Workers" label at (-50, 210) on the y
         // axis. Both labels are offset from the same indicator, so moving the indicator moves both
         // together.
-        Telnobex.Unit.Billboard billboard = new Telnobex.Unit.Billboard(f, ((DomainTypes.IUnit)indicator).Pos + Telnobex.Geometry.DomainTypes.vec(-50.0, 320.0), "Mineral Fields");
+        Telnobex.Unit.Billboard billboard = new Telnobex.Unit.Billboard(f, indicator.Pos + Telnobex.Geometry.DomainTypes.vec(-50.0, 320.0), "Mineral Fields");
         this.world.Add(billboard);
         FSharpFunc<FSharpUnit, FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>>> func = new ForEachCornerStep(this.complete, this.world, this.indicator, this.uiFilter);
         // The "Mineral Fields" label stays up alone for one second before any workers are spawned.
@@ -425,8 +425,8 @@ namespace Telnobex
 
       public override FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> Invoke(FSharpUnit unitVar)
       {
-        // Workers the mothership builds go to the second mineral field spawned below.
-        ((DomainTypes.IUnit)mothership).Command(new Telnobex.Unit.Context(0d, random, false), Tuple.Create(Telnobex.Common.DomainTypes.AbilityScheduling.Immediate, Telnobex.Common.DomainTypes.Ability.WorkerRallyPoint, ((DomainTypes.IUnit)indicator).Pos + Telnobex.Geometry.DomainTypes.vec(-25.0, 350.0)));
+                // Workers the mothership builds go to the second mineral field spawned below.
+                mothership.Command(new Telnobex.Unit.Context(0d, random, false), Tuple.Create(Telnobex.Common.DomainTypes.AbilityScheduling.Immediate, Telnobex.Common.DomainTypes.Ability.WorkerRallyPoint, indicator.Pos + Telnobex.Geometry.DomainTypes.vec(-25.0, 350.0)));
         FSharpFunc<Telnobex.World, Telnobex.Behavior.DomainTypes.StateMachine<FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>> spawnFields = Telnobex.Behavior.StateMachine.Detail.forLoop<int, Telnobex.World, FSharpUnit, Telnobex.ScriptState, Telnobex.GlobalEffect>(Operators.OperatorIntrinsics.RangeInt32(0, 1, 3), new SpawnDelayStep(this.world, this.indicator));
         return Telnobex.Behavior.StateMachine.Detail.combine<Telnobex.World, Telnobex.ScriptState, Telnobex.GlobalEffect, FSharpUnit>(spawnFields, new DelayedStart(new MineralFieldsLabelStep(this.complete, this.world, this.indicator, this.uiFilter)));
       }

@@ -121,7 +121,7 @@ public static partial class Levels
       // The filter passed on here is the one with the flag already cleared. ExpireIndicatorStep
       // forwards it to the hint step.
       var next = new ExpireIndicatorStep(this.random, this.pos, this.complete, this.world, this.indicator, filter);
-      Vec indicatorPos = ((IUnit)this.indicator).Pos;
+      Vec indicatorPos = indicator.Pos;
       Vec offset = vec(100.0, 100.0);
       // The shell burst is placed 100 units right and 100 down from the marker's current position.
       // For a marker at (250, 175) it lands at (350, 275). The marker's position is read here,
@@ -282,7 +282,7 @@ public static partial class Levels
       // radii to the marker's centre. With a radius of 10 that means a distance under 30. The
       // comparison is strict, so exactly 30 still waits. The ScriptState argument is ignored; both
       // positions are read live on every check.
-      return Geometry.Vec.distance(((IUnit)this.indicator).Pos, minionPos) < this.minion.Radius * 3.0;
+      return Geometry.Vec.distance(indicator.Pos, minionPos) < this.minion.Radius * 3.0;
     }
   }
 

@@ -34,7 +34,7 @@ FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Mic
 // RangeInt32(0, 1, 3) is the inclusive F# range 0..3, so the loop body runs four times, once for
 // each of 0, 1, 2 and 3; a new DelayedVolleyStep is built from the same world and indicator for
 // that body.
-loop = global::Telnobex.Behavior.StateMachine.Detail.forLoop<int, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(global::Microsoft.FSharp.Core.Operators.OperatorIntrinsics.RangeInt32(((int)(0)), ((int)(1)), ((int)(3))), new global::Telnobex.Levels.DelayedVolleyStep(world, indicator));
+loop = global::Telnobex.Behavior.StateMachine.Detail.forLoop<int, World, global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>(global::Microsoft.FSharp.Core.Operators.OperatorIntrinsics.RangeInt32(0, 1, 3), new global::Telnobex.Levels.DelayedVolleyStep(world, indicator));
 FSharpFunc<global::Microsoft.FSharp.Core.Unit, FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>>> continuation;
 continuation = new global::Telnobex.Levels.AttackMoveBillboardStep(random, complete, world, indicator, filter);
 // The continuation is attached with combine, not bind, so the attack-move billboard step starts
@@ -91,7 +91,7 @@ next = new global::Telnobex.Levels.RunLoopThenContinue(random, complete, world, 
 FSharpFunc<World, global::Telnobex.Behavior.DomainTypes.StateMachine<global::Microsoft.FSharp.Core.Unit, ScriptState, GlobalEffect>> first;
 // The shell burst is placed 500 to the right and 100 along y from the indicator's position, read
 // when this step runs rather than when the level was built.
-first = global::Telnobex.Levels.CreateShellBurst<World, ScriptState>(((global::Telnobex.DomainTypes.IUnit)indicator).Pos + global::Telnobex.Geometry.DomainTypes.vec(500d, 100d));
+first = global::Telnobex.Levels.CreateShellBurst<World, ScriptState>(indicator.Pos + global::Telnobex.Geometry.DomainTypes.vec(500d, 100d));
 return new global::Telnobex.Levels.SequenceFirstStep(next, first);
 }
 

@@ -248,7 +248,7 @@ namespace Telnobex
         byte alpha = baseColor.A;
         // The overlay is a screen-sized white square centered at half the resolution, tinted and
         // drawn at depth 0.9.
-        sprites.Add(new global::Telnobex.Presentation.DomainTypes.Sprite(target, rotation, new Microsoft.Xna.Framework.Color((byte)((uint)red * fade), (byte)((uint)green * fade), (byte)((uint)blue * fade), (byte)((uint)alpha * fade)), 0.9f, global::Telnobex.Presentation.DomainTypes.SpriteImage.WhiteSquare));
+        sprites.Add(new global::Telnobex.Presentation.DomainTypes.Sprite(target, rotation, new Microsoft.Xna.Framework.Color((byte)(red * fade), (byte)(green * fade), (byte)(blue * fade), (byte)(alpha * fade)), 0.9f, global::Telnobex.Presentation.DomainTypes.SpriteImage.WhiteSquare));
       }
       var currentWorld = world;
       currentWorld.Render(renderer, resolution_);

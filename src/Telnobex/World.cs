@@ -147,7 +147,7 @@ namespace Telnobex
             // The processor starts with a zero count and empty slots; it fills them itself as it
             // is enumerated.
             int count = default(int);
-            return global::Microsoft.FSharp.Collections.SeqModule.ToList<GlobalEffect>(((global::System.Collections.Generic.IEnumerable<GlobalEffect>)(new global::App.Spawning.ScriptClosures.EffectProcessor(this, effect, null, null, count, null, null, null, 0, null))));
+            return global::Microsoft.FSharp.Collections.SeqModule.ToList<GlobalEffect>(new global::App.Spawning.ScriptClosures.EffectProcessor(this, effect, null, null, count, null, null, null, 0, null));
         }
         /// <summary>
         /// Pairs each unit in the human player's current selection with the command to give it.
@@ -165,7 +165,7 @@ namespace Telnobex
             // The squad center is computed lazily, so it is only worked out if the resolver asks
             // for it, and then only once for all units.
             global::System.Lazy<global::Telnobex.Geometry.DomainTypes.Vec> pathToPos = global::Microsoft.FSharp.Control.LazyExtensions.Create<global::Telnobex.Geometry.DomainTypes.Vec>(new global::App.Spawning.ScriptClosures.SquadCenterGetter(this));
-            return global::Microsoft.FSharp.Collections.SeqModule.Map<DomainTypes.IUnit, global::System.Tuple<DomainTypes.IUnit, global::System.Tuple<global::Telnobex.Common.DomainTypes.AbilityScheduling, global::Telnobex.Common.DomainTypes.Ability, global::Telnobex.Geometry.DomainTypes.Vec>>>(new global::App.Spawning.ScriptClosures.AbilityTargetResolver(this, command, pathToPos), ((global::System.Collections.Generic.IEnumerable<DomainTypes.IUnit>)(humanPlayer.self.selection.unitList)));
+            return global::Microsoft.FSharp.Collections.SeqModule.Map<DomainTypes.IUnit, global::System.Tuple<DomainTypes.IUnit, global::System.Tuple<global::Telnobex.Common.DomainTypes.AbilityScheduling, global::Telnobex.Common.DomainTypes.Ability, global::Telnobex.Geometry.DomainTypes.Vec>>>(new global::App.Spawning.ScriptClosures.AbilityTargetResolver(this, command, pathToPos), humanPlayer.self.selection.unitList);
         }
         /// <summary>
         /// Moves the world one tick forward without drawing.
@@ -279,7 +279,7 @@ namespace Telnobex
                 
             }
             units = global::Microsoft.FSharp.Core.Operators.op_Append<DomainTypes.IUnit>(units, global::Microsoft.FSharp.Collections.FSharpList<DomainTypes.IUnit>.Cons(unit, global::Microsoft.FSharp.Collections.FSharpList<DomainTypes.IUnit>.Empty));
-            ((global::QuadTrees.Common.QuadTreeCommon<global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>, global::QuadTrees.QTreeRect.QuadTreeRectNode<global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>, global::System.Drawing.RectangleF>, global::System.Drawing.RectangleF>)(quadTreeCache.quadTreeRect)).Add(new global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>(unit, global::Telnobex.Geometry.Circle.boundingRectangleF(unit.Pos, unit.Radius)));
+            quadTreeCache.quadTreeRect.Add(new global::Telnobex.Geometry.DomainTypes.QuadTreeContainer<DomainTypes.IUnit>(unit, global::Telnobex.Geometry.Circle.boundingRectangleF(unit.Pos, unit.Radius)));
         }
         #region DomainTypes.IWorld Members
         [global::Microsoft.FSharp.Core.CompilationArgumentCounts(new[] {1, 1})]

@@ -60,7 +60,7 @@ namespace App.Spawning
 
             public override Unit Invoke(UnitCommand command)
             {
-                unit.Command((IContext)ctx, command);
+                unit.Command(ctx, command);
                 return null;
             }
         }
@@ -501,7 +501,7 @@ namespace App.Spawning
 
             public override Unit Invoke(IUnit unit)
             {
-                unit.Command((IContext)ctx, action);
+                unit.Command(ctx, action);
                 return null;
             }
         }

@@ -136,7 +136,7 @@ namespace App.Spawning {
         // TryPick stops at the first node that answers, so earlier nodes in the list win the event
         // and later ones never see it.
         System.Collections.Generic.List<Telnobex.UI.State.INode<T>> list = _this.nodes;
-        return SeqModule.TryPick<Telnobex.UI.State.INode<T>, Telnobex.UI.DomainTypes.UIResponse<T>>(new NodeEventHandler<T>(@event, resolution), (IEnumerable<Telnobex.UI.State.INode<T>>)list);
+        return SeqModule.TryPick<Telnobex.UI.State.INode<T>, Telnobex.UI.DomainTypes.UIResponse<T>>(new NodeEventHandler<T>(@event, resolution), list);
       }
     }
 

@@ -110,12 +110,12 @@ namespace App.Spawning
 				@this.oscillator = (@this.oscillator + 1.0 * ctx.Dt) % 1.0;
 				Kami first = this.@this;
 				Tail tail = this.@this.tail1;
-				first.tail1 = Telnobex.Presentation.Tail.update(ctx.Dt, ((Telnobex.DomainTypes.IUnit)this.@this).Pos, this.@this.Rotation, tail);
+				first.tail1 = Telnobex.Presentation.Tail.update(ctx.Dt, @this.Pos, this.@this.Rotation, tail);
 				Kami second = this.@this;
 				tail = this.@this.tail2;
 				// Both tails get the same Dt, position and rotation; only their own previous state
 				// makes them differ.
-				second.tail2 = Telnobex.Presentation.Tail.update(ctx.Dt, ((Telnobex.DomainTypes.IUnit)this.@this).Pos, this.@this.Rotation, tail);
+				second.tail2 = Telnobex.Presentation.Tail.update(ctx.Dt, @this.Pos, this.@this.Rotation, tail);
 				return null;
 			}
 		}

@@ -28,7 +28,7 @@ namespace App.Spawning
                     // leaves it unchanged.
                     Telnobex.Geometry.DomainTypes.Vec a, b, c;
 
-                    Telnobex.Geometry.DomainTypes.Vec y = ((Telnobex.DomainTypes.IUnit)@this).Pos;
+                    Telnobex.Geometry.DomainTypes.Vec y = @this.Pos;
                     a = y;
 
                     // Rotating the x-axis unit vector by Heading gives a length-1 heading, so the step
@@ -41,7 +41,7 @@ namespace App.Spawning
                     double w = _ctx.Dt;
                     c = b * w;
 
-                    ((Telnobex.DomainTypes.IUnit)@this).Pos = a + c;
+                    @this.Pos = a + c;
                 }
                 return null;
             }
@@ -103,7 +103,7 @@ namespace App.Spawning
             {
                 if (core.velocity != null)
                 {
-                    Telnobex.Geometry.DomainTypes.Vec back = Vec.normalize(core.velocity.Value) * -((Telnobex.DomainTypes.IUnit)@this).Radius;
+                    Telnobex.Geometry.DomainTypes.Vec back = Vec.normalize(core.velocity.Value) * -@this.Radius;
                     Telnobex.Geometry.DomainTypes.Vec pos = core.pos + back + Vec.rotate(global::Common.Pi * 0.5, back) * rand;
                     ctx.Yield(Telnobex.Presentation.DomainTypes.Particle.Any.NewSimple(new Telnobex.Presentation.DomainTypes.Particle.Simple(pos, Telnobex.Presentation.Color.projectile, 0.49f, core.velocity.Value * -0.1, Telnobex.Presentation.DomainTypes.SpriteImage.WhiteSquare, 4.0, 0.3, 0.3, rand * global::Common.Pi, 5.0)));
                 }

@@ -38,44 +38,44 @@ internal static class SpawnerHelpers {
         // Every offset below is added to the spawner's current position, so marines appear about
         // 50 units away on each axis, e.g. position (100, 200) with offset (-50, 0) gives (50,
         // 200).
-        var pos1 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+        var pos1 = @this.Pos;
           var offset1 = Telnobex.Geometry.DomainTypes.vec(-50.0, 0.0);
           var marine1 = Telnobex.DomainTypes.Spawn.NewMarine(pos1 + offset1, Telnobex.DomainTypes.Team.Enemy);
-          var pos2 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos2 = @this.Pos;
           var offset2 = Telnobex.Geometry.DomainTypes.vec(50.0, 0.0);
           var marine2 = Telnobex.DomainTypes.Spawn.NewMarine(pos2 + offset2, Telnobex.DomainTypes.Team.Enemy);
-          var pos3 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos3 = @this.Pos;
           var offset3 = Telnobex.Geometry.DomainTypes.vec(0.0, 50.0);
           var marine3 = Telnobex.DomainTypes.Spawn.NewMarine(pos3 + offset3, Telnobex.DomainTypes.Team.Enemy);
-          var pos4 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos4 = @this.Pos;
           var offset4 = Telnobex.Geometry.DomainTypes.vec(0.0, -50.0);
           spawnList = FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine1, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine2, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine3, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(Telnobex.DomainTypes.Spawn.NewMarine(pos4 + offset4, Telnobex.DomainTypes.Team.Enemy), FSharpList<Telnobex.DomainTypes.Spawn>.Empty))));
         }
       else
         {
-        var pos1 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+        var pos1 = @this.Pos;
           var offset1 = Telnobex.Geometry.DomainTypes.vec(-50.0, 0.0);
           var marine1 = Telnobex.DomainTypes.Spawn.NewMarine(pos1 + offset1, Telnobex.DomainTypes.Team.Enemy);
-          var pos2 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos2 = @this.Pos;
           var offset2 = Telnobex.Geometry.DomainTypes.vec(50.0, 0.0);
           var marine2 = Telnobex.DomainTypes.Spawn.NewMarine(pos2 + offset2, Telnobex.DomainTypes.Team.Enemy);
-          var pos3 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos3 = @this.Pos;
           var offset3 = Telnobex.Geometry.DomainTypes.vec(0.0, 50.0);
           var marine3 = Telnobex.DomainTypes.Spawn.NewMarine(pos3 + offset3, Telnobex.DomainTypes.Team.Enemy);
-          var pos4 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos4 = @this.Pos;
           var offset4 = Telnobex.Geometry.DomainTypes.vec(0.0, -50.0);
           var marine4 = Telnobex.DomainTypes.Spawn.NewMarine(pos4 + offset4, Telnobex.DomainTypes.Team.Enemy);
           // The last four offsets are diagonal, placing marines at the corners around the spawner.
-          var pos5 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos5 = @this.Pos;
           var offset5 = Telnobex.Geometry.DomainTypes.vec(-50.0, -50.0);
           var marine5 = Telnobex.DomainTypes.Spawn.NewMarine(pos5 + offset5, Telnobex.DomainTypes.Team.Enemy);
-          var pos6 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos6 = @this.Pos;
           var offset6 = Telnobex.Geometry.DomainTypes.vec(50.0, -50.0);
           var marine6 = Telnobex.DomainTypes.Spawn.NewMarine(pos6 + offset6, Telnobex.DomainTypes.Team.Enemy);
-          var pos7 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos7 = @this.Pos;
           var offset7 = Telnobex.Geometry.DomainTypes.vec(-50.0, 50.0);
           var marine7 = Telnobex.DomainTypes.Spawn.NewMarine(pos7 + offset7, Telnobex.DomainTypes.Team.Enemy);
-          var pos8 = ((Telnobex.DomainTypes.IUnit)(@this)).Pos;
+          var pos8 = @this.Pos;
           var offset8 = Telnobex.Geometry.DomainTypes.vec(50.0, 50.0);
           spawnList = FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine1, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine2, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine3, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine4, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine5, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine6, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(marine7, FSharpList<Telnobex.DomainTypes.Spawn>.Cons(Telnobex.DomainTypes.Spawn.NewMarine(pos8 + offset8, Telnobex.DomainTypes.Team.Enemy), FSharpList<Telnobex.DomainTypes.Spawn>.Empty))))))));
         }

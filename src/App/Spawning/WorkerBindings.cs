@@ -114,7 +114,7 @@ namespace App.Spawning
                 // Actions are appended to the worker's log only when the context has logging
                 // enabled; otherwise the list is dropped and only the core is replaced.
                 if (ctx.LoggingEnabled)
-                    this.@this.actionLog.AddRange((IEnumerable<Telnobex.Unit.WorkerAI.Action>) actions);
+                    this.@this.actionLog.AddRange(actions);
 
                 // Replacing the whole core happens after logging, so the logged actions are the
                 // ones that produced this new core.

@@ -67,7 +67,7 @@ namespace Telnobex.Common
             int num = dist.x;
             int num2 = num * num;
             num = dist.y;
-            f = (float) (num2 + num * num);
+            f = num2 + num * num;
             return (float) Math.Sqrt(f);
         }
 

@@ -82,8 +82,8 @@ namespace Telnobex.Presentation
           // Fields are folded last-to-first: Size, then FrameSize, then Texture. Each step adds
           // the field hash and shifted copies of the running key to a fixed offset. For example,
           // the first step with key 0 yields the offset plus Size's hash.
-          key = (-1640531527 + (((sheetSize as IStructuralEquatable).GetHashCode(comp) + ((key << 6) + (key >> 2)))));
-          key = (-1640531527 + (((sheetFrameSize as IStructuralEquatable).GetHashCode(comp) + ((key << 6) + (key >> 2)))));
+          key = (-1640531527 + ((sheetSize.GetHashCode(comp) + ((key << 6) + (key >> 2)))));
+          key = (-1640531527 + ((sheetFrameSize.GetHashCode(comp) + ((key << 6) + (key >> 2)))));
           // The texture is hashed through the comparer, so its contribution follows Texture2D's
           // own GetHashCode.
           key = (-1640531527 + ((LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, sheetTexture) + ((key << 6) + (key >> 2)))));
@@ -111,7 +111,7 @@ namespace Telnobex.Presentation
           {
             // Texture is compared first, then the two vectors, each only if the previous one
             // matched.
-            return (((LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, sheetTexture, that.sheetTexture)) ? (((sheetFrameSize as IStructuralEquatable).Equals(that.sheetFrameSize, comp))) : false)) ? ((sheetSize as IStructuralEquatable).Equals(that.sheetSize, comp)) : false;
+            return (((LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, sheetTexture, that.sheetTexture)) ? ((sheetFrameSize.Equals(that.sheetFrameSize, comp))) : false)) ? (sheetSize.Equals(that.sheetSize, comp)) : false;
           }
           else
           {
@@ -375,7 +375,7 @@ namespace Telnobex.Presentation
         {
           // Unlike the other records, the typed overload goes through the comparer path, so NaN
           // scales do not match here either.
-          return this.Equals((object)obj, LanguagePrimitives.GenericEqualityComparer);
+          return this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         }
         else
         {
@@ -669,7 +669,7 @@ namespace Telnobex.Presentation
 
         get
         {
-          return (object)this is SpriteImage.Texture;
+          return this is SpriteImage.Texture;
         }
       }
 
@@ -684,7 +684,7 @@ namespace Telnobex.Presentation
       {
         get
         {
-          return (object)this is SpriteImage.Frame;
+          return this is SpriteImage.Frame;
         }
       }
 
@@ -724,7 +724,7 @@ namespace Telnobex.Presentation
       {
         get
         {
-          return (object)this is SpriteImage._WhiteCircle ? 3 : (object)this is SpriteImage._WhiteSquare ? 2 : (object)this is SpriteImage.Frame ? 1 : 0;
+          return this is SpriteImage._WhiteCircle ? 3 : this is SpriteImage._WhiteSquare ? 2 : this is SpriteImage.Frame ? 1 : 0;
         }
       }
 
@@ -2901,7 +2901,7 @@ namespace Telnobex.Presentation
           {
             int key = 0;
             key = (-1640531527 + ((LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, deathShield) + ((key << 6) + (key >> 2)))));
-            key = (-1640531527 + (((deathExplosion as IStructuralEquatable).GetHashCode(comp) + ((key << 6) + (key >> 2)))));
+            key = (-1640531527 + ((deathExplosion.GetHashCode(comp) + ((key << 6) + (key >> 2)))));
             // Flavor is added as-is, like the other integer fields.
             key = (-1640531527 + ((deathFlavor + ((key << 6) + (key >> 2)))));
             key = (-1640531527 + ((LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, deathRemaining) + ((key << 6) + (key >> 2)))));
@@ -2936,7 +2936,7 @@ namespace Telnobex.Presentation
                 ? (deathLifespan == that.deathLifespan)
                 ? (deathRemaining == that.deathRemaining)
                 ? (deathFlavor == that.deathFlavor)
-                ? (deathExplosion as IStructuralEquatable).Equals(that.deathExplosion, comp)
+                ? deathExplosion.Equals(that.deathExplosion, comp)
                 ? LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, deathShield, that.deathShield)
                 : false : false : false : false : false : false : false;
             }
@@ -3277,12 +3277,12 @@ namespace Telnobex.Presentation
             switch (Tag)
             {
               case 0: { key = 0;
-                  key = (-1640531527 + ((((Simple)this).item as IStructuralEquatable).GetHashCode(comp) + ((key << 6) + (key >> 2)))); return key; }
-              case 1: { key = 1; key = (-1640531527 + ((((Death)this).item as IStructuralEquatable).GetHashCode(comp) + ((key << 6) + (key >> 2)))); return key; }
+                  key = (-1640531527 + (((Simple)this).item.GetHashCode(comp) + ((key << 6) + (key >> 2)))); return key; }
+              case 1: { key = 1; key = (-1640531527 + (((Death)this).item.GetHashCode(comp) + ((key << 6) + (key >> 2)))); return key; }
               case 2: { key = 2;
-                  key = (-1640531527 + ((((MoveIndicator)this).item as IStructuralEquatable).GetHashCode(comp) + ((key << 6) + (key >> 2)))); return key; }
+                  key = (-1640531527 + (((MoveIndicator)this).item.GetHashCode(comp) + ((key << 6) + (key >> 2)))); return key; }
               case 3: { key = 3;
-                  key = (-1640531527 + (((((RallyIndicator)this).item) as IStructuralEquatable).GetHashCode(comp) + ((key << 6) + (key >> 2))));return key; } default: return key; }
+                  key = (-1640531527 + (((RallyIndicator)this).item.GetHashCode(comp) + ((key << 6) + (key >> 2))));return key; } default: return key; }
           }
           else
           {

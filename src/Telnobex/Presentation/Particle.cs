@@ -293,7 +293,7 @@ namespace Telnobex.Presentation {
         var shieldColor = @this.deathColor;
         // Every channel, alpha too, is scaled by the time share left, so the outer shield fades
         // out as it ends.
-        var item3 = new DomainTypes.Sprite(target3, rotation2, new XnaColor((byte)((uint) shieldColor.R * yt), (byte)((uint) shieldColor.G * yt), (byte)((uint) shieldColor.B * yt), (byte)((uint) shieldColor.A * yt)), 0.6f, DomainTypes.SpriteImage.NewTexture(@this.deathShield));
+        var item3 = new DomainTypes.Sprite(target3, rotation2, new XnaColor((byte)(shieldColor.R * yt), (byte)(shieldColor.G * yt), (byte)(shieldColor.B * yt), (byte)(shieldColor.A * yt)), 0.6f, DomainTypes.SpriteImage.NewTexture(@this.deathShield));
         sprites3.Add(item3);
       }
     }
@@ -311,7 +311,7 @@ namespace Telnobex.Presentation {
         for (var i = 0; i < 4; i++) {
           // Each arrow scrolls 20 units per second within a 20-unit cycle, offset by a third of a
           // cycle per arrow index.
-          var num3 = ((num2 * num) + ((double) i * ((double) (num / 3f)))) % num;
+          var num3 = ((num2 * num) + (i * ((double) (num / 3f)))) % num;
           var sprites = renderer.sprites;
           var pos = @this.indicatorPos;
           // Shifts the cycle to run from 26 to 6 units below the indicator position.
@@ -322,7 +322,7 @@ namespace Telnobex.Presentation {
           // The sine is zero at both ends of the cycle, so arrows fade in and out instead of
           // popping as they wrap.
           var y = puffAlpha * Math.Sin(global::Common.Pi * (num3 / num));
-          var item = new DomainTypes.Sprite(target, rotation, new XnaColor((byte) ((double) color.R * y), (byte) ((double) color.G * y), (byte) ((double) color.B * y), (byte) ((double) color.A * y)), 0.7f, DomainTypes.SpriteImage.NewTexture(@this.indicatorArrow));
+          var item = new DomainTypes.Sprite(target, rotation, new XnaColor((byte) (color.R * y), (byte) (color.G * y), (byte) (color.B * y), (byte) (color.A * y)), 0.7f, DomainTypes.SpriteImage.NewTexture(@this.indicatorArrow));
           sprites.Add(item);
         }
       }
@@ -378,7 +378,7 @@ namespace Telnobex.Presentation {
         var rotation = @this.simpleRotation;
         var color = @this.simpleColor;
         // All four channels are scaled, so the colour is faded as premultiplied alpha.
-        var item = new DomainTypes.Sprite(target, rotation, new XnaColor((byte) ((double) color.R * alpha), (byte) ((double) color.G * alpha), (byte) ((double) color.B * alpha), (byte) ((double) color.A * alpha)), @this.simpleLayer, @this.simpleImage);
+        var item = new DomainTypes.Sprite(target, rotation, new XnaColor((byte) (color.R * alpha), (byte) (color.G * alpha), (byte) (color.B * alpha), (byte) (color.A * alpha)), @this.simpleLayer, @this.simpleImage);
         sprites.Add(item);
       }
     }

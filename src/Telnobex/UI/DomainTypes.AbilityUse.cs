@@ -198,7 +198,7 @@ namespace Telnobex.UI
 
             [DebuggerNonUserCode]
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public bool IsScheduled => ((object)this) is Scheduled;
+            public bool IsScheduled => this is Scheduled;
             [DebuggerNonUserCode]
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public static AbilityUse Aim
@@ -209,7 +209,7 @@ namespace Telnobex.UI
 
             [DebuggerNonUserCode]
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public bool IsAim => ((object)this) is AimCase;
+            public bool IsAim => this is AimCase;
 
             [DebuggerNonUserCode]
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -229,12 +229,12 @@ namespace Telnobex.UI
             internal string __DebugDisplay()
             {
                 // Debugger display formats with %+0.8A, which keeps the shown text short.
-                return ExtraTopLevelOperators.PrintFormatToString((PrintfFormat<FSharpFunc<AbilityUse, string>, Unit, string, string>)new PrintfFormat<FSharpFunc<AbilityUse, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<AbilityUse, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
             }
 
             public override string ToString()
             {
-                return ExtraTopLevelOperators.PrintFormatToString((PrintfFormat<FSharpFunc<AbilityUse, string>, Unit, string, string>)new PrintfFormat<FSharpFunc<AbilityUse, string>, Unit, string, string, AbilityUse>("%+A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<AbilityUse, string>, Unit, string, string, AbilityUse>("%+A")).Invoke(this);
             }
 
             /// <summary>
@@ -254,7 +254,7 @@ namespace Telnobex.UI
                         {
                             // Only Scheduled has fields to compare. Two Aim values are always
                             // equal here because Aim is a single shared instance with no data.
-                            if (((object)this) is Scheduled)
+                            if (this is Scheduled)
                             {
                                 Scheduled scheduled = (Scheduled)this;
                                 Scheduled scheduled2 = (Scheduled)obj;
@@ -309,7 +309,7 @@ namespace Telnobex.UI
                         int tag2 = abilityUse.Tag;
                         if (tag == tag2)
                         {
-                            if (((object)this) is Scheduled)
+                            if (this is Scheduled)
                             {
                                 Scheduled scheduled = (Scheduled)this;
                                 Scheduled scheduled2 = (Scheduled)obj2;
@@ -346,7 +346,7 @@ namespace Telnobex.UI
                     // plus (num << 6) + (num >> 2) of the running value. Reordering the steps
                     // changes every hash produced.
                     int num = 0;
-                    if (((object)this) is Scheduled)
+                    if (this is Scheduled)
                     {
                         Scheduled scheduled = (Scheduled)this;
                         num = 0;
@@ -389,7 +389,7 @@ namespace Telnobex.UI
                         int tag2 = abilityUse.Tag;
                         if (tag == tag2)
                         {
-                            if (((object)this) is Scheduled)
+                            if (this is Scheduled)
                             {
                                 Scheduled scheduled = (Scheduled)this;
                                 Scheduled scheduled2 = (Scheduled)abilityUse;
@@ -424,7 +424,7 @@ namespace Telnobex.UI
                         int tag2 = obj.Tag;
                         if (tag == tag2)
                         {
-                            if (((object)this) is Scheduled)
+                            if (this is Scheduled)
                             {
                                 Scheduled scheduled = (Scheduled)this;
                                 Scheduled scheduled2 = (Scheduled)obj;

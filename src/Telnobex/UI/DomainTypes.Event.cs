@@ -123,17 +123,17 @@ namespace Telnobex.UI
             global::Telnobex.UI.DomainTypes.Event.ButtonUp buttonUp2 = (global::Telnobex.UI.DomainTypes.Event.ButtonUp) event2;
             // Fields are checked in declaration order and stop at the first mismatch. The modifier
             // sets must hold the same keys, in any order they were added.
-            return buttonUp1.item1.Equals((object) buttonUp2.item1, comp)
+            return buttonUp1.item1.Equals(buttonUp2.item1, comp)
               && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpSet<global::Telnobex.UI.DomainTypes.ButtonModifier>>(comp, buttonUp1.item2, buttonUp2.item2)
-              && buttonUp1.item3.Equals((object) buttonUp2.item3, comp);
+              && buttonUp1.item3.Equals(buttonUp2.item3, comp);
           }
           case 2:
           {
             global::Telnobex.UI.DomainTypes.Event.ButtonDown buttonDown1 = (global::Telnobex.UI.DomainTypes.Event.ButtonDown) this;
             global::Telnobex.UI.DomainTypes.Event.ButtonDown buttonDown2 = (global::Telnobex.UI.DomainTypes.Event.ButtonDown) event2;
-            return buttonDown1.item1.Equals((object) buttonDown2.item1, comp)
+            return buttonDown1.item1.Equals(buttonDown2.item1, comp)
               && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpSet<global::Telnobex.UI.DomainTypes.ButtonModifier>>(comp, buttonDown1.item2, buttonDown2.item2)
-              && buttonDown1.item3.Equals((object) buttonDown2.item3, comp);
+              && buttonDown1.item3.Equals(buttonDown2.item3, comp);
           }
           case 3:
           {
@@ -147,15 +147,15 @@ namespace Telnobex.UI
             Tuple<global::Telnobex.Common.DomainTypes.VecI, global::Telnobex.Common.DomainTypes.VecI> tuple = select2.item2;
             // The corners are compared in position, so a box given from the other corner is a
             // different event, just as it hashes differently.
-            return item.Item1.Equals((object) tuple.Item1, comp) && item.Item2.Equals((object) tuple.Item2, comp);
+            return item.Item1.Equals(tuple.Item1, comp) && item.Item2.Equals(tuple.Item2, comp);
           }
           case 4:
           {
             global::Telnobex.UI.DomainTypes.Event.DoublePress doublePress1 = (global::Telnobex.UI.DomainTypes.Event.DoublePress) this;
             global::Telnobex.UI.DomainTypes.Event.DoublePress doublePress2 = (global::Telnobex.UI.DomainTypes.Event.DoublePress) event2;
-            return doublePress1.item1.Equals((object) doublePress2.item1, comp)
+            return doublePress1.item1.Equals(doublePress2.item1, comp)
               && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpSet<global::Telnobex.UI.DomainTypes.ButtonModifier>>(comp, doublePress1.item2, doublePress2.item2)
-              && doublePress1.item3.Equals((object) doublePress2.item3, comp);
+              && doublePress1.item3.Equals(doublePress2.item3, comp);
           }
           // Tag 0 and any unlisted tag land here, and the casts assume MouseMove.
           default:
@@ -164,7 +164,7 @@ namespace Telnobex.UI
             global::Telnobex.UI.DomainTypes.Event.MouseMove mouseMove2 = (global::Telnobex.UI.DomainTypes.Event.MouseMove) event2;
             // Both position and flag must match. Equal positions with different flags are
             // different events.
-            return mouseMove1.item1.Equals((object) mouseMove2.item1, comp) && mouseMove1.item2 == mouseMove2.item2;
+            return mouseMove1.item1.Equals(mouseMove2.item1, comp) && mouseMove1.item2 == mouseMove2.item2;
           }
         }
       }

@@ -63,7 +63,7 @@ namespace Telnobex.UI
             // The text is hashed with its own GetHashCode rather than with comp. This matches
             // Equals, which compares the text with string.Equals.
             if (!(item7 is null))
-              num3 = ((object)item7).GetHashCode();
+              num3 = item7.GetHashCode();
             else
               num3 = 0;
             // For num = 3 the tag term is 192 + 0 = 192. A null message hashes as 0, so a Notify

@@ -436,7 +436,7 @@ namespace Telnobex.UI
 			/// </summary>
 			public int CompareTo(global::Telnobex.UI.DomainTypes.Transition obj)
 			{
-				if ((object)this == (object)obj)
+				if (this == obj)
 				{
 					return 0;
 				}
@@ -484,7 +484,7 @@ namespace Telnobex.UI
 			/// </summary>
 			public int CompareTo(object obj, global::System.Collections.IComparer comp)
 			{
-				if ((object)this == obj)
+				if (this == obj)
 				{
 					return 0;
 				}
@@ -543,7 +543,7 @@ namespace Telnobex.UI
 			/// </summary>
 			public bool Equals(object obj, global::System.Collections.IEqualityComparer comp)
 			{
-				if ((object)this == obj)
+				if (this == obj)
 				{
 					return true;
 				}
@@ -570,7 +570,7 @@ namespace Telnobex.UI
 			/// </summary>
 			public bool Equals(global::Telnobex.UI.DomainTypes.Transition obj)
 			{
-				if ((object)this == obj)
+				if (this == obj)
 				{
 					return true;
 				}

@@ -173,7 +173,7 @@ namespace Telnobex.UI
                 {
                     return compareTo0;
                 }
-                return entries.CompareTo((object)obj.entries, LanguagePrimitives.GenericComparer);
+                return entries.CompareTo(obj.entries, LanguagePrimitives.GenericComparer);
             }
 
             public int CompareTo(object obj) => CompareTo((Notifications)obj);
@@ -190,7 +190,7 @@ namespace Telnobex.UI
                 {
                     return compareTo0;
                 }
-                return entries.CompareTo((object)other.entries, comp);
+                return entries.CompareTo(other.entries, comp);
             }
 
             /// <summary>
@@ -253,12 +253,12 @@ namespace Telnobex.UI
                 {
                     return 1;
                 }
-                int compareTo0 = position.CompareTo((object)obj.position, LanguagePrimitives.GenericComparer);
+                int compareTo0 = position.CompareTo(obj.position, LanguagePrimitives.GenericComparer);
                 if (compareTo0 != 0)
                 {
                     return compareTo0;
                 }
-                return size.CompareTo((object)obj.size, LanguagePrimitives.GenericComparer);
+                return size.CompareTo(obj.size, LanguagePrimitives.GenericComparer);
             }
 
             public int CompareTo(object obj) => CompareTo((Pos)obj);
@@ -270,12 +270,12 @@ namespace Telnobex.UI
                 {
                     return 1;
                 }
-                int compareTo0 = position.CompareTo((object)other.position, comp);
+                int compareTo0 = position.CompareTo(other.position, comp);
                 if (compareTo0 != 0)
                 {
                     return compareTo0;
                 }
-                return size.CompareTo((object)other.size, comp);
+                return size.CompareTo(other.size, comp);
             }
 
             /// <summary>
@@ -293,7 +293,7 @@ namespace Telnobex.UI
             public sealed override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) =>
-                obj is Pos other && position.Equals((object)other.position, comp) && size.Equals((object)other.size, comp);
+                obj is Pos other && position.Equals(other.position, comp) && size.Equals(other.size, comp);
 
             /// <summary>
             /// Compares with each vector's own Equals, while the comparer overload passes comp on

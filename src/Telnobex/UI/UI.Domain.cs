@@ -1107,7 +1107,7 @@ namespace Telnobex.UI
                         Telnobex.DomainTypes.Notification payload2 = obj.Payload;
                         // Payload is the last key, so two notifications differ in order only by
                         // content when position, count and time all tie.
-                        return payload.CompareTo((object)payload2, genericComparer4);
+                        return payload.CompareTo(payload2, genericComparer4);
                       }
                     }
                   }

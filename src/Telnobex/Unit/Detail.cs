@@ -54,10 +54,10 @@ namespace Telnobex.Unit
 			// gets an empty order list.
 			Core.FSharpOption<MoveOrder> moveOrder = FSharpPlus.Control.Map.Map<Vec, MoveOrder>(
 				new Tuple<Core.FSharpOption<Vec>, Core.FSharpFunc<Vec, MoveOrder>>(location, new ImmediateMoveMapper()),
-				(FSharpPlus.Control.Map)null
-			);
+                null
+            );
 			return Collections.FSharpList<DomainTypes.Effect>.Cons(DomainTypes.Effect.NewSpawn(spawn,
-					Collections.SeqModule.ToList(FSharpPlus.Control.ToSeq.ToSeq<MoveOrder>(moveOrder, (FSharpPlus.Control.ToSeq)null))
+					Collections.SeqModule.ToList(FSharpPlus.Control.ToSeq.ToSeq<MoveOrder>(moveOrder, null))
 				),
 				Collections.FSharpList<DomainTypes.Effect>.Cons(DomainTypes.Effect.NewNotify(new DomainTypes.Notification(spawnCenter,
 					Core.PrintfModule.PrintFormatToStringThen<string>(new Core.PrintfFormat<string, Core.Unit, string, string, string>("%P() production completed.", new object[] { building }, null)),

@@ -700,7 +700,7 @@ namespace Telnobex.Unit
                 }
                 // Death particles are emitted at the current position and radius and are yielded
                 // to the context one at a time.
-                SeqModule.Iterate<global::Telnobex.Presentation.DomainTypes.Particle.Any>(new Marine.ParticleYielder(ctx), global::Telnobex.Presentation.Particle.death(this.world.ResourceManager, ctx.Random, ((DomainTypes.IUnit)this).Pos, ((DomainTypes.IUnit)this).Radius, Unit.color2(this)));
+                SeqModule.Iterate<global::Telnobex.Presentation.DomainTypes.Particle.Any>(new Marine.ParticleYielder(ctx), global::Telnobex.Presentation.Particle.death(this.world.ResourceManager, ctx.Random, this.Pos, this.Radius, Unit.color2(this)));
             }
 
             public override FSharpOption<DomainTypes.AbilityGroup> AbilityGroup
@@ -808,7 +808,7 @@ namespace Telnobex.Unit
                 }
                 Marine.Shell unitVar = this.@this;
                 global::Telnobex.Presentation.DomainTypes.Tail tail = this.@this.tail;
-                unitVar.tail = global::Telnobex.Presentation.Tail.update(ctx.Dt, ((DomainTypes.IUnit)this.@this).Pos, this.@this.Rotation, tail);
+                unitVar.tail = global::Telnobex.Presentation.Tail.update(ctx.Dt, @this.Pos, this.@this.Rotation, tail);
                 return null;
             }
         }

@@ -195,7 +195,7 @@ namespace Telnobex.Unit
                     // The tag set is rebuilt from the current mode on each read. It always holds
                     // Offensive and Collidable, plus Deployed when sieged or Deploying while
                     // sieging or unsieging.
-                    return new FSharpSet<Telnobex.DomainTypes.Tag>((IEnumerable<Telnobex.DomainTypes.Tag>)new TagSequence(this, 0, null));
+                    return new FSharpSet<Telnobex.DomainTypes.Tag>(new TagSequence(this, 0, null));
                 }
             }
 
@@ -274,13 +274,13 @@ namespace Telnobex.Unit
                 // The leg width narrows with progress: 10 when folded, 7 when fully deployed, and
                 // 8.5 at progress 0.5.
                 double width = (7.0 - 10.0) * progress + 10.0;
-                double radius = ((IUnit)this).Radius;
+                double radius = this.Radius;
                 Vec rearLeft = Telnobex.Geometry.Vec.rotate(rotation, Telnobex.Geometry.DomainTypes.vec(-5.0, -15.0));
                 Vec rearRight = Telnobex.Geometry.Vec.rotate(rotation, Telnobex.Geometry.DomainTypes.vec(-5.0, 15.0));
                 // With the radius fixed at 20, the rear legs run from 30 long when folded to 40
                 // when spread, so 35 at progress 0.5.
-                double foldedLength = ((IUnit)this).Radius * 2.0 - 10.0;
-                double spreadLength = ((IUnit)this).Radius * 2.0;
+                double foldedLength = this.Radius * 2.0 - 10.0;
+                double spreadLength = this.Radius * 2.0;
                 double legLength = (spreadLength - foldedLength) * progress + foldedLength;
                 // This interpolates linearly from "from" toward "to" by the current progress: 0
                 // gives "from", 1 gives "to". Every leg position below depends on it.
@@ -303,26 +303,26 @@ namespace Telnobex.Unit
                         rotation + (-150.0 / 180.0 * global::Common.Pi) * progress);
                     second = new xa<double, Vec, double>(
                         legLength,
-                        center + blend(rearRight, Telnobex.Geometry.Vec.rotate(60.0 / 180.0 * global::Common.Pi + rotation, Telnobex.Geometry.DomainTypes.vec(((IUnit)this).Radius, 0.0))),
+                        center + blend(rearRight, Telnobex.Geometry.Vec.rotate(60.0 / 180.0 * global::Common.Pi + rotation, Telnobex.Geometry.DomainTypes.vec(this.Radius, 0.0))),
                         rotation + (-30.0 / 180.0 * global::Common.Pi) * progress);
                     third = new xa<double, Vec, double>(
                         legLength,
-                        center + blend(rearLeft, Telnobex.Geometry.Vec.rotate(rotation, Telnobex.Geometry.DomainTypes.vec(-((IUnit)this).Radius, 0.0))),
+                        center + blend(rearLeft, Telnobex.Geometry.Vec.rotate(rotation, Telnobex.Geometry.DomainTypes.vec(-this.Radius, 0.0))),
                         rotation + (-90.0 / 180.0 * global::Common.Pi) * progress);
                 }
                 else
                 {
                     first = new xa<double, Vec, double>(
                         radius * 2.0,
-                        center + blend(Vec.Zero, Telnobex.Geometry.Vec.rotate(60.0 / 180.0 * global::Common.Pi + rotation, Telnobex.Geometry.DomainTypes.vec(((IUnit)this).Radius, 0.0))),
+                        center + blend(Vec.Zero, Telnobex.Geometry.Vec.rotate(60.0 / 180.0 * global::Common.Pi + rotation, Telnobex.Geometry.DomainTypes.vec(this.Radius, 0.0))),
                         rotation + (150.0 / 180.0 * global::Common.Pi) * progress);
                     second = new xa<double, Vec, double>(
                         legLength,
-                        center + blend(rearLeft, Telnobex.Geometry.Vec.rotate(-60.0 / 180.0 * global::Common.Pi + rotation, Telnobex.Geometry.DomainTypes.vec(((IUnit)this).Radius, 0.0))),
+                        center + blend(rearLeft, Telnobex.Geometry.Vec.rotate(-60.0 / 180.0 * global::Common.Pi + rotation, Telnobex.Geometry.DomainTypes.vec(this.Radius, 0.0))),
                         rotation + (30.0 / 180.0 * global::Common.Pi) * progress);
                     third = new xa<double, Vec, double>(
                         legLength,
-                        center + blend(rearRight, Telnobex.Geometry.Vec.rotate(rotation, Telnobex.Geometry.DomainTypes.vec(-((IUnit)this).Radius, 0.0))),
+                        center + blend(rearRight, Telnobex.Geometry.Vec.rotate(rotation, Telnobex.Geometry.DomainTypes.vec(-this.Radius, 0.0))),
                         rotation + (90.0 / 180.0 * global::Common.Pi) * progress);
                 }
                 // All three segments go through the same renderer closure, so they share one color
@@ -338,7 +338,7 @@ namespace Telnobex.Unit
                     IUnit target = lastTarget.Value;
                     if (!target.Dead)
                     {
-                        FSharpList<Vec> points = FSharpList<Vec>.Cons(target.Pos, FSharpList<Vec>.Cons(((IUnit)this).Pos, FSharpList<Vec>.Empty));
+                        FSharpList<Vec> points = FSharpList<Vec>.Cons(target.Pos, FSharpList<Vec>.Cons(this.Pos, FSharpList<Vec>.Empty));
                         XnaColor projectile = Telnobex.Presentation.Color.projectile;
                         // The aim line uses the projectile color with every channel, alpha
                         // included, scaled to a quarter, which keeps it fainter than the spinning
@@ -400,7 +400,7 @@ namespace Telnobex.Unit
                 }
                 SeqModule.Iterate<Telnobex.Presentation.DomainTypes.Particle.Any>(
                     new ParticleYielder(ctx),
-                    Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, ((IUnit)this).Pos, ((IUnit)this).Radius, Unit.color2(this)));
+                    Telnobex.Presentation.Particle.death(world.ResourceManager, ctx.Random, this.Pos, this.Radius, Unit.color2(this)));
             }
 
             public double Rotation
@@ -710,7 +710,7 @@ namespace Telnobex.Unit
                             FlyingBody flyingBody = sieging.item1;
                             FSharpFunc<FSharpUnit, FSharpOption<FSharpUnit>> wrap = new SomeUnitWrapper();
                             CooldownStep produce = new CooldownProducer(wrap);
-                            if ((object)global::Common.updateWith<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>>(cooldown, new CooldownTicker(dt, produce)) == null)
+                            if (global::Common.updateWith<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>>(cooldown, new CooldownTicker(dt, produce)) == null)
                             {
                                 // A null result from updateWith means the deploy cooldown has not
                                 // finished. The body keeps updating and the facing turns at half
@@ -734,7 +734,7 @@ namespace Telnobex.Unit
                             TankSiegeMode site = unsieging.item1;
                             FSharpFunc<FSharpUnit, FSharpOption<FSharpUnit>> wrap = new SomeUnitFunc();
                             CooldownStep produce = new CooldownProducerWrapper(wrap);
-                            if ((object)global::Common.updateWith<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>>(cooldown, new CooldownTickerUnsieging(dt, produce)) == null)
+                            if (global::Common.updateWith<Cooldown, FSharpOption<FSharpOption<FSharpUnit>>>(cooldown, new CooldownTickerUnsieging(dt, produce)) == null)
                             {
                                 // While packing up, the site keeps ticking through modeUpdate
                                 // until the unsiege cooldown runs out.
@@ -871,13 +871,13 @@ namespace Telnobex.Unit
                                 switch (action.Tag)
                                 {
                                     case 0:
-                                        return TankMode.NewUnsieged(flyingBody, Telnobex.Unit.UnitAi.move<TankAction, Telnobex.Unit.UnitAi.IContext>(pos).Invoke((Telnobex.Unit.UnitAi.IAttackMoveConfig<TankAction>)Tank.AI.config), cooldown);
+                                        return TankMode.NewUnsieged(flyingBody, Telnobex.Unit.UnitAi.move<TankAction, Telnobex.Unit.UnitAi.IContext>(pos).Invoke(AI.config), cooldown);
                                     case 1:
                                         return TankMode.NewUnsieged(Telnobex.Behavior.FlyingBody.stop(flyingBody), Tank.AI.seekPassively, cooldown);
                                     case 2:
                                         return Tank.Mode.siege(flyingBody);
                                     case 7:
-                                        return TankMode.NewUnsieged(flyingBody, Telnobex.Unit.UnitAi.attackMove<TankAction, Telnobex.Unit.UnitAi.IContext>(pos).Invoke((Telnobex.Unit.UnitAi.IAttackMoveConfig<TankAction>)Tank.AI.config), cooldown);
+                                        return TankMode.NewUnsieged(flyingBody, Telnobex.Unit.UnitAi.attackMove<TankAction, Telnobex.Unit.UnitAi.IContext>(pos).Invoke(AI.config), cooldown);
                                     default:
                                         // An ability this switch does not handle leaves the
                                         // unsieged mode as it is.
@@ -1965,7 +1965,7 @@ namespace Telnobex.Unit
                                 return angleOrder;
                             }
                             comparer = LanguagePrimitives.GenericComparer;
-                            return cooldownState.CompareTo((object)obj.cooldownState, comparer);
+                            return cooldownState.CompareTo(obj.cooldownState, comparer);
                         }
                         return 1;
                     }
@@ -2024,7 +2024,7 @@ namespace Telnobex.Unit
                             {
                                 return angleOrder;
                             }
-                            return cooldownState.CompareTo((object)other.cooldownState, comp);
+                            return cooldownState.CompareTo(other.cooldownState, comp);
                         }
                         return 1;
                     }
@@ -2066,7 +2066,7 @@ namespace Telnobex.Unit
                             {
                                 if (facingAngle == siegeMode.facingAngle)
                                 {
-                                    return cooldownState.Equals((object)siegeMode.cooldownState, comp);
+                                    return cooldownState.Equals(siegeMode.cooldownState, comp);
                                 }
                                 return false;
                             }

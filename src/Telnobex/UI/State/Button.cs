@@ -81,7 +81,7 @@ public class Button<a> : INode<a>
         {
           fsharpOption2 = Element.posToScreen(resolution, this.Definition.pos, select.item2.Item2);
           if (fsharpOption2 != null)
-            return FSharpOption<DomainTypes.UIResponse<a>>.Some(DomainTypes.UIResponse<a>.NewAction(this.Definition.onClick.Invoke((Microsoft.FSharp.Core.Unit) null)));
+            return FSharpOption<DomainTypes.UIResponse<a>>.Some(DomainTypes.UIResponse<a>.NewAction(this.Definition.onClick.Invoke(null)));
         }
       }
       // A move inside the button sets hover and returns early. A move anywhere else falls through

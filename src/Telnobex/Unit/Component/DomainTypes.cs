@@ -55,7 +55,7 @@ public static class DomainTypes {
                 if (obj != null) {
                     return this.abilities.CompareTo(
                         (FSharpList<Tuple<Ability, Vec>>)(object)obj.abilities,
-                        (System.Collections.IComparer)LanguagePrimitives.GenericComparer
+                        LanguagePrimitives.GenericComparer
                     );
                 }
                 return 1;
@@ -305,7 +305,7 @@ public static class DomainTypes {
             }
 
             public bool IsGoTo {
-                get { return ((object)this) is GoTo; }
+                get { return this is GoTo; }
             }
 
             public static Action NewAttack(IUnit item) {
@@ -313,7 +313,7 @@ public static class DomainTypes {
             }
 
             public bool IsAttack {
-                get { return ((object)this) is Attack; }
+                get { return this is Attack; }
             }
 
             /// <summary>
@@ -327,14 +327,14 @@ public static class DomainTypes {
             }
 
             public bool IsConsume {
-                get { return ((object)this) is _Consume; }
+                get { return this is _Consume; }
             }
 
             public int Tag {
                 get {
                     // Tags are GoTo = 0, Attack = 1, Consume = 2. Equals and GetHashCode rely on
                     // this same order, so a new case must be numbered in all three places.
-                    return ((object)this) is GoTo ? (0) : (((object)this) is Attack ? (1) : (2));
+                    return this is GoTo ? (0) : (this is Attack ? (1) : (2));
                 }
             }
 
@@ -374,7 +374,7 @@ public static class DomainTypes {
                     }
                     // Only Consume reaches this point, so it always hashes to 2, which matches its
                     // singleton nature.
-                    return (((object)this) is _Consume) ? (2) : (((object)this) is Attack ? (1) : (0));
+                    return (this is _Consume) ? (2) : (this is Attack ? (1) : (0));
                 }
                 return 0;
             }
