@@ -20,7 +20,7 @@ namespace App.Spawning
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly Microsoft.FSharp.Core.FSharpFunc<Telnobex.Unit.WorkerAI.Config, Telnobex.Behavior.DomainTypes.StateMachine<Microsoft.FSharp.Core.Unit, Telnobex.Unit.UnitAi.Context, Telnobex.Unit.WorkerAI.Action>> DefaultStateMachine;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly Microsoft.FSharp.Core.FSharpFunc<Telnobex.DomainTypes.IUnit, bool> ShouldRemoveUnit;
+        internal static readonly Microsoft.FSharp.Core.FSharpFunc<Telnobex.DomainTypes.IUnit, bool> IsAvailable;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly Microsoft.FSharp.Core.FSharpFunc<Telnobex.DomainTypes.IUnit, bool> IsInUse;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -40,7 +40,7 @@ namespace App.Spawning
             DefaultStateMachine = new Telnobex.Unit.WorkerAI.DelayedAction(factory);
             // A unit counts as in use when it carries the InUse tag.
             IsInUse = Telnobex.Unit.Unit.hasTag(Telnobex.DomainTypes.Tag.InUse);
-            ShouldRemoveUnit = new Telnobex.Unit.WorkerAI.NotOccupiedPredicate();
+            IsAvailable = new Telnobex.Unit.WorkerAI.NotOccupiedPredicate();
             // Each step pairs a getter with a setter that takes the new value first and the core
             // second, so the setter can be partially applied to a value and reused across cores.
             QueueStep = new Tuple<FSharpFunc<WorkerCore, Queue>, FSharpFunc<Queue, FSharpFunc<WorkerCore, WorkerCore>>>(new WorkerCoreModule.WorkerCoreQueueGetter(), new WorkerCoreModule.WorkerCoreWithQueue());

@@ -27,7 +27,7 @@ namespace Telnobex.Unit
             App.Spawning.WorkerBindings.DefaultStateMachine;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        public static FSharpFunc<IUnit, bool> isAvailable => App.Spawning.WorkerBindings.ShouldRemoveUnit;
+        public static FSharpFunc<IUnit, bool> isAvailable => App.Spawning.WorkerBindings.IsAvailable;
 
         [CompilationMapping(SourceConstructFlags.Value)]
         internal static FSharpFunc<IUnit, bool> IsOccupied => App.Spawning.WorkerBindings.IsInUse;
