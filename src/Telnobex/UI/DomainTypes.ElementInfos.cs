@@ -103,12 +103,12 @@ namespace Telnobex.UI
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class KeyHookInfo<a>
         {
-            internal readonly Keys Key2;
+            internal readonly Keys Key;
             internal readonly FSharpFunc<Microsoft.FSharp.Core.Unit, a> Handler;
 
             public KeyHookInfo(Keys key, FSharpFunc<Microsoft.FSharp.Core.Unit, a> handler)
             {
-                Key2 = key;
+                Key = key;
                 Handler = handler;
             }
         }

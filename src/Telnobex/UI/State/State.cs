@@ -377,7 +377,7 @@ namespace Telnobex.UI.State {
                 case Event.ButtonDown button:
                     if (
                         button.item1 is ButtonPress.Key k
-                        && k.item == Info.Key2
+                        && k.item == Info.Key
                     ) {
                         // The handler is invoked with null as its argument and its result becomes
                         // the action. Only the exact key matches, and modifiers are not checked.
