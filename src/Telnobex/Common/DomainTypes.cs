@@ -73,11 +73,6 @@ namespace Telnobex.Common
                 this.debugMode = debugMode;
                 this.showConsole = showConsole;
             }
-
-            public bool DebugDraw => debugMode;
-            public bool showAuxilliaryVisuals => debugMode;
-            public bool debug => debugMode;
-            public bool TailshowMoveTarget => debugMode;
         }
 
         public interface IRandom

@@ -154,7 +154,7 @@ public class Kami : DomainTypes.IUnit
             // the heading.
             renderer.sprites.Add(new Sprite(Target.NewWorld(new ValueTuple<Vec, Vec>(segment.Item1, Telnobex.Geometry.Vec.xy(this.Radius * scale * 0.7))), segment.Item2 + 45.0 / 180.0 * global::Common.Pi, color, 0.5f, Image.WhiteSquare));
         }
-        if (settings.TailshowMoveTarget)
+        if (settings.debugMode)
             Telnobex.Behavior.GroundBody.render(renderer, core.BodyState);
         // The bar's fill is energy over 200, the same maximum shown in UIInfo; both must change
         // together. It floats 1.2 radii above the centre and is two radii wide.

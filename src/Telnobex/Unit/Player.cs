@@ -90,7 +90,7 @@ namespace Telnobex.Unit {
 				SpriteImage.NewTexture(core.spinningActor.Texture)));
 			Detail.renderBuildIndicator(renderer, core.buildOrders, Pos);
 
-			if(settings.debug)
+			if(settings.debugMode)
 				Behavior.FlyingBody.render(renderer, core.flyingBody);
 			if (MothershipAiStatics.Contains<IUnit>(this, selection.unitList)) {
 				// Rally arrows are drawn only while this mothership is in the selection; their

@@ -315,8 +315,8 @@ namespace Telnobex.Unit
             // The sprite is sized to the body's diameter (2 × Radius) and drawn at layer depth
             // 0.5, with the wobble added on top of the body rotation.
             renderer.sprites.Add(new Sprite(SpriteTarget.NewWorld((this.core.BodyState.pos, Geometry.Vec.xy(this.Radius) * 2.0)), this.core.BodyState.rotation + d, Unit.color(selection, this), 0.5f, SpriteImage.NewTexture(this.texture)));
-            // The collision body overlay is drawn only when DebugDraw is set.
-            if (settings.DebugDraw)
+            // The collision body overlay is drawn only when debugMode is set.
+            if (settings.debugMode)
                 Behavior.GroundBody.render(renderer, this.core.BodyState);
         }
 

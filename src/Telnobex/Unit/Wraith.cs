@@ -124,7 +124,7 @@ namespace Telnobex.Unit {
                 // The shadow is the same texture moved by (5, 5), darkened to 30 percent, and
                 // drawn at depth 0.54, just below the unit's 0.55, so the unit is drawn over it.
                 renderer.sprites.Add(new Telnobex.Presentation.DomainTypes.Sprite(Telnobex.Presentation.DomainTypes.SpriteTarget.NewWorld(new ValueTuple<Vec, Vec>(this.core.Body.pos + Telnobex.Geometry.DomainTypes.vec(5, 5), Telnobex.Geometry.Vec.xy(this.Radius * 2))), this.core.Body.rotation, Telnobex.Presentation.Color.Solarized.Base03 * 0.3f, 0.54f, Telnobex.Presentation.DomainTypes.SpriteImage.NewTexture(this.texture)));
-                if (settings.showAuxilliaryVisuals) {
+                if (settings.debugMode) {
                     Behavior.FlyingBody.render(renderer, this.core.Body);
                 }
             }
