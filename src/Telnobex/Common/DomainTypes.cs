@@ -24,8 +24,6 @@ namespace Telnobex.Common
 
             public int X => x;
             public int Y => y;
-            public int i => x;
-            public int j => y;
 
             public static VecI operator +(VecI a, VecI b) => new VecI(a.x + b.x, a.y + b.y);
             public static VecI operator -(VecI a, VecI b) => new VecI(a.x - b.x, a.y - b.y);

@@ -41,7 +41,7 @@ namespace Telnobex.Presentation
                         // The old target is disposed before replacement because its size no longer
                         // matches; the object list is carried over unchanged.
                         texture.Dispose();
-                        layersNew[layer.Key] = new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>(new RenderTarget2D(graphicsDevice, resolution.i, resolution.j, false, default, DepthFormat.Depth24), lst);
+                        layersNew[layer.Key] = new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>(new RenderTarget2D(graphicsDevice, resolution.x, resolution.y, false, default, DepthFormat.Depth24), lst);
                     }
                     layers = layersNew;
                 }
@@ -57,7 +57,7 @@ namespace Telnobex.Presentation
             if (layers.TryGetValue(depth, out var x))
                 return x;
             var l = new List<Tuple<Model, Vec, double, XnaColor>>();
-            var m = new RenderTarget2D(graphicsDevice, resolution.i, resolution.j, false, default, DepthFormat.Depth24);
+            var m = new RenderTarget2D(graphicsDevice, resolution.x, resolution.y, false, default, DepthFormat.Depth24);
             layers[depth] = new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>(m, l);
             return new Tuple<RenderTarget2D, List<Tuple<Model, Vec, double, XnaColor>>>(m, l);
         }
