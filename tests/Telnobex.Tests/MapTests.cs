@@ -47,6 +47,17 @@ namespace Telnobex.Tests
         }
 
         [Fact]
+        public void A_generation_step_whose_only_open_position_is_walled_in_keeps_the_map()
+        {
+            var chunkSet = Environment.DomainTypes.ChunkSet.create(resources);
+            VecI[] sides = { new VecI(1, 0), new VecI(-1, 0), new VecI(0, 1), new VecI(0, -1) };
+            // Four ends around (0,0) open onto it alone, so any chunk placed there closes the map.
+            var map = MapModule.OfSeq(sides.Select(side => System.Tuple.Create(side, chunkSet.chunks.First(chunk => chunk.exits.Length == 1 && chunk.exits.Head.Equals(-1 * side)))));
+
+            Assert.Same(map, Environment.Generation.step(random, chunkSet.chunks, map));
+        }
+
+        [Fact]
         public void A_path_around_a_wall_keeps_to_open_ground_and_optimize_keeps_its_ends()
         {
             var tiles = Extensions.Array2D.initV(new VecI(30, 30), FSharpFunc<VecI, bool>.FromConverter(cell => !(cell.X == 15 && cell.Y < 25)));

@@ -14,8 +14,8 @@ namespace Telnobex.Environment {
     public static class Generation {
         
         /// <summary>
-        /// Fallback for step: rerunning step with the same inputs, used only when no chunk could be
-        /// placed this round.
+        /// Fallback for step, used only when no chunk could be placed this round: reruns step with
+        /// the same inputs while a placement is still possible, and otherwise keeps the map.
         /// </summary>
         internal sealed class StepDeferred : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Collections.FSharpMap<Telnobex.Common.DomainTypes.VecI, Telnobex.Environment.DomainTypes.Chunk>> {
             
@@ -33,7 +33,10 @@ namespace Telnobex.Environment {
             }
             
             public override FSharpMap<VecI, Chunk> Invoke(Microsoft.FSharp.Core.Unit unitVar0) {
-                return Generation.step(random, chunkSet, map);
+                // A retry draws again only while some open position takes a fitting chunk that
+                // leaves the map open; else no draw can succeed, and the map stays as it is.
+                bool placeable = System.Linq.Enumerable.Any(ChunkMap.openPositions(map), pos => System.Linq.Enumerable.Any(chunkSet, chunk => ChunkMap.canInsert(chunk, pos, map) && new Generation.TryInsertAt(map, pos).Invoke(chunk) != null));
+                return placeable ? Generation.step(random, chunkSet, map) : map;
             }
         }
         
